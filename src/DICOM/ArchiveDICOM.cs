@@ -1,0 +1,334 @@
+#region Using directives
+
+using System;
+using System.IO;
+using System.Drawing;
+using DORLELIO.CT.WELRADOR.Dialogs;
+
+#endregion Using directives
+
+namespace DORLELIO.CT.WELRADOR.DICOM
+{
+	/// <summary>
+	/// Summary description for ArchiveDICOM.
+	/// </summary>
+	public class ArchiveDICOM : DICOMObject
+	{
+		#region Data Member
+
+		double[] iImageNumber;
+
+		#endregion Data Member
+
+		#region Constructor
+
+		public ArchiveDICOM(FileInfo[] files)
+		{
+			System.Console.WriteLine("ArchiveDicom: Started");
+
+			if (files.Length > 0)
+			{
+				for (int i=0; i<files.Length; i++)
+				{
+					f = new BufferedStream(new FileStream(files[i].FullName, FileMode.Open, FileAccess.Read));
+					getAll(files[i].FullName);
+					f.Close();
+				}
+
+				if (iImageNumber != null)
+				{
+					if (iFiles != null)
+					{
+						double[] newSliceDataArray = (double[])iImageNumber.Clone();
+						Array.Sort(iImageNumber, iFiles);
+						Array.Sort(newSliceDataArray, iSliceLocation);
+
+						//check patient position
+						if (this.iPatientPosition != "")
+						{
+							System.Text.RegularExpressions.Regex tempRe = new System.Text.RegularExpressions.Regex("FFS");
+							if (tempRe.IsMatch(this.iPatientPosition))
+							{
+								if (iSliceLocation[0] > iSliceLocation[iSliceLocation.Length - 1])
+								{
+									Array.Reverse(iFiles);
+								}
+							}
+							else
+							{
+								if(iSliceLocation[0] < iSliceLocation[iSliceLocation.Length - 1])
+								{
+									Array.Reverse(iFiles);
+								}
+							}
+						}
+					}
+				}
+			}
+		}
+
+
+		public ArchiveDICOM(String[] files)
+		{
+			if (files.Length > 0)
+			{
+				for (int i=0; i<files.Length; i++)
+				{
+					f = new BufferedStream(new FileStream(files[i], FileMode.Open, FileAccess.Read));
+					getAll(files[i]);
+					f.Close();
+				}
+
+				// sort the images by InstanceNUmber (0020,0013)
+				Array.Sort(this.iImageNumber,this.iFiles);
+				Array.Sort(this.SliceLocation, this.iFiles);
+				Array.Sort(this.ImageTime, this.iFiles);
+						
+				//check patient position
+				System.Text.RegularExpressions.Regex tempRe = new System.Text.RegularExpressions.Regex("FFS");
+				if (tempRe.IsMatch(this.iPatientPosition))
+				{
+					if (iSliceLocation[0] > iSliceLocation[iSliceLocation.Length - 1])
+					{
+						Array.Reverse(iFiles);
+						Array.Reverse(iSliceLocation);
+						Array.Reverse(iImageTime);
+					}
+				}
+				else
+				{
+					if(iSliceLocation[0] < iSliceLocation[iSliceLocation.Length - 1])
+					{
+						Array.Reverse(iFiles);
+						Array.Reverse(iSliceLocation);
+						Array.Reverse(iImageTime);
+					}
+				}
+			}
+		}
+	
+
+		#endregion Constructor
+
+		#region Methods
+		protected override void getAll(String file)
+		{
+			_currentFile = file;
+			System.Console.WriteLine(_currentFile);
+			if (file.EndsWith("DIRFILE"))
+			{
+				System.Console.WriteLine("dirfile was thrown out");
+				return;
+			}
+			if (file.EndsWith(".xml") || file.EndsWith(".XML") || file.EndsWith(".roi")
+				|| file.EndsWith(".hdr")	|| file.EndsWith(".txt")|| file.EndsWith(".bak"))
+				return;
+					
+			location = 0; // move to the first image
+			long missingPre = 128;
+			while (missingPre > 0)
+			{
+				long currentPosition = f.Position;						// current position in file
+				currentPosition = f.Seek(missingPre, SeekOrigin.Current) - currentPosition;	// amount skipped
+				missingPre -= currentPosition;						// update how much is left to skip
+			}
+	
+			// check for the string DICM at byte location 128
+			location += 128;
+			if (!GetString(4).Equals(DICM))
+			{	// if (1) not found
+				// close and reopen the file so the location pointer is at 0
+				f.Close();
+				f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
+				location = 0;
+			}
+					
+			// add this file to the list of filenames
+			iFiles = WELRADOR.Utility.Array.AppendToArray(iFiles, file);
+			
+			bool first = true;	// flag to tell us this is the first round
+			while (first)
+			{
+				int currentTag = GetNextTag();
+				Tag2hex(currentTag);
+
+				if ((location & 1) != 0)
+				{
+					oddLocations = true;
+					if (dicmFound)				// if file is corrupt
+						return;
+				}
+
+				switch (currentTag)
+				{
+					case 0x00020000 :		// meta length group tag found
+						int metaLen = GetInt();		// get length of meta data
+						location += metaLen;		// move location past meta data
+						f.Position = location;
+						break;
+
+					case 0x00020010 :		// Transfer Systax UID
+					{
+						// determine if it's compressed
+						String str = GetString(elementLength);
+						if ((str.IndexOf("1.2.4") > -1) || (str.IndexOf("1.2.5") > -1))
+						{
+							// can't do compression transfer syntax images
+							f.Close();
+							String str1 = "Cannot open compressed DICOM images.\n \n";
+							str1 +=  "Transfer Syntax UID = " + str;
+							throw new System.IO.IOException(str1);
+						}
+						break;
+					}
+
+					case 0x00080008 :
+					{
+						String val = GetString(elementLength);
+						System.Console.WriteLine("Image Type: " + val);
+						System.Text.RegularExpressions.Regex derivedRE = new System.Text.RegularExpressions.Regex("DERIVED");
+						if (derivedRE.IsMatch(val) 
+							&& !val.StartsWith("DERIVED\\SECONDARY\\AXIAL\\MPR") 
+							&& !val.StartsWith("DERIVED\\PRIMARY") 
+							&& !val.StartsWith("DERIVED\\SECONDARY\\AXIAL\\SLAB"))
+						{
+							System.Console.WriteLine("Removing Image");
+							iFiles = WELRADOR.Utility.Array.RemoveFromArray(iFiles, iFiles.Length-1);
+							return;
+						}
+						break;
+					}
+
+					case 0x00200010 :	// study id - 0020,0010
+					{
+						String val = GetString(elementLength);
+						iStudyID = val;
+						break;
+					}
+					
+					case 0x00081030 :	// study description - (0008,1030)
+					{
+						String val = GetString(elementLength);
+						this.iStudyDescription = val;
+						break;
+					}
+
+					case 0x00200011 :	// series  - (0020,0011)
+					{
+						String val = GetString(elementLength);
+						iSeriesID = val;
+						break;
+					}
+					
+					case 0x0008103E :	// series description - (0008,103E)
+					{
+						String val = GetString(elementLength);
+						this.iSeriesDescription = val;
+						break;
+					}
+
+					case 0x00540081:	// (0054,0081)
+					{
+						GetInt();
+						break;
+					}
+
+					case 0x00080033  :	// image time (0008,0033)
+					{
+						String val = GetString(elementLength);
+						double newVal = this.stringToDouble(val);
+						this.iImageTime = WELRADOR.Utility.Array.AppendToArray(iImageTime, newVal);
+						break;
+					}
+					
+					case 0x00200013 :	// image number - (0020,0013)
+					{
+						String val = GetString(elementLength);
+						double newVal = this.stringToDouble(val);
+						iImageNumber = WELRADOR.Utility.Array.AppendToArray(iImageNumber, newVal);
+						break;
+					}
+
+					case 0x00201041 :	// slice location - (0020,1041)
+					{
+						String val = GetString(elementLength);
+						double newVal = this.stringToDouble(val);
+						this.iSliceLocation = WELRADOR.Utility.Array.AppendToArray(iSliceLocation, newVal);
+						break;
+					}
+
+					case 0x00080020 :	// study date
+					{	String val = GetString(elementLength);
+						this.studyDate = val;
+						break;
+					}
+
+					case 0x00100020 :	// patient id
+					{
+						String val = GetString(elementLength);
+						this.iPatientID = val;
+						break;
+					}
+
+					case 0x00100010 :	// patient name
+					{
+						String val = GetString(elementLength);
+						this.iPatientName = val;
+						break;
+					}
+
+					case 0x00101010 :	// patient age - (0010,1010)
+					{
+						String val = GetString(elementLength);
+						this.iPatientAge = val;
+						break;
+					}
+					
+					case 0x00080070 :	// manufacturer
+					{
+						String val = GetString(elementLength);
+						this.iManufactorer = val;
+						break;
+					}
+
+					case 0x00100040 :	// patient gender
+					{
+						String val = GetString(elementLength);
+						this.iPatientSex = val;
+						break;
+					}
+
+					case 0x00185100 :	// PatientPosition
+					{
+						String val = GetString(elementLength);
+						this.iPatientPosition = val;
+						break;
+					}
+
+					case 0x30060050 :
+					{
+						String val = GetString(elementLength);
+						this.iPatientPosition = val;
+						break;
+					}
+
+					case 0x7FE00010 :	// pixel data
+						if (elementLength != 0)
+							first = false;
+						break;
+
+					case 0x7F880010 :
+						if (elementLength != 0)
+							first = false;
+						break;
+
+					default :			// just increment to move past this tag item
+						location += elementLength;
+						f.Position = location;
+						break;
+				}
+			}
+		}
+		#endregion Methods
+	}
+}

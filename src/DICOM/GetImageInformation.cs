@@ -1,0 +1,309 @@
+using System;
+using System.IO;
+using System.Text.RegularExpressions;
+
+namespace DORLELIO.CT.WELRADOR.DICOM
+{
+	public class getImageInformation : DICOMObject
+	{
+		private string iDirectory;
+		private string tempPath;
+		
+		private double[] iImageNumber;
+		private string[] iSSliceLocation;
+		private string[] iSImageTime;
+		private string[] iSImageType;
+		
+		private bool moretags = true;
+		
+		public int Length
+		{
+			get {
+                if (this.iFiles == null)
+                {
+                    return 0;
+                }
+                else
+                {
+                    return this.iFiles.Length;
+                }
+            }
+		}
+		public string[] ImageTypesString{ get{ return iSImageType;}}
+		public string[] SliceLocationsString{ get{ return iSSliceLocation;}}
+		public string[] ImageTimeString{ get{ return iSImageTime;}}
+		
+		
+		public getImageInformation(string file)
+		{
+			System.IO.FileInfo directoryInfo = new System.IO.FileInfo(file);
+			iDirectory = directoryInfo.DirectoryName;
+            Console.WriteLine("directory = " + iDirectory);
+            f = new BufferedStream(new FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read));
+			getAll(file);
+			f.Close();
+			if (iFiles == null)
+			{
+				return;
+			}
+            if (iImageNumber == null || iSliceLocation == null)
+            {
+                iImageNumber = null;
+                iFiles = null;
+                iSliceLocation = null;
+                iSSliceLocation = null;
+                iSImageTime = null;
+                return;
+            }
+            double[] unsortedLocations = (double[])iImageNumber.Clone();
+
+			Array.Sort(iImageNumber, iFiles);
+
+            Array.Sort(((double[])unsortedLocations.Clone()), iSliceLocation);
+			Array.Sort(((double[])unsortedLocations.Clone()), iSSliceLocation);
+			Array.Sort(((double[])unsortedLocations.Clone()), iSImageTime);
+			Array.Sort(((double[])unsortedLocations.Clone()), iSImageType);
+			GetAcquisitionInfo b = new GetAcquisitionInfo(iFiles[0]);
+            Regex pattern2 = new Regex("FFS");
+            if (pattern2.IsMatch(b.PatientPosition) == true)
+            {
+				if (iSliceLocation[0] > iSliceLocation[iSliceLocation.Length -1])
+				{
+					Array.Reverse(iFiles);
+					Array.Reverse(iSSliceLocation);
+					Array.Reverse(iSImageTime);
+					Array.Reverse(iSImageType);
+				}
+			}
+			else
+			{
+				if (iSliceLocation[0] < iSliceLocation[iSliceLocation.Length - 1])
+				{
+					Array.Reverse(iFiles);
+					Array.Reverse(iSSliceLocation);
+					Array.Reverse(iSImageTime);
+					Array.Reverse(iSImageType);
+				}
+			}
+		}
+		
+        protected override int GetLength()
+        {
+            int b0 = GetByte();
+            int b1 = GetByte();
+            int b2 = GetByte();
+            int b3 = GetByte();
+            vr = (b0 << 8) + b1;
+            switch (vr)
+            {
+                // VRs with a 16-bit length
+                case 16191:  //??
+                case 16709:  //AE
+                case 16723:  //AS
+                case 16724:  //AT
+                case 17235:  //CS
+                case 17473:  //DA
+                case 17491:  //DS
+                case 17492:  //DT
+                case 17988:  //FD
+                case 17996:  //FL
+                case 18771:  //IS
+                case 19535:  //LO
+                case 19540:  //LT
+                case 20558:  //PN
+                case 21320:  //SH
+                case 21324:  //SL
+                case 21331:  //SS
+                case 21332:  //ST
+                case 21581:  //TM
+                case 21833:  //UI
+                case 21836:  //UL
+                case 21843:  //US
+                case 21844:  //UT
+                    break;
+                // The following VRs can have a 32-bit length
+                case 20290:  //OB
+                case 20311:  //OW
+                case 21838:  //UN
+                    if (b2 == 0 || b3 == 0)
+                        return GetInt();
+                    this.vr = IMPLICIT_VR;
+                    if (littleEndian)
+                        return ((b3 << 24) + (b2 << 16) + (b1 << 8) + b0);
+                    else
+                        return ((b0 << 24) + (b1 << 16) + (b2 << 8) + b3);
+                case 21329:  //SQ
+                    return 12;
+                default:
+                    this.vr = IMPLICIT_VR;
+                    if (littleEndian)
+                        return ((b3 << 24) + (b2 << 16) + (b1 << 8) + b0);
+                    else
+                        return ((b0 << 24) + (b1 << 16) + (b2 << 8) + b3);
+            }
+            if (littleEndian)
+                return ((b3 << 8) + b2);
+            else
+                return ((b2 << 8) + b3);
+        }
+
+        protected override int GetNextTag()
+        {
+            if ((f.Length == f.Position))
+            {
+                moretags = false;
+                return 0;
+            }
+            int groupWord = GetShort();
+            int elementWord = GetShort();
+            int tag = groupWord << 16 | elementWord;
+            int itemTag = 0xFFFE;
+            if (groupWord == itemTag)
+            {
+                GetByte();
+                GetByte();
+                GetByte();
+                GetByte();
+                elementLength = 0;
+                if (elementWord == 0xE0DD)    // sequence delimitation item
+                {
+                    moretags = false;
+                }
+                return tag;
+            }
+            else
+            {
+                elementLength = GetLength();
+                if (elementLength == 0xD && !oddLocations)	// appears to be a common error
+                    elementLength = 10;
+                if (elementLength == -1)
+                    elementLength = 0;
+                return tag;
+            }
+        }
+		
+		private bool IsInDirectory(string path)
+		{
+			string baseDir = Path.GetFullPath(iDirectory + "\\");
+			string fullPath = Path.GetFullPath(path);
+			return fullPath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase);
+		}
+
+		protected override void getAll(string file)
+		{
+			location = 0;
+			// Skip the 128 byte preamble, then check for the DICM marker - if the check fails then open the file again
+			long n = 128;
+			while(n>0)
+			{
+				var s= f.Position;
+				s = f.Seek(n, System.IO.SeekOrigin.Current)-s;
+				n-=s;
+			}
+			location += 128;
+			if (!GetString(4).Equals(DICM)) // Standard 132 byte header
+            {
+				f.Close();
+				f = new BufferedStream(new FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read));
+				this.location = 0;
+			}
+			int imageNumber = -1, index = -1;
+			while(moretags)
+			{
+				int tag = GetNextTag();
+                Tag2hex(tag);
+
+				if ((this.location & 1) != 0)
+					this.oddLocations = true;
+				switch(tag)
+				{
+					case ((0x0008 << 16) | 0x0033):
+						String acqTime = GetString(elementLength);
+						if (index != imageNumber)
+							iSImageTime[index] = acqTime;
+						break;
+						
+					case ((0x0020 << 16) | 0x1041):
+						String sliceLoc = GetString(elementLength);
+						if (index != imageNumber)
+						{
+							iSSliceLocation[index] = sliceLoc;
+							iSliceLocation[index] = stringToDouble(sliceLoc);
+						}
+						break;
+						
+					case ((0x0020 << 16) | 0x0013):
+						// pop out the image number
+						String iNum = GetString(elementLength);
+						if (index != imageNumber)
+						{
+							double x = stringToDouble(iNum);
+							if (x != 0)
+								iImageNumber[index] = x;
+						}
+						break;
+						
+					case ((0x0004 << 16) | 0x1500):
+						//image path/filename
+						string imageName = GetString(elementLength);
+						string[] filePath = imageName.Split("\\".ToCharArray());
+						imageName = iDirectory + "\\" + filePath[2];
+						if (!IsInDirectory(imageName))
+							throw new IOException("Referenced file ID is outside the series directory: " + filePath[2]);
+						tempPath = imageName;
+						break;
+						
+					case ((0x0008 << 16) | 0x0008):
+						//image type
+						string imageType = GetString(elementLength);
+						iSImageType = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSImageType, imageType);
+						Regex pattern = new Regex(".*AXIAL.*");
+						if (pattern.IsMatch(imageType) == true)
+						{
+							imageNumber = index;
+							index++;
+							iImageNumber = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iImageNumber, 0.0);
+							iSSliceLocation = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSSliceLocation, (String) null);
+							iSliceLocation = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSliceLocation, 1.0);
+							iSImageTime = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSImageTime, (string) null);
+							iFiles = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iFiles, tempPath);
+						}
+						else
+						{
+							pattern = new Regex(".*MPR.*");
+							if (pattern.IsMatch(imageType) == true)
+							{
+								imageNumber = index;
+								index++;
+								iImageNumber = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iImageNumber, 0.0);
+								iSSliceLocation = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSSliceLocation, (String) null);
+								iSliceLocation = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSliceLocation, 1.0);
+								iSImageTime = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSImageTime, (string) null);
+								iFiles = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iFiles, tempPath);
+							}
+							else
+							{
+								pattern = new Regex(".*IMAGE ADDITION.*");
+								if (pattern.IsMatch(imageType) == true)
+								{
+									imageNumber = index;
+									index++;
+									iImageNumber = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iImageNumber, 0.0);
+									iSSliceLocation = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSSliceLocation, (String) null);
+									iSliceLocation = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSliceLocation, 1.0);
+									iSImageTime = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSImageTime, (string) null);
+									iFiles = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iFiles, tempPath);
+								}
+							}
+						}
+						break;
+						
+					default:
+						location += elementLength;
+						f.Position = location;
+						break;
+				}
+			}
+		}
+	}
+}

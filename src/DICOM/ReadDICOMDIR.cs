@@ -1,0 +1,351 @@
+using System;
+using System.IO;
+
+namespace DORLELIO.CT.WELRADOR.DICOM
+{
+	public class ReadDICOMDIR : DICOMObject
+	{
+		private string[] iPatientList;
+		private string[] iDIRFILEPath;
+		private string[] iStudyDate;
+		private string[] patientIDList;
+		private string[] studyIDList;
+		private string[] studyDescriptions;
+		private string[] numberOfSeries;
+		private string[] numberOfImages;
+
+		public string[] StudyDescriptions
+		{
+			get
+			{
+				return studyDescriptions;
+			}
+		}
+
+		public string[] NumberOfSeries
+		{
+			get
+			{
+				return numberOfSeries;
+			}
+		}
+
+		public string[] NumberOfImages
+		{
+			get
+			{
+				return numberOfImages;
+			}
+		}
+
+		public string[] PatienID
+		{
+			get
+			{
+				return patientIDList;
+			}
+		}
+        
+		public string[] StudyID
+		{
+			get
+			{
+				return studyIDList;
+			}
+		}
+        
+		public string[] StudyDate
+		{
+			get
+			{
+				return iStudyDate;
+			}
+		}
+        
+		public string[] AllPatients
+		{
+			get
+			{
+				return iPatientList;
+			}
+		}
+
+		public string[] AllPaths
+		{
+			get
+			{
+				return iDIRFILEPath;
+			}
+		}
+
+		public int Length
+		{
+			get
+			{
+				if (iPatientList == null)
+				{
+					return(0);
+				}
+				else
+				{
+					return(iPatientList.Length);
+				}
+			}
+		}
+        
+		private string iDirectory;
+		private bool moretags = true;
+
+
+		public ReadDICOMDIR (string file)
+		{
+			FileInfo fi = new FileInfo(file);
+			if (! fi.Exists)
+			{
+				return;
+			}
+			iDirectory = fi.DirectoryName;
+			f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
+			getAll(file);
+			f.Close();
+		}
+
+		private bool IsInsideDirectory(string path)
+		{
+			try
+			{
+				string baseDir = Path.GetFullPath(iDirectory);
+				if (!baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()))
+				{
+					baseDir += Path.DirectorySeparatorChar;
+				}
+				string full = Path.GetFullPath(path);
+				return full.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase);
+			}
+			catch (Exception)
+			{
+				return false;
+			}
+		}
+
+		protected override int GetLength()
+		{
+			byte afterVR0 = (byte)GetByte();
+			byte afterVR1 = (byte)GetByte();
+			byte b2 = (byte)GetByte();
+			byte b3 = (byte)GetByte();
+			vr = (afterVR0<<8) + afterVR1;
+			switch (vr)
+			{
+				case  0x4F42:  //OB
+				case  0x4F57:  //OW
+				case  0x554E:  //UN
+					if (b2==0 || b3==0)
+					{
+						return GetInt();
+					}
+					else
+					{
+						vr = IMPLICIT_VR;
+						if (littleEndian)
+						{
+							return(((b3&0xff)<<24) + ((b2&0xff)<<16) + ((afterVR1&0xff)<<8) + (afterVR0&0xff));
+						}
+						else
+						{
+							return(((afterVR0&0xff)<<24) + ((afterVR1&0xff)<<16) + ((b2&0xff)<<8) + (b3&0xff));
+						}
+					}
+				case  0x3F3F:  //??
+				case  0x4145:  //AE
+				case  0x4153:  //AS
+				case  0x4154:  //AT
+				case  0x4353:  //CS
+				case  0x4441:  //DA
+				case  0x4453:  //DS
+				case  0x4454:  //DT
+				case  0x4644:  //FD
+				case  0x464C:  //FL
+				case  0x4953:  //IS
+				case  0x4C4F:  //LO
+				case  0x4C54:  //LT
+				case  0x504E:  //PN
+				case  0x5348:  //SH
+				case  0x534C:  //SL
+				case  0x5353:  //SS
+				case  0x5354:  //ST
+				case  0x544D:  //TM
+				case  0x5549:  //UI
+				case  0x554C:  //UL
+				case  0x5553:  //US
+				case  0x5554:  //UT
+					if (littleEndian)
+					{
+						return (((b3&0xff)<<8) + (b2&0xff));
+					}
+					else
+					{
+						return (((b2&0xff)<<8) + (b3&0xff));
+					}
+				case  0x5351: //SQ
+					return(12);
+				default:
+					// unknown vr => implicit VR
+					vr = IMPLICIT_VR;
+					if (littleEndian)
+					{
+						return(((b3&0xff)<<24) + ((b2&0xff)<<16) + ((afterVR1&0xff)<<8) + (afterVR0&0xff));
+					}
+					else
+					{
+						return(((afterVR0&0xff)<<24) + ((afterVR1&0xff)<<16) + ((b2&0xff)<<8) + (b3&0xff));
+					}
+			}
+		}
+
+		protected override int GetNextTag()
+		{
+			try
+			{
+				int groupWord = GetShort();
+				int elementWord = GetShort();
+				int key = (groupWord<<16) | (elementWord&0xffff);
+				
+				int itemTag = 0xfffe;
+				if ((groupWord & 0xffff) == itemTag)
+				{
+					GetByte();
+					GetByte();
+					GetByte();
+					GetByte();  // ignore 32-bit item length
+					elementLength = 0;  // don't try to read any data
+					if ((elementWord & 0xffff) == 0xe0dd)
+					{
+						moretags = false;
+					}
+					return(key);
+				}
+				else
+				{
+					elementLength = this.GetLength();
+				}
+				if (elementLength==13 && !oddLocations)
+				{
+					elementLength = 10;
+				}
+				if (elementLength==-1)
+				{
+					elementLength = 0; // undefined
+				}
+
+				return(key);
+			} 
+			catch (Exception) 
+			{
+				moretags = false;
+				return(0);
+			}		
+		}
+
+		protected override void getAll(string file)
+		{
+			location = 0;
+
+			// give header 128 byte offset 
+			long skipCount = 128;
+			while (skipCount > 0)
+			{
+				long before = f.Position;
+				long skipped = f.Seek(skipCount, SeekOrigin.Current) - before;
+				skipCount -= skipped;
+			}
+			location += 128;
+
+			if (!GetString(4).Equals(DICM))
+			{
+				// not a DICOM file - try again without 128 byte offset
+				f.Close();
+				f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
+				location = 0;
+			}
+
+            bool getPatientName = false;
+
+			Console.WriteLine("start while loop");
+
+			while (moretags)
+			{
+				int tag = GetNextTag();
+				if (!moretags) 
+				{
+					return;
+				}
+				Tag2hex(tag);
+				if ((location&1) != 0)
+				{
+					oddLocations = true;
+				}
+				switch (tag)
+				{
+					case 0x00041500:
+						string path = GetString(elementLength);
+						path = iDirectory + "\\" + path;
+						Console.WriteLine("path: " + path);
+						if (!IsInsideDirectory(path))
+						{
+							break;
+						}
+						iDIRFILEPath = Utility.Array.AppendToArray(iDIRFILEPath, path);
+                        getPatientName = true;
+						break;
+
+					case 0x00080020:  // study date
+						string studyDate = GetString(elementLength);
+						iStudyDate = Utility.Array.AppendToArray(iStudyDate, studyDate);
+						break;
+
+					case 0x00100020:
+						string patientID = GetString(elementLength);
+						patientIDList = Utility.Array.AppendToArray(patientIDList, patientID);
+						break;
+
+					case 0x00100010:
+						string patientName = GetString(elementLength);
+						iPatientName = patientName;
+                        if (getPatientName)
+                        {
+                            Console.WriteLine("patient name: " + patientName);
+                            iPatientList = Utility.Array.AppendToArray(iPatientList, patientName);
+                            getPatientName = false;
+                        }
+						break;
+
+					case 0x00081030:
+						string studyDescription = GetString(elementLength);
+						studyDescriptions = Utility.Array.AppendToArray(studyDescriptions, studyDescription);
+						break;
+					
+					case 0x00200010:
+						string studyID = GetString(elementLength);
+						studyIDList = Utility.Array.AppendToArray(studyIDList, studyID);
+						break;
+
+					case 0x00201206:
+						string numOfSeries = GetString(elementLength);
+						numberOfSeries = Utility.Array.AppendToArray(numberOfSeries, numOfSeries);
+						break;
+
+					case 0x00201208:
+						string numOfImages = GetString(elementLength);
+						numberOfImages = Utility.Array.AppendToArray(numberOfImages, numOfImages);
+						break;
+
+					default:
+						location += elementLength;
+						f.Position = location;
+						break;
+				}
+			}
+		}
+	}
+}
