@@ -259,7 +259,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 					case 0x00080020 :	// study date
 					{	String val = GetString(elementLength);
-						this.studyDate = val;
+						this.iStudyDate = val;
 						break;
 					}
 

@@ -1262,7 +1262,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 	}
 
 	// Borrowed much of this function from the ImageJ DICOM reader
-		private void getAllEmpty(String file)
+		private void getAllEmpty(String file, bool all = false)
 		{
 			_currentFile = file;
 			location = 0;
@@ -1359,11 +1359,11 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case 0x00280010: // Rows
-						iYsize = GetShort();
+						iRows = iYsize = GetShort();
 						break;
 
 					case 0x00280011: // Columns
-						iXsize = GetShort();
+						iColumns = iXsize = GetShort();
 						break;
 
 					case 0x00280030: // Spatial Scale
@@ -1447,9 +1447,35 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						GetInt();
 						break;
 
+					case 0x00180060 when all: // KVP
+						iKVP = (float)stringToDouble(GetString(elementLength));
+						break;
+
+					case 0x00080020 when all: // Study Date
+						iStudyDate = GetString(elementLength);
+						break;
+
+					case 0x00081030 when all: // Study Description
+						iStudyDescription = GetString(elementLength);
+						break;
+
+					case 0x0008103E when all: // Series Description
+						iSeriesDescription = GetString(elementLength);
+						break;
+
+					case 0x00080022 when all: // Acquisition Date
+						iAcquisitionDate = (int)stringToDouble(GetString(elementLength));
+						break;
+
+					case 0x00080032 when all: // Acquisition Time
+						iAcquisitionTime = (int)stringToDouble(GetString(elementLength));
+						break;
+
 					case 0x7F880010:
 					case 0x7FE00010: // Pixel Data
 						end = true;
+						if (all && elementLength != 0)
+							ReadPixels();
 						break;
 
 					default:
@@ -1528,7 +1554,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 		}
 
 
-    public void Info(StreamWriter w, bool details)
+    public void Info(System.IO.StreamWriter w, bool details)
     {
       w.WriteLine("Patient ID:\t" + iPatientID);
       if(details)

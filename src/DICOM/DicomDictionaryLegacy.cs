@@ -257,7 +257,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             "00186022=SLReference Pixel Y0",
             "00186024=USPhysical Units X Direction",
             "00186026=USPhysical Units Y Direction",
-            "00181628=FDReference Pixel Physical Value X",
+            "00186028=FDReference Pixel Physical Value X",
             "0018602A=FDReference Pixel Physical Value Y",
             "0018602C=FDPhysical Delta X",
             "0018602E=FDPhysical Delta Y",

@@ -3,10 +3,8 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 	using System;
 	using System.Collections;
 	using System.Drawing;
-	using DORLELIO.CT.WELRADOR.CtSpirit.Modality.Dicom;
 	using DORLELIO.CT.WELRADOR.Dialogs;
 	using DORLELIO.CT.WELRADOR.Utility;
-	using DORLELIO.CT.Encoding;
 	public class DicomManager : System.Collections.CollectionBase
 	{
 		public Volume Add(Volume value)

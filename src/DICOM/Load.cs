@@ -501,7 +501,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             long skipCount = ID_OFFSET;
             while(skipCount > 0) 
             {
-                long bytesRead = f.Seek(skipCount, SeekOrigin.Current) - f.Position;
+                long before = f.Position;
+                long bytesRead = f.Seek(skipCount, SeekOrigin.Current) - before;
                 skipCount -= bytesRead;
             }
             location += ID_OFFSET;
@@ -673,7 +674,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             long skipCount = ID_OFFSET;
             while(skipCount > 0) 
             {
-                long bytesRead = f.Seek(skipCount, SeekOrigin.Current) - f.Position;
+                long before = f.Position;
+                long bytesRead = f.Seek(skipCount, SeekOrigin.Current) - before;
                 skipCount -= bytesRead;
             }
             location += ID_OFFSET;

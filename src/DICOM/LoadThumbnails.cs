@@ -67,7 +67,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             long skipCount = 128;
             while (skipCount > 0)
             {
-                long bytesRead = f.Seek(skipCount, SeekOrigin.Current) - f.Position;
+                long before = f.Position;
+                long bytesRead = f.Seek(skipCount, SeekOrigin.Current) - before;
                 skipCount -= bytesRead;
             }
             #endregion            
@@ -147,9 +148,9 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         else 
                         {
                             moreTags = false;
-                            for (int colNum = 0; colNum < 64; colNum++)
+                            for (int rowNum = 0; rowNum < 64; rowNum++)
                             {
-                                for (int rowNum = 0; rowNum < 64; rowNum++)
+                                for (int colNum = 0; colNum < 64; colNum++)
                                 {
                                     try
                                     {

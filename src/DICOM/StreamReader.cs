@@ -77,7 +77,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// </summary>
 		public ushort ReadUInt16()
 		{
-			if(tsn!=null && tsn.Endian == Endian.LITTLE)
+			if(tsn!=null && tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 				return reader.ReadUInt16();
 			return (ushort)IPAddress.NetworkToHostOrder((short)reader.ReadUInt16());
 		}
@@ -87,7 +87,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// </summary>
 		public short ReadInt16()
 		{
-			if(tsn!=null && tsn.Endian == Endian.LITTLE)
+			if(tsn!=null && tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 				return reader.ReadInt16();
 			return IPAddress.NetworkToHostOrder(reader.ReadInt16());
 		}
@@ -97,7 +97,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// </summary>
 		public int ReadInt32()
 		{
-			if(tsn!=null &&  tsn.Endian == Endian.LITTLE)
+			if(tsn!=null &&  tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 				return reader.ReadInt32();
 			return IPAddress.NetworkToHostOrder(reader.ReadInt32());
 		}
@@ -107,7 +107,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// </summary>
 		public uint ReadUInt32()
 		{
-			if(tsn!=null && tsn.Endian == Endian.LITTLE)
+			if(tsn!=null && tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 				return reader.ReadUInt32();
 			return (uint)IPAddress.NetworkToHostOrder((int)reader.ReadUInt32());
 		}
@@ -117,7 +117,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// </summary>
 		public float ReadSingle()
 		{
-			if(tsn!=null && tsn.Endian == Endian.LITTLE)
+			if(tsn!=null && tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 				return reader.ReadSingle();
 			float value = reader.ReadSingle();
 			unsafe
@@ -132,7 +132,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// </summary>
 		public double ReadDouble()
 		{
-			if(tsn!=null && tsn.Endian == Endian.LITTLE)
+			if(tsn!=null && tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 				return reader.ReadDouble();
 			double value = reader.ReadDouble();
 			unsafe
@@ -635,7 +635,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 				read_size += 4;
 				return read_size;
 			}
-			if(tsn != null && tsn.Vr == VRLength.EXPLICIT)
+			if(tsn != null && tsn.Vr == TransferSyntax.TVR.Explicit)
 			{
 				read_size+=2;
 				try

@@ -272,7 +272,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 				// Explicit VR header: 4 tag + 2 VR + either 2 length bytes, or 2 reserved plus 4
 				// length bytes for OB, OW, SQ, UN, OF and UT, giving 8 or 12 bytes in all;
 				// implicit VR is always 4 tag + 4 length.
-				if (tsn.Vr == TransferSyntax.VRType.Explicit)
+				if (tsn.Vr == TransferSyntax.TVR.Explicit)
 				{
 					total += 2; // size of vr
 					if (vr == VR.OB || vr == VR.OW || vr == VR.SQ 
@@ -296,7 +296,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 				case VR.SQ:
 					// This SQ overhead is added on top of the banner, so a sequence's computed
 					// size includes header-like bytes beyond its item contents.
-					if (tsn.Vr == TransferSyntax.VRType.Explicit)
+					if (tsn.Vr == TransferSyntax.TVR.Explicit)
 					{
 						total += 2;
 					}
@@ -1056,7 +1056,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 			{
 				this.Write(size);
 			}
-			else if (tsn.Vr == TransferSyntax.VRType.Explicit)
+			else if (tsn.Vr == TransferSyntax.TVR.Explicit)
 			{
 				this.Write(vr.ToString());
 				if (vr == VR.OB || vr == VR.OW || vr == VR.SQ || vr == VR.UN || vr == VR.OF || vr == VR.UT)
@@ -1104,7 +1104,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// <remarks>Performs an endian swap when needed.</remarks>
 		public void Write(short val)
 		{
-			if (tsn.Endian == TransferSyntax.EndianType.Little)
+			if (tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 			{
 				this.writer.Write(val);
 			}
@@ -1123,7 +1123,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// <remarks>Performs an endian swap when needed.</remarks>
 		public void Write(ushort val)
 		{
-			if (tsn.Endian == TransferSyntax.EndianType.Little)
+			if (tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 			{
 				this.writer.Write(val);
 			}
@@ -1140,7 +1140,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// <remarks>Performs an endian swap when needed.</remarks>
 		public void Write(uint val)
 		{
-			if (tsn.Endian == TransferSyntax.EndianType.Little)
+			if (tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 			{
 				this.writer.Write(val);
 			}
@@ -1156,7 +1156,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// <param name="val">The 4 byte value.</param>
 		/// <remarks>Performs an endian swap when needed.</remarks>
 		public void Write(int val){
-			if (tsn.Endian == TransferSyntax.EndianType.Little)
+			if (tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 			{
 				this.writer.Write(val);
 			}
@@ -1172,7 +1172,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// <param name="val">The 8 byte value.</param>
 		/// <remarks>Performs an endian swap when needed.</remarks>
 		public void Write(ulong val){
-			if (tsn.Endian == TransferSyntax.EndianType.Little)
+			if (tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 			{
 				this.writer.Write(val);
 			}
@@ -1188,7 +1188,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// <param name="val">The 8 byte value.</param>
 		/// <remarks>Performs an endian swap when needed.</remarks>
 		public void Write(long val){
-			if (tsn.Endian == TransferSyntax.EndianType.Little)
+			if (tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 			{
 				this.writer.Write(val);
 			}
@@ -1205,7 +1205,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 			/// <param name="val">The 8 byte value.</param>
 			/// <remarks>Performs an endian swap when needed.</remarks>
 			unsafe public void Write(double val){
-				if (tsn.Endian == TransferSyntax.EndianType.Little)
+				if (tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 				{
 					this.writer.Write(val);
 				}
@@ -1225,7 +1225,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 			/// <param name="val">The 4 byte value.</param>
 			/// <remarks>Performs an endian swap when needed.</remarks>
 			unsafe public void Write(float val){
-				if (tsn.Endian == TransferSyntax.EndianType.Little)
+				if (tsn.Endian == TransferSyntax.ENDIAN.LittleEndian)
 				{
 					this.writer.Write(val);
 				}

@@ -1,6 +1,5 @@
 using System;
 using System.Drawing;
-using DORLELIO.CT.CTControls;
 
 namespace DORLELIO.CT.WELRADOR.Definition
 {
@@ -138,9 +137,9 @@ namespace DORLELIO.CT.WELRADOR.Definition
             }
 		}
     
-		public CTControls.PixelFormat Format
+		public PixelFormat Format
 		{
-			get { return CTControls.PixelFormat.GRAY_16; }
+			get { return PixelFormat.GRAY_16; }
 		}
 
 		public void Refresh ()

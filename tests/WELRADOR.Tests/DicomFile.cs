@@ -1,0 +1,115 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Text;
+
+namespace DORLELIO.CT.WELRADOR.Tests
+{
+	/// <summary>
+	/// Writes small Part-10 files for the tests: explicit meta header, then the data set in
+	/// explicit or implicit VR little endian.
+	/// </summary>
+	public class DicomFile
+	{
+		public const string Explicit = "1.2.840.10008.1.2.1", Implicit = "1.2.840.10008.1.2";
+		private readonly SortedDictionary<uint, KeyValuePair<string, byte[]>> elements = new SortedDictionary<uint, KeyValuePair<string, byte[]>>();
+
+		public DicomFile Add(uint tag, string vr, byte[] value)
+		{
+			elements[tag] = new KeyValuePair<string, byte[]>(vr, value);
+			return this;
+		}
+
+		public DicomFile Add(uint tag, string vr, string value)
+		{
+			if (value.Length % 2 == 1)
+				value += vr == "UI" ? "\0" : " ";
+			return Add(tag, vr, Encoding.ASCII.GetBytes(value));
+		}
+
+		public DicomFile Add(uint tag, ushort value)
+		{
+			return Add(tag, "US", BitConverter.GetBytes(value));
+		}
+
+		public static byte[] Words(ushort[] values)
+		{
+			byte[] bytes = new byte[values.Length * 2];
+			Buffer.BlockCopy(values, 0, bytes, 0, bytes.Length);
+			return bytes;
+		}
+
+		/// <summary>
+		/// A 16-bit CT slice whose pixel (x, y) is seed + y * columns + x.
+		/// </summary>
+		public static DicomFile Slice(int rows, int columns, int instance, double location, int seed)
+		{
+			ushort[] pixels = new ushort[rows * columns];
+			for (int i = 0; i < pixels.Length; i++)
+				pixels[i] = (ushort)(seed + i);
+			return new DicomFile()
+				.Add(0x00080008, "CS", "ORIGINAL\\PRIMARY\\AXIAL")
+				.Add(0x00080018, "UI", "1.2.3.4.5." + instance)
+				.Add(0x00080020, "DA", "20260102")
+				.Add(0x00080060, "CS", "CT")
+				.Add(0x00081030, "LO", "Head study")
+				.Add(0x0008103E, "LO", "Axial 5mm")
+				.Add(0x00100010, "PN", "Doe^Jane")
+				.Add(0x00100020, "LO", "PID42")
+				.Add(0x00180060, "DS", "120")
+				.Add(0x00185100, "CS", "HFS")
+				.Add(0x00200010, "SH", "77")
+				.Add(0x00200011, "IS", "3")
+				.Add(0x00200013, "IS", instance.ToString())
+				.Add(0x00200032, "DS", "-125\\-125\\" + location)
+				.Add(0x00201041, "DS", location.ToString())
+				.Add(0x00280002, 1)
+				.Add(0x00280004, "CS", "MONOCHROME2")
+				.Add(0x00280010, (ushort)rows)
+				.Add(0x00280011, (ushort)columns)
+				.Add(0x00280030, "DS", "0.5\\0.75")
+				.Add(0x00280100, 16)
+				.Add(0x00280101, 12)
+				.Add(0x00281052, "DS", "-1024")
+				.Add(0x00281053, "DS", "1")
+				.Add(0x7FE00010, "OW", Words(pixels));
+		}
+
+		public void Save(string path, string transferSyntax = Explicit)
+		{
+			MemoryStream meta = new MemoryStream();
+			Write(meta, 0x00020010, "UI", Encoding.ASCII.GetBytes(transferSyntax + (transferSyntax.Length % 2 == 1 ? "\0" : "")), true);
+			using (BinaryWriter w = new BinaryWriter(File.Create(path)))
+			{
+				w.Write(new byte[128]);
+				w.Write(Encoding.ASCII.GetBytes("DICM"));
+				Write(w.BaseStream, 0x00020000, "UL", BitConverter.GetBytes((uint)meta.Length), true);
+				meta.WriteTo(w.BaseStream);
+				foreach (var e in elements)
+					Write(w.BaseStream, e.Key, e.Value.Key, e.Value.Value, transferSyntax != Implicit);
+			}
+		}
+
+		private static void Write(Stream s, uint tag, string vr, byte[] value, bool explicitVr)
+		{
+			BinaryWriter w = new BinaryWriter(s);
+			w.Write((ushort)(tag >> 16));
+			w.Write((ushort)tag);
+			if (!explicitVr)
+				w.Write((uint)value.Length);
+			else
+			{
+				w.Write(Encoding.ASCII.GetBytes(vr));
+				if (vr == "OB" || vr == "OW" || vr == "SQ" || vr == "UN" || vr == "UT")
+				{
+					w.Write((ushort)0);
+					w.Write((uint)value.Length);
+				}
+				else
+					w.Write((ushort)value.Length);
+			}
+			w.Write(value);
+			w.Flush();
+		}
+	}
+}
