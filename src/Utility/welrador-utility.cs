@@ -150,7 +150,7 @@ namespace DORLELIO.CT.WELRADOR.Utility
 			Int32[] ybuffer					= new Int32[mask.Length];
 
 			#region Call Region Grow
-			RG(mask,xbuffer,ybuffer,startY,startX,xsize,ysize);
+			RG(mask,xbuffer,ybuffer,startX,startY,xsize,ysize);
 			#endregion
 
 			// return value
@@ -248,7 +248,7 @@ namespace DORLELIO.CT.WELRADOR.Utility
 			{
 				// The search tries the left-turn neighbour, then straight ahead, then the right
 				// turn. If none of these matches, it rotates by 2 and retries, up to 3 times per
-				// outer pass.
+				// outer pass. It stops as soon as the trace is back at the start.
 				for( int k=0;k<3;k++ )
 				{
 					// After a left-turn move, the direction backs off by two so the next search
@@ -265,6 +265,7 @@ namespace DORLELIO.CT.WELRADOR.Utility
 					y = ny;
 					xbuffer							= Array.AppendToArray(xbuffer,x);
 					ybuffer							= Array.AppendToArray(ybuffer,y);
+					if ( x == x0 && y == y0 ) { break; }
 	 			}
 			} while (x != x0 || y != y0 );
 		}
