@@ -10,8 +10,7 @@ namespace DORLELIO.CT.WELRADOR.Definition
 	public class OverlayImageSource : WELRADOR.Definition.IImageSource
 	{
 		/// <summary>
-		/// These hold GetUpperBound results, i.e. length minus 1, so the loops below skip the last
-		/// row, column and slice.
+		/// The bitmask's extents along x, y and z.
 		/// </summary>
 		private int _xSize = -1, _ySize = -1, _zSize = -1;
 		/// <summary>
@@ -35,9 +34,9 @@ namespace DORLELIO.CT.WELRADOR.Definition
 			set 
 			{   
 				_bitmask = value;
-				_zSize = _bitmask.GetUpperBound(0);
-				_ySize = _bitmask.GetUpperBound(1);
-				_xSize = _bitmask.GetUpperBound(2);
+				_zSize = _bitmask.GetLength(0);
+				_ySize = _bitmask.GetLength(1);
+				_xSize = _bitmask.GetLength(2);
                 Console.WriteLine(_zSize);
             }
 		}
