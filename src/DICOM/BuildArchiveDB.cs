@@ -48,18 +48,18 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			if(!system.Exists)
 				system.Create();
 
-			system = new DirectoryInfo("system\\db");
+			system = new DirectoryInfo("system/db");
 			if(!system.Exists)
 				system.Create();
-			system = new DirectoryInfo("system\\db\\archive");
+			system = new DirectoryInfo("system/db/archive");
 			if(!system.Exists)
 				system.Create();
-			system = new DirectoryInfo("system\\db\\nodes");
+			system = new DirectoryInfo("system/db/nodes");
 			if(!system.Exists)
 				system.Create();
 
 			// create a folder with the node name
-			system = new DirectoryInfo("system\\db\\archive\\"+nodeName);
+			system = new DirectoryInfo("system/db/archive/"+nodeName);
 			if (!system.Exists)
 				system.Create();
 			else		// else it's already in the system.  flush it.
@@ -137,10 +137,10 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				}
 
 				// the study and series IDs become folder and file names below the node folder
-				String nodeFolder = "system\\db\\archive\\"+this.nodeName;
-				String studyFolder = nodeFolder+"\\"+temp.StudyID;
+				String nodeFolder = "system/db/archive/"+this.nodeName;
+				String studyFolder = nodeFolder+"/"+temp.StudyID;
 				if (!IsInsideFolder(nodeFolder, studyFolder)
-					|| !IsInsideFolder(studyFolder, studyFolder+"\\"+temp.SeriesID+"-0.txt"))
+					|| !IsInsideFolder(studyFolder, studyFolder+"/"+temp.SeriesID+"-0.txt"))
 				{
 					System.Console.WriteLine("Study or series ID does not form an archive path: " + files[0].DirectoryName);
 					return;
@@ -156,7 +156,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				studyDate = WELRADOR.Utility.Array.AppendToArray(studyDate, temp.StudyDate);
 
 				// make the StudyID folder if it doesn't already exist
-				DirectoryInfo di = new DirectoryInfo("system\\db\\archive\\"+this.nodeName+"\\"+temp.StudyID);
+				DirectoryInfo di = new DirectoryInfo("system/db/archive/"+this.nodeName+"/"+temp.StudyID);
 				if (!di.Exists)
 					di.Create();
 
@@ -166,11 +166,11 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				// This should be sufficient.  
 				for (int i=0; i<1000; i++)
 				{
-					FileInfo fi = new FileInfo("system\\db\\archive\\"+this.nodeName+"\\"+temp.StudyID+"\\"+temp.SeriesID+"-"+i.ToString()+".txt");
+					FileInfo fi = new FileInfo("system/db/archive/"+this.nodeName+"/"+temp.StudyID+"/"+temp.SeriesID+"-"+i.ToString()+".txt");
 					if (!fi.Exists)
 					{
 						loop = true;
-						this.path = WELRADOR.Utility.Array.AppendToArray(this.path, "system\\db\\archive\\"+this.nodeName+"\\"+temp.StudyID+"\\"+temp.SeriesID+"-"+i.ToString()+".txt");
+						this.path = WELRADOR.Utility.Array.AppendToArray(this.path, "system/db/archive/"+this.nodeName+"/"+temp.StudyID+"/"+temp.SeriesID+"-"+i.ToString()+".txt");
 						StreamWriter sr = fi.CreateText();
 						foreach (String s in temp.Files)
 							sr.WriteLine(s);
@@ -195,7 +195,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 		void writeNodeFile()
 		{
-			FileInfo node = new FileInfo("system\\db\\nodes\\"+this.nodeName);
+			FileInfo node = new FileInfo("system/db/nodes/"+this.nodeName);
 			StreamWriter sw = node.CreateText();
 
 			// go through the temporary structure to create a list of 

@@ -184,7 +184,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 		
 		private bool IsInDirectory(string path)
 		{
-			string baseDir = Path.GetFullPath(iDirectory + "\\");
+			string baseDir = Path.GetFullPath(iDirectory + Path.DirectorySeparatorChar);
 			string fullPath = Path.GetFullPath(path);
 			return fullPath.StartsWith(baseDir, StringComparison.OrdinalIgnoreCase);
 		}
@@ -247,7 +247,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						//image path/filename
 						string imageName = GetString(elementLength);
 						string[] filePath = imageName.Split("\\".ToCharArray());
-						imageName = iDirectory + "\\" + filePath[2];
+						imageName = Path.Combine(iDirectory, filePath[2].Trim());
 						if (!IsInDirectory(imageName))
 							throw new IOException("Referenced file ID is outside the series directory: " + filePath[2]);
 						tempPath = imageName;

@@ -289,7 +289,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				{
 					case 0x00041500:
 						string path = GetString(elementLength);
-						path = iDirectory + "\\" + path;
+						path = Path.Combine(iDirectory, path.Trim().Replace('\\', Path.DirectorySeparatorChar));
 						Console.WriteLine("path: " + path);
 						if (!IsInsideDirectory(path))
 						{

@@ -371,7 +371,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						string temp = GetString(elementLength);
                         Console.WriteLine("00041400: " + temp);
 						string[] fileComponents = temp.Split('\\');
-						temp = iDirectory + "\\" + fileComponents[1] + "\\" + fileComponents[2];
+						temp = Path.Combine(iDirectory, fileComponents[1], fileComponents[2].Trim());
 						seriesLevelStructure.DirectoryFile = RequireInDirectory(temp);
 						break;
 
@@ -458,7 +458,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					{
 						string str2 = GetString(elementLength);
 						string[] strArray = str2.Split('\\');
-						str2 = iDirectory + "\\" + strArray[2];
+						str2 = Path.Combine(iDirectory, strArray[2].Trim());
 						imageLevelStructure.Path = RequireInDirectory(str2);
 						break;
 					}	

@@ -27,12 +27,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
         public void LoadImageTypes()
         {
-            DirectoryInfo di = new DirectoryInfo("System\\");
+            DirectoryInfo di = new DirectoryInfo("System/");
             if (!di.Exists)
             {
                 di.Create();
             }
-            FileInfo fi = new FileInfo("System\\ImageTypes.txt");
+            FileInfo fi = new FileInfo("System/ImageTypes.txt");
             if (fi.Exists)
             {
                 TextReader tr = fi.OpenText();

@@ -170,15 +170,15 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 		/// </summary>
 		public bool CreateSeries(string singleOriginalDicomFilePath)
 		{
-			// The path is split on backslashes. Everything above the file's parent folder becomes
+			// The path is split on either separator. Everything above the file's parent folder becomes
 			// the root for the new series folder.
 			string uid = singleOriginalDicomFilePath;
-			string [] uidParts = uid.Split('\\');
+			string [] uidParts = uid.Split('\\', '/');
 			int numParts = uidParts.Length;
 
-			string destinationRoot = uidParts[0] + "\\";
+			string destinationRoot = uidParts[0] + Path.DirectorySeparatorChar;
 			for(int i = 1; i < numParts - 2; i++)
-				destinationRoot += uidParts[i] + "\\";
+				destinationRoot += uidParts[i] + Path.DirectorySeparatorChar;
 
 			string tmp = uidParts[numParts-2];
 			try
@@ -207,13 +207,13 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 			// Series folders are named "S" + number + "0". The number goes up until a folder name
 			// is free, and that folder is created.
-			DirectoryInfo di = new DirectoryInfo(appendName + "\\S" + seriesNumber.ToString() + "0");
+			DirectoryInfo di = new DirectoryInfo(Path.Combine(appendName, "S" + seriesNumber.ToString() + "0"));
 			if(di.Exists)
 			{
 				while(true)
 				{
 					seriesNumber++;
-					di = new DirectoryInfo(appendName + "\\S" + seriesNumber.ToString() + "0");
+					di = new DirectoryInfo(Path.Combine(appendName, "S" + seriesNumber.ToString() + "0"));
 					if(!di.Exists)
 						break;
 					// Counts occupied folders after the first. It stays 1 both when the first
@@ -223,7 +223,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			}
 
 			di.Create();
-			destinationFolder = appendName + "\\S" + seriesNumber.ToString() + "0\\";
+			destinationFolder = Path.Combine(appendName, "S" + seriesNumber.ToString() + "0") + Path.DirectorySeparatorChar;
 			seriesID = seriesNumber.ToString();
 
 			GetAcquisitionInfo gai = new GetAcquisitionInfo(singleOriginalDicomFilePath);
@@ -317,7 +317,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			newData = false;
 
 			source = orginalFile;
-			string [] parts = source.Split('\\');
+			string [] parts = source.Split('\\', '/');
 			// The copy keeps the source file name inside the chosen series folder. CreateSeries
 			// must run first to set destinationFolder.
 			destination = destinationFolder + parts[parts.Length-1];
