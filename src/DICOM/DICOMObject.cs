@@ -1304,7 +1304,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				switch (tag)
 				{
 					case 0x00020000: // Header
-						location += GetInt();
+						int metaLength = GetInt();
+						location += metaLength;
 						f.Position = location;
 					  break;
 

@@ -51,11 +51,14 @@ namespace DORLELIO.CT.WELRADOR.Tests
 				.Add(0x00080008, "CS", "ORIGINAL\\PRIMARY\\AXIAL")
 				.Add(0x00080018, "UI", "1.2.3.4.5." + instance)
 				.Add(0x00080020, "DA", "20260102")
+				.Add(0x00080022, "DA", "20260103")
+				.Add(0x00080032, "TM", "101500")
+				.Add(0x00080033, "TM", (101500 + instance).ToString())
 				.Add(0x00080060, "CS", "CT")
 				.Add(0x00081030, "LO", "Head study")
-				.Add(0x0008103E, "LO", "Axial 5mm")
+				.Add(0x0008103E, "LO", "Axial 5 mm")
 				.Add(0x00100010, "PN", "Doe^Jane")
-				.Add(0x00100020, "LO", "PID42")
+				.Add(0x00100020, "LO", "PID042")
 				.Add(0x00180060, "DS", "120")
 				.Add(0x00185100, "CS", "HFS")
 				.Add(0x00200010, "SH", "77")
@@ -73,6 +76,34 @@ namespace DORLELIO.CT.WELRADOR.Tests
 				.Add(0x00281052, "DS", "-1024")
 				.Add(0x00281053, "DS", "1")
 				.Add(0x7FE00010, "OW", Words(pixels));
+		}
+
+		/// <summary>
+		/// Slices 0..count-1 of size rows x columns in dir, named so that a plain name order is
+		/// not the instance order; slice i has the given location and pixel seed 1000 i.
+		/// </summary>
+		public static string[] Series(string dir, int count, int rows, int columns, Func<int, double> location)
+		{
+			string[] files = new string[count];
+			for (int i = 0; i < count; i++)
+			{
+				files[i] = Path.Combine(dir, (count - i) + "x" + i + ".dcm");
+				Slice(rows, columns, i + 1, location(i), 1000 * i).Save(files[i]);
+			}
+			return files;
+		}
+
+		/// <summary>
+		/// The elements as one sequence item (explicit VR little endian).
+		/// </summary>
+		public byte[] Item()
+		{
+			MemoryStream body = new MemoryStream();
+			foreach (var e in elements)
+				Write(body, e.Key, e.Value.Key, e.Value.Value, true);
+			MemoryStream item = new MemoryStream();
+			Write(item, 0xFFFEE000, null, body.ToArray(), false);
+			return item.ToArray();
 		}
 
 		public void Save(string path, string transferSyntax = Explicit)
