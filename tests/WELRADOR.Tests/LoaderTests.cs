@@ -1,0 +1,174 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using DORLELIO.CT.WELRADOR.DataDefinition;
+using DORLELIO.CT.WELRADOR.Definition;
+using DORLELIO.CT.WELRADOR.Dialogs;
+using DORLELIO.CT.WELRADOR.DICOM;
+using Xunit;
+
+namespace DORLELIO.CT.WELRADOR.Tests
+{
+	public class LoaderTests : IDisposable
+	{
+		private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "welrador-loader-" + Guid.NewGuid().ToString("N"))).FullName;
+		private readonly string cwd = Directory.GetCurrentDirectory();
+
+		public LoaderTests() { Directory.SetCurrentDirectory(dir); }
+
+		public void Dispose()
+		{
+			Directory.SetCurrentDirectory(cwd);
+			Directory.Delete(dir, true);
+		}
+
+		private static ushort Pixel(int z, int y, int x) { return (ushort)(1000 * z + y * 6 + x); }
+
+		[Fact]
+		public void LoadFlipsRowsAndLoadUpsideDownKeepsThem()
+		{
+			string[] files = DicomFile.Series(dir, 2, 4, 6, i => 5 * i);
+
+			Load load = new Load(files);
+			Assert.Equal(Pixel(1, 0, 5), load.Data[1, 3, 5]);
+			Assert.Equal(new[] { 0.5, 0.75 }, new[] { load.Delx, load.Dely });
+			Assert.Equal("Doe^Jane", load.PatientName);
+			Assert.Equal(4, load.YSize);
+
+			LoadUpsideDown upsideDown = new LoadUpsideDown(files);
+			Assert.Equal(Pixel(1, 0, 5), upsideDown.Data[1, 0, 5]);
+			Assert.Equal("PID042", upsideDown.PatientID);
+
+			Load header = new Load(files, false);
+			Assert.Equal(6, header.XSize);
+			Assert.Equal(0, header.Data[0, 0, 1]);
+			ushort[,,] data = new ushort[1, 2, 3];
+			Load withData = new Load(files[0], data);
+			Assert.Same(data, withData.Data);
+			Assert.Equal("Doe^Jane", withData.PatientName);
+		}
+
+		[Fact]
+		public void OrderFilesByInstanceThenHeadFirst()
+		{
+			string[] files = DicomFile.Series(dir, 3, 2, 2, i => 5 * i);
+			string[] shuffled = { files[1], files[2], files[0] };
+
+			Assert.Equal(files, new OrderFiles2(shuffled).Files);
+			Assert.Equal(files.Reverse(), new OrderFiles(shuffled).Files);
+
+			string[] feetFirst = Directory.CreateDirectory(Path.Combine(dir, "ff")).GetFiles().Select(f => f.FullName).ToArray();
+			for (int i = 0; i < 3; i++)
+			{
+				feetFirst = feetFirst.Concat(new[] { Path.Combine(dir, "ff", i + ".dcm") }).ToArray();
+				DicomFile.Slice(2, 2, i + 1, 10 - 5 * i, 0).Add(0x00185100, "CS", "FFS").Save(feetFirst[i]);
+			}
+			Assert.Equal(feetFirst.Reverse(), new OrderFiles(new[] { feetFirst[2], feetFirst[0], feetFirst[1] }).Files);
+		}
+
+		[Fact]
+		public void SimpleLoadListsAFolderAndAsksForOne()
+		{
+			string[] files = DicomFile.Series(dir, 3, 2, 2, i => 5 * i);
+			File.WriteAllText(Path.Combine(dir, "notes.txt"), "not an image");
+
+			Assert.Equal(files.Reverse(), SimpleLoad.GetList(dir));
+
+			Assert.Equal(files.Reverse(), AnswerDialog(dir, DialogResult.OK, SimpleLoad.GetList));
+			Assert.Null(AnswerDialog(dir, DialogResult.Cancel, SimpleLoad.GetList));
+		}
+
+		// Runs call while a timer answers the Directories dialog that it opens.
+		private static string[] AnswerDialog(string folder, DialogResult answer, Func<string[]> call)
+		{
+			Timer timer = new Timer { Interval = 50 };
+			timer.Tick += (s, e) =>
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					Directories dialog = form as Directories;
+					if (dialog != null && dialog.Visible)
+					{
+						timer.Stop();
+						dialog.Directory = folder;
+						dialog.DialogResult = answer;
+						return;
+					}
+				}
+			};
+			timer.Start();
+			try { return call(); }
+			finally { timer.Dispose(); }
+		}
+
+		[Fact]
+		public void ReadDicomFolderGivesTheImagesHeadFirst()
+		{
+			string[] files = DicomFile.Series(dir, 3, 2, 2, i => 5 * i);
+			File.WriteAllText(Path.Combine(dir, "notes.txt"), "not an image");
+
+			DicomFolderStructure folder = new ReadDicomFolder().Read(dir);
+
+			Assert.Equal(files.Reverse(), folder.Images.Cast<ImageLevelStructure>().Select(i => i.Path));
+			Assert.Equal("Doe^Jane", folder.PatientName);
+			Assert.True(File.Exists(Path.Combine("System", "ImageTypes.txt")));
+		}
+
+		[Fact]
+		public void ReadDirfileSeriesAndImages()
+		{
+			Directory.CreateDirectory(Path.Combine(dir, "S10"));
+			string dirfile = Path.Combine(dir, "DIRFILE"), seriesDirfile = Path.Combine(dir, "S10", "DIRFILE");
+			new DicomFile().Add(0x00041220, "SQ", new DicomFile().Add(0x00041430, "CS", "SERIES").Add(0x00041500, "CS", "A\\S10\\DIRFILE")
+				.Add(0x0008103E, "LO", "Axial 5 mm").Add(0x00200011, "IS", "10").Add(0x00201209, "IS", "24").Item()).Save(dirfile);
+			new DicomFile().Add(0x00041220, "SQ", new DicomFile().Add(0x00041430, "CS", "IMAGE").Add(0x00041500, "CS", "A\\S10\\IM1 ")
+				.Add(0x00200013, "IS", "7 ").Add(0x00201041, "DS", "12.5").Item()).Save(seriesDirfile);
+
+			SeriesLevelStructureCollection series = new ReadDIRFILE().ReadSeriesLevel(dirfile);
+			Assert.Equal(Path.Combine(dir, "S10", "DIRFILE"), series[0].DirectoryFile);
+			Assert.Equal(24, series[0].NumberOfImages);
+
+			ImageLevelStructureCollection images = new ReadDIRFILE().ReadImageLevel(series[0].DirectoryFile);
+			Assert.Equal(Path.Combine(dir, "S10", "IM1"), images[0].Path);
+			Assert.Equal("12.5", images[0].SliceLocation);
+		}
+
+		[Fact]
+		public void ReadTissueDecodesTheRuns()
+		{
+			string path = Path.Combine(dir, "tissue.dcm");
+			ushort[] counts = { 0, 1, 0, 0, 0, 0 };
+			ushort run = (3 << 10) | 2;
+			new DicomFile().Add(0x00200010, "SH", "77").Add(0x07A10010, "LO", "ELSCINT1")
+				.Add(0x07A11007, "US", DicomFile.Words(new ushort[] { 6, 3, 2 }))
+				.Add(0x07A11009, "OW", DicomFile.Words(counts.Concat(new[] { run }).ToArray()))
+				.Add(0x7FE00010, "OW", new byte[0]).Save(path);
+
+			Tissue tissue = new ReadTissue().Read(path);
+			Assert.Equal(new[] { 6, 3, 2 }, new[] { tissue.XSize, tissue.YSize, tissue.ZSize });
+			Assert.Equal(new byte[] { 0, 0, 1, 1, 1, 0 }, Enumerable.Range(0, 6).Select(x => tissue.Volume[0, 1, x]));
+			Assert.Equal(3, tissue.Volume.Cast<byte>().Count(b => b == 1));
+			Assert.Equal("77", tissue.StudyID);
+
+			Tissue doubled = new ReadTissue().Read(path, 12, 6, 4);
+			Assert.Equal(new[] { 4, 6, 8 }, Enumerable.Range(0, 12).Where(x => doubled.Volume[0, 2, x] == 1));
+		}
+
+		[Fact]
+		public void GetAcquisitionInfoReadsTheHeader()
+		{
+			string path = Path.Combine(dir, "a.dcm");
+			DicomFile.Slice(2, 2, 1, -7.5, 0).Add(0x0020000E, "UI", "1.2.3.9").Save(path);
+
+			GetAcquisitionInfo info = new GetAcquisitionInfo(path);
+
+			Assert.Equal("HFS", info.PatientPosition.Trim());
+			Assert.Equal(120f, info.KVP);
+			Assert.Equal("1.2.3.9", info.SeriesInstanceUID.TrimEnd('\0'));
+			Assert.Equal(-7.5f, info.ImagePosition[2]);
+			Assert.Equal(0.5, info.Delx);
+			Assert.Equal(20260103, info.AcquisitionDate);
+		}
+	}
+}
