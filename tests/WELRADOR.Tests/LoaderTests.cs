@@ -79,19 +79,26 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Assert.Null(AnswerDialog(dir, DialogResult.Cancel, SimpleLoad.GetList));
 		}
 
-		// Runs call while a timer answers the Directories dialog that it opens.
 		private static string[] AnswerDialog(string folder, DialogResult answer, Func<string[]> call)
+		{
+			return Answer<Directories, string[]>(d => d.Directory = folder, answer, call);
+		}
+
+		/// <summary>
+		/// Runs call while a timer fills in and closes the TForm dialog that it opens.
+		/// </summary>
+		internal static T Answer<TForm, T>(Action<TForm> fill, DialogResult answer, Func<T> call) where TForm : Form
 		{
 			Timer timer = new Timer { Interval = 50 };
 			timer.Tick += (s, e) =>
 			{
 				foreach (Form form in Application.OpenForms)
 				{
-					Directories dialog = form as Directories;
+					TForm dialog = form as TForm;
 					if (dialog != null && dialog.Visible)
 					{
 						timer.Stop();
-						dialog.Directory = folder;
+						fill(dialog);
 						dialog.DialogResult = answer;
 						return;
 					}
