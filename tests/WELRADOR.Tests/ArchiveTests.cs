@@ -10,18 +10,9 @@ using Xunit;
 
 namespace DORLELIO.CT.WELRADOR.Tests
 {
-	public class ArchiveTests : IDisposable
+	public class ArchiveTests : TempFolder
 	{
-		private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "welrador-archive-" + Guid.NewGuid().ToString("N"))).FullName;
-		private readonly string cwd = Directory.GetCurrentDirectory();
-
-		public ArchiveTests() { Directory.SetCurrentDirectory(dir); }
-
-		public void Dispose()
-		{
-			Directory.SetCurrentDirectory(cwd);
-			Directory.Delete(dir, true);
-		}
+		public ArchiveTests() : base(true) { }
 
 		private string[] Series(string folder, string study, string series, int count)
 		{
@@ -58,16 +49,6 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Assert.Equal("series=11=system/db/archive/node1/72/11-0.txt=1", node[Array.FindIndex(node, l => l.EndsWith("=72=20260102")) + 1]);
 		}
 
-		private static MetaData Parse(string path)
-		{
-			using (FileStream s = File.OpenRead(path))
-			{
-				DICOMParser parser = new DICOMParser();
-				parser.ParseStream(s, true, false, true);
-				return parser.DataSet;
-			}
-		}
-
 		[Fact]
 		public void SingleDicomWritterWritesADerivedSeries()
 		{
@@ -81,8 +62,8 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			writer.PatientName = "Roe^Rick";
 			writer.Write(source);
 
-			MetaData copy = Parse(Path.Combine(dir, "S130", "im1"));
-			MetaData original = Parse(source);
+			MetaData copy = DicomFile.Parse(Path.Combine(dir, "S130", "im1"), true);
+			MetaData original = DicomFile.Parse(source, true);
 			Assert.Equal("Roe^Rick", Modules.GetPatientsName(copy));
 			Assert.Equal(13, Modules.GetSeriesNumber(copy));
 			Assert.Equal(writer.SeriesInstanceUID, new GetAcquisitionInfo(Path.Combine(dir, "S130", "im1")).SeriesInstanceUID);

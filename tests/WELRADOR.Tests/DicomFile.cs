@@ -106,6 +106,16 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			return item.ToArray();
 		}
 
+		public static DORLELIO.CT.WELRADOR.Definition.MetaData Parse(string path, bool loadPixelData)
+		{
+			using (FileStream s = File.OpenRead(path))
+			{
+				Dicom.DICOMParser parser = new Dicom.DICOMParser();
+				parser.ParseStream(s, loadPixelData, false, true);
+				return parser.DataSet;
+			}
+		}
+
 		public void Save(string path, string transferSyntax = Explicit)
 		{
 			MemoryStream meta = new MemoryStream();

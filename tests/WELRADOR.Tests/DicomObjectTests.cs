@@ -8,11 +8,8 @@ using Xunit;
 
 namespace DORLELIO.CT.WELRADOR.Tests
 {
-	public class DicomObjectTests : IDisposable
+	public class DicomObjectTests : TempFolder
 	{
-		private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "welrador-object-" + Guid.NewGuid().ToString("N"))).FullName;
-
-		public void Dispose() { Directory.Delete(dir, true); }
 
 		// slice z's pixel (x, y) as the file holds it
 		private static ushort Pixel(int z, int y, int x, int columns) { return (ushort)(1000 * z + y * columns + x); }
@@ -128,22 +125,15 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		[Fact]
 		public void RegisterPairsSlicesByLocation()
 		{
-			string cwd = Directory.GetCurrentDirectory();
 			string one = Directory.CreateDirectory(Path.Combine(dir, "one")).FullName;
 			string two = Directory.CreateDirectory(Path.Combine(dir, "two")).FullName;
 			string[] files1 = DicomFile.Series(one, 4, 2, 2, i => -5 * i);
 			string[] files2 = DicomFile.Series(two, 4, 2, 2, i => -5 * i - 5);
-			try
-			{
-				Directory.SetCurrentDirectory(dir);
-				Register register = new Register(files1, files2);
-				Assert.Equal(files1.Skip(1), register.FileSetOne);
-				Assert.Equal(files2.Take(3), register.FileSetTwo);
-			}
-			finally
-			{
-				Directory.SetCurrentDirectory(cwd);
-			}
+			Directory.SetCurrentDirectory(dir);	// Register writes its pairs to a file there
+
+			Register register = new Register(files1, files2);
+			Assert.Equal(files1.Skip(1), register.FileSetOne);
+			Assert.Equal(files2.Take(3), register.FileSetTwo);
 		}
 
 		[Fact]

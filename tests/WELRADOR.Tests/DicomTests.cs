@@ -8,21 +8,11 @@ using Xunit;
 
 namespace DORLELIO.CT.WELRADOR.Tests
 {
-	public class DicomTests : IDisposable
+	public class DicomTests : TempFolder
 	{
-		private readonly string dir = Path.Combine(Path.GetTempPath(), "welrador-dicom-" + Guid.NewGuid().ToString("N"));
-
-		public DicomTests() { Directory.CreateDirectory(dir); }
-		public void Dispose() { Directory.Delete(dir, true); }
-
 		private static MetaData Parse(string path, bool loadPixelData = false)
 		{
-			using (FileStream s = File.OpenRead(path))
-			{
-				DICOMParser parser = new DICOMParser();
-				parser.ParseStream(s, loadPixelData, false, true);
-				return parser.DataSet;
-			}
+			return DicomFile.Parse(path, loadPixelData);
 		}
 
 		private static ushort[] Pixels(Dicom.Image image, int count)

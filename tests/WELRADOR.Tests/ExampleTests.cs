@@ -5,11 +5,8 @@ using Xunit;
 
 namespace DORLELIO.CT.WELRADOR.Tests
 {
-	public class ExampleTests : IDisposable
+	public class ExampleTests : TempFolder
 	{
-		private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "welrador-example-" + Guid.NewGuid().ToString("N"))).FullName;
-
-		public void Dispose() { Directory.Delete(dir, true); }
 
 		private static string Run(string folder)
 		{

@@ -8,8 +8,10 @@ using Xunit;
 
 namespace DORLELIO.CT.WELRADOR.Tests
 {
-	public class ImageSourceTests
+	public class ImageSourceTests : TempFolder
 	{
+		public ImageSourceTests() : base(true) { }
+
 		private static ushort[] Slice(IImageSource source, int mode, int frame)
 		{
 			source.Refresh(mode, frame);
@@ -21,29 +23,17 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		}
 
 		// Two series of 4 rows x 6 columns; slice z's pixel (x, y) is 1000 z + 6 y + x.
-		private static DicomManager LoadTwoSeries()
+		private DicomManager LoadTwoSeries()
 		{
-			string cwd = Directory.GetCurrentDirectory();
-			string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
-			try
+			string[] lines = new string[6];
+			for (int i = 0; i < 5; i++)
 			{
-				string[] lines = new string[6];
-				for (int i = 0; i < 5; i++)
-				{
-					string path = Path.Combine(dir, i + ".dcm");
-					DicomFile.Slice(4, 6, i, i * 5, i < 3 ? 1000 * i : 1000 * (i - 3)).Save(path);
-					lines[i < 3 ? i : i + 1] = path;
-				}
-				lines[3] = "#";
-				File.WriteAllLines(Path.Combine(dir, "imageToLoad.txt"), lines);
-				Directory.SetCurrentDirectory(dir);
-				return new DicomManager();
+				lines[i < 3 ? i : i + 1] = Path.Combine(dir, i + ".dcm");
+				DicomFile.Slice(4, 6, i, i * 5, i < 3 ? 1000 * i : 1000 * (i - 3)).Save(lines[i < 3 ? i : i + 1]);
 			}
-			finally
-			{
-				Directory.SetCurrentDirectory(cwd);
-				Directory.Delete(dir, true);
-			}
+			lines[3] = "#";
+			File.WriteAllLines("imageToLoad.txt", lines);
+			return new DicomManager();
 		}
 
 		[Fact]

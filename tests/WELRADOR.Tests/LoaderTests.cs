@@ -10,18 +10,9 @@ using Xunit;
 
 namespace DORLELIO.CT.WELRADOR.Tests
 {
-	public class LoaderTests : IDisposable
+	public class LoaderTests : TempFolder
 	{
-		private readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "welrador-loader-" + Guid.NewGuid().ToString("N"))).FullName;
-		private readonly string cwd = Directory.GetCurrentDirectory();
-
-		public LoaderTests() { Directory.SetCurrentDirectory(dir); }
-
-		public void Dispose()
-		{
-			Directory.SetCurrentDirectory(cwd);
-			Directory.Delete(dir, true);
-		}
+		public LoaderTests() : base(true) { }
 
 		private static ushort Pixel(int z, int y, int x) { return (ushort)(1000 * z + y * 6 + x); }
 

@@ -6,8 +6,10 @@ using Xunit;
 
 namespace DORLELIO.CT.WELRADOR.Tests
 {
-	public class UtilityTests
+	public class UtilityTests : TempFolder
 	{
+		public UtilityTests() : base(true) { }
+
 		[Fact]
 		public void PollyFill2DFillsTheOutline()
 		{
@@ -104,21 +106,10 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		[Fact]
 		public void ImageListReadsSetsSeparatedByHash()
 		{
-			string cwd = Directory.GetCurrentDirectory();
-			string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
-			try
-			{
-				Directory.SetCurrentDirectory(dir);
-				Assert.Null(Read.ImageList());
-				File.WriteAllLines("imageToLoad.txt", new[] { "a1", "a2", "# next", "", "b1" });
-				string[][] sets = Read.ImageList();
-				Assert.Equal(new[] { new[] { "a1", "a2" }, new[] { "b1" } }, sets);
-			}
-			finally
-			{
-				Directory.SetCurrentDirectory(cwd);
-				Directory.Delete(dir, true);
-			}
+			Assert.Null(Read.ImageList());
+			File.WriteAllLines("imageToLoad.txt", new[] { "a1", "a2", "# next", "", "b1" });
+			string[][] sets = Read.ImageList();
+			Assert.Equal(new[] { new[] { "a1", "a2" }, new[] { "b1" } }, sets);
 		}
 
 		[Fact]
