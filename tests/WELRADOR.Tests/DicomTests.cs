@@ -29,14 +29,15 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		public void ParseGivesTheFilesValues(string transferSyntax)
 		{
 			string path = Path.Combine(dir, "a.dcm");
-			DicomFile.Slice(4, 6, 9, -12.5, 100).Save(path, transferSyntax);
+			DicomFile.Slice(4, 6, 9, -12.5, 100).Add(0x00080005, "CS", "ISO_IR 100")
+				.Add(0x00100010, "PN", new byte[] { (byte)'D', 0xF6, (byte)'e', (byte)'^', (byte)'J', (byte)'o' }).Save(path, transferSyntax);
 
 			MetaData ds = Parse(path);
 
+			Assert.Equal("D\u00F6e^Jo", Modules.GetPatientsName(ds));
 			Assert.Equal(4, Modules.GetRows(ds));
 			Assert.Equal(6, Modules.GetColumns(ds));
 			Assert.Equal(new[] { 0.5, 0.75 }, Modules.GetPixelSpacing(ds));
-			Assert.Equal("Doe^Jane", Modules.GetPatientsName(ds));
 			Assert.Equal(-12.5, Modules.GetSliceLocation(ds));
 			Assert.Equal(new[] { -125, -125, -12.5 }, Modules.GetImagePositionPatient(ds));
 			Assert.Equal(-1024, Modules.GetRescaleIntercept(ds));
