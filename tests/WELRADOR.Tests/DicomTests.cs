@@ -10,11 +10,6 @@ namespace DORLELIO.CT.WELRADOR.Tests
 {
 	public class DicomTests : TempFolder
 	{
-		private static MetaData Parse(string path, bool loadPixelData = false)
-		{
-			return DicomFile.Parse(path, loadPixelData);
-		}
-
 		private static ushort[] Pixels(Dicom.Image image, int count)
 		{
 			short[] values = new short[count];
@@ -32,7 +27,7 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			DicomFile.Slice(4, 6, 9, -12.5, 100).Add(0x00080005, "CS", "ISO_IR 100")
 				.Add(0x00100010, "PN", new byte[] { (byte)'D', 0xF6, (byte)'e', (byte)'^', (byte)'J', (byte)'o' }).Save(path, transferSyntax);
 
-			MetaData ds = Parse(path);
+			MetaData ds = DicomFile.Parse(path, false);
 
 			Assert.Equal("D\u00F6e^Jo", Modules.GetPatientsName(ds));
 			Assert.Equal(4, Modules.GetRows(ds));
@@ -65,8 +60,8 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			string path = Path.Combine(dir, "a.dcm"), copy = Path.Combine(dir, "b.dcm");
 			DicomFile.Slice(4, 6, 9, -12.5, 100).Save(path);
 
-			new DICOMWriter().SaveMetaDataAs(copy, Parse(path, true));
-			MetaData ds = Parse(copy);
+			new DICOMWriter().SaveMetaDataAs(copy, DicomFile.Parse(path, true));
+			MetaData ds = DicomFile.Parse(copy, false);
 
 			Assert.Equal("Doe^Jane", Modules.GetPatientsName(ds));
 			Assert.Equal(-12.5, Modules.GetSliceLocation(ds));
