@@ -117,13 +117,13 @@ namespace DORLELIO.CT.WELRADOR.Controls
       #region public void Increment(int v)
       public void Increment(int v)
          {
-         if ((position + 1) > maximum)
+         if ((position + v) > maximum)
             {
             position = maximum;
             }
          else
             {
-            position += 1;
+            position += v;
             }
          Graphics graph = Graphics.FromHwnd(Handle);
          Render(graph);

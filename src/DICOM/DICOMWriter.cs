@@ -70,8 +70,9 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 				}
 		    
 				// The meta header is taken from the group 2 tags after the group length element,
-				// which is recomputed below.
+				// which is recomputed below; its transfer syntax UID names the syntax written.
 				MetaData mhdr = dataSet.GetRange(0x20001, 0x2FFFF);
+				mhdr.Set(DicomDictionary.TRANSFER_SYNTAX_UID, tsnNew.ToString());
 				StreamWriter wtr = new StreamWriter(stm, 
 					TransferSyntax.WellKnownTSNs.ExplicitVrLittleEndian);
 				wtr.EmitExpliciteSequenceLength = false;

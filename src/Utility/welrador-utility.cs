@@ -107,10 +107,10 @@ namespace DORLELIO.CT.WELRADOR.Utility
 				// (6,8) the length is 10, so 11 points are used.
 				int pntsNeeded 					= (int)(Utility.Math.Distance(xvals[ i1 ],yvals[ i1 ],xvals[ i2 ],yvals[ i2 ])+0.5)+1;
 				double angle 					= System.Math.Atan(1.0*slope);
-				Int32[] x 		   				= Array.Indgen(pntsNeeded+1);
-				// Centres the offsets on zero. Indgen(12) gives 0..11, which becomes -5..6, and
-				// only the first 11 offsets are used.
-				for(int i=0; i<x.Length; i++) { x[i] 	= x[i]-pntsNeeded/2; }
+				// Centres the offsets on zero: 11 points give -5..5 and 6 points give -2.5..2.5, so
+				// the first and last points fall on the segment's ends.
+				double[] x 		   				= new double[pntsNeeded];
+				for(int i=0; i<x.Length; i++) { x[i] 	= i-(pntsNeeded-1)/2.0; }
 				// Points are laid out along the segment's angle around its midpoint. For (0,0) to
 				// (6,8) the midpoint is (3,4) and cos=0.6, sin=0.8, so offset -5 maps to (0,0).
 				double X1 						= (xvals[ i1 ] + xvals[ i2 ])/2.0;

@@ -68,5 +68,26 @@ namespace DORLELIO.CT.WELRADOR.Tests
 
 			Assert.Equal(new object[] { "Title:One", "Selected:False", "ImageIndex:-1" }, seen);
 		}
+
+		[Fact]
+		public void ProgressBarIncrementsByTheStepUpToTheMaximum()
+		{
+			SolidProgressBar bar = new SolidProgressBar();
+			bar.Size = new System.Drawing.Size(202, 10);
+			bar.Maximum = 10;
+			System.Func<int> drawn = () =>
+			{
+				System.Drawing.Bitmap image = new System.Drawing.Bitmap(202, 10);
+				bar.DrawToBitmap(image, new System.Drawing.Rectangle(0, 0, 202, 10));
+				return System.Linq.Enumerable.Count(System.Linq.Enumerable.Range(0, 202), x => image.GetPixel(x, 5).ToArgb() == bar.BarColor.ToArgb());
+			};
+
+			for (int i = 0; i < 4; i++)
+				bar.Increment();
+			bar.Increment(3);
+			Assert.Equal(140, drawn());
+			bar.Increment(5);
+			Assert.Equal(200, drawn());
+		}
 	}
 }

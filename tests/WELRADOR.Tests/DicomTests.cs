@@ -54,11 +54,13 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			image.Dispose();
 		}
 
-		[Fact]
-		public void SavedDataSetParsesToTheSameValues()
+		[Theory]
+		[InlineData(DicomFile.Explicit)]
+		[InlineData(DicomFile.Implicit)]
+		public void SavedDataSetParsesToTheSameValues(string transferSyntax)
 		{
 			string path = Path.Combine(dir, "a.dcm"), copy = Path.Combine(dir, "b.dcm");
-			DicomFile.Slice(4, 6, 9, -12.5, 100).Save(path);
+			DicomFile.Slice(4, 6, 9, -12.5, 100).Save(path, transferSyntax);
 
 			new DICOMWriter().SaveMetaDataAs(copy, DicomFile.Parse(path, true));
 			MetaData ds = DicomFile.Parse(copy, false);

@@ -23,6 +23,7 @@ namespace DORLELIO.CT.WELRADOR.Tests
 					Assert.Equal(1, mask[x, y]);
 			Assert.Equal(0, mask[0, 0]);
 			Assert.Equal(0, mask[35, 15]);
+			Assert.Equal(21 * 7, mask.Cast<byte>().Count(v => v == 1));
 			Assert.Null(Matrix.PollyFill2D(xs.Take(9).ToArray(), ys.Take(9).ToArray(), 40, 20));
 		}
 
