@@ -80,9 +80,11 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				}
 
 				// sort the images by InstanceNUmber (0020,0013)
+				double[] locationOrder = (double[])iImageNumber.Clone();
+				double[] timeOrder = (double[])iImageNumber.Clone();
 				Array.Sort(this.iImageNumber,this.iFiles);
-				Array.Sort(this.SliceLocation, this.iFiles);
-				Array.Sort(this.ImageTime, this.iFiles);
+				Array.Sort(locationOrder, this.iSliceLocation);
+				Array.Sort(timeOrder, this.iImageTime);
 						
 				//check patient position
 				System.Text.RegularExpressions.Regex tempRe = new System.Text.RegularExpressions.Regex("FFS");

@@ -455,7 +455,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
       iStudyDescription = Modules.GetStudyDescription(first.MetaData);
 	    iSeriesDescription = Modules.GetSeriesDescription(first.MetaData);
 	    DateTime aqDate = Modules.GetAcquisitionDate(first.MetaData);
-	    iAcquisitionDate = Convert.ToInt32(aqDate.Year.ToString()+aqDate.Month.ToString()+aqDate.Day.ToString());
+	    iAcquisitionDate = Convert.ToInt32(aqDate.ToString("yyyyMMdd"));
 	    iAcquisitionTime = 0;
 	    iStudyID = Modules.GetStudyID(first.MetaData);
       iSeriesID = Modules.GetSeriesNumber(first.MetaData).ToString();
@@ -503,7 +503,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 		    _imageZPosition[iZsize - 1 - num] = Modules.GetImagePositionPatient(current.MetaData)[2];
 		    iImageTime[iZsize-1-num] = Modules.GetContentTime(current.MetaData).Second;
 			_rescaleInterceptSlicewise[iZsize-1-num] = Modules.GetRescaleInterceptSlicewise(current.MetaData);
-			_rescaleSlopeSlicewise[iZsize-1-num] = 1.1;
+			_rescaleSlopeSlicewise[iZsize-1-num] = Modules.GetRescaleSlopeSlicewise(current.MetaData);
 
 		    IntPtr ptr=System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(iData, (iZsize-1-num)*iXsize*iYsize);
 		    IntPtr src = current.Lock();

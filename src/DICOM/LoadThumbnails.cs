@@ -31,6 +31,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             iCurrentFrame = 0;
             iZsize = files.Length;
             iData = new ushort[64, 64, iZsize];
+            cf = new int[64, 64, iZsize];
             foreach (String file in files)
             {
                 f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
@@ -154,7 +155,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                                 {
                                     try
                                     {
-                                        iData[rowNum, colNum, iCurrentFrame] = (ushort)f.ReadByte() ;
+                                        cf[rowNum, colNum, iCurrentFrame] = iData[rowNum, colNum, iCurrentFrame] = (ushort)f.ReadByte() ;
                                     }
                                     catch(Exception e)
                                     {

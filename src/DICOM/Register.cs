@@ -55,6 +55,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
 
 			if (firstAhead) {
 				minDiff = Math.Abs(tpDataset1 - tpDataset2);
+				lower1 = files1.Length - 1;
 				for (int j = 1; j < files1.Length; j++) {
 					tpDataset1 = GetTablePosition(files1[j]);
 					diff = Math.Abs(tpDataset1 - tpDataset2);
@@ -74,6 +75,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
 				}
 			} else if (secondAhead) {
 				minDiff = Math.Abs(tpDataset1 - tpDataset2);
+				lower2 = files2.Length - 1;
 				for (int j = 1; j < files2.Length; j++) {
 					tpDataset2 = GetTablePosition(files2[j]);
 					diff = Math.Abs(tpDataset1 - tpDataset2);

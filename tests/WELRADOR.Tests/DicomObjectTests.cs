@@ -84,6 +84,8 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Assert.Equal(Pixel(0, 2, 5, 6), fromVolume.Data[1, 2, 5]);
 			Assert.Equal(3, fromVolume.Increment);
 			Assert.Equal("Doe^Jane", fromVolume.PatientName);
+			Assert.Equal(20260103, fromVolume.AcquisitionDate);
+			Assert.Equal(new[] { 1.0, 1 }, fromVolume.RescaleSlopeSlicewise);
 
 			string ics = Path.Combine(dir, "v.ics"), ids = Path.Combine(dir, "v.ids");
 			File.WriteAllLines(ics, new[] { "layout\tsizes\t16\t3\t2\t2", "parameter\tscale\t1\t0.5\t0.75\t2", "history\tpatient\tRoe" });
@@ -118,8 +120,9 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Assert.Equal(files.Reverse(), byInfo.Files);
 			Assert.Equal("20260102", byInfo.StudyDate);
 
-			ArchiveDICOM byName = new ArchiveDICOM(files.Concat(new[] { derived }).Reverse().ToArray());
+			ArchiveDICOM byName = new ArchiveDICOM(new[] { files[1], derived, files[2], files[0] });
 			Assert.Equal(files.Reverse(), byName.Files);
+			Assert.Equal(new[] { 10.0, 5, 0 }, byName.SliceLocation);
 		}
 
 		[Fact]
@@ -134,6 +137,11 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Register register = new Register(files1, files2);
 			Assert.Equal(files1.Skip(1), register.FileSetOne);
 			Assert.Equal(files2.Take(3), register.FileSetTwo);
+
+			string[] files3 = DicomFile.Series(Directory.CreateDirectory(Path.Combine(dir, "three")).FullName, 2, 2, 2, i => -5 * i - 15);
+			Register lastOne = new Register(files1, files3), lastTwo = new Register(files3, files1);
+			Assert.Equal(new[] { files1[3], files3[0] }, lastOne.FileSetOne.Concat(lastOne.FileSetTwo));
+			Assert.Equal(new[] { files3[0], files1[3] }, lastTwo.FileSetOne.Concat(lastTwo.FileSetTwo));
 		}
 
 		[Fact]
@@ -148,6 +156,7 @@ namespace DORLELIO.CT.WELRADOR.Tests
 
 			Assert.Equal(5 * 3 + 9, thumbnails.Data[5, 9, 1]);
 			Assert.Equal(9 * 3 + 5, thumbnails.Data[9, 5, 0]);
+			Assert.Equal(5 * 3 + 9, thumbnails.getCurrFrameValue[5, 9, 1]);
 		}
 
 		private static byte[] Records(params DicomFile[] records)
