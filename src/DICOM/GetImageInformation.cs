@@ -256,7 +256,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					case ((0x0008 << 16) | 0x0008):
 						//image type
 						string imageType = GetString(elementLength);
-						iSImageType = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSImageType, imageType);
+						// a record that is not taken leaves index == imageNumber, so its values are skipped
+						imageNumber = index;
 						Regex pattern = new Regex(".*AXIAL.*");
 						if (pattern.IsMatch(imageType) == true)
 						{
@@ -296,6 +297,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 								}
 							}
 						}
+						if (index != imageNumber)
+							iSImageType = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSImageType, imageType);
 						break;
 						
 					default:

@@ -82,6 +82,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				return(null);
 			}
 			_folder = new DicomFolderStructure();
+			_images.Clear();
+			_patientPosition = "";
 			iDirectory = directory.FullName;
             
 			Console.WriteLine("Directory being read: " + directory.FullName);

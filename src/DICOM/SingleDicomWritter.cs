@@ -716,6 +716,18 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 					}
 
+					case 0x00100020:
+					{
+						ChangeField(patientID);
+						break;
+					}
+
+					case 0x00080090:
+					{
+						ChangeField(referingPhysician);
+						break;
+					}
+
 					case 0x00200013:
 					{
 						ChangeField(_imageNumber);
@@ -892,9 +904,20 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 			x >>= 8;
 
-			// The new length goes into the two bytes after the VR, low byte first.
-			vrB2 = (byte)skunk;
-			vrB3 = (byte)x;
+			// The new length goes into the two bytes after the VR, low byte first; without a VR
+			// the four bytes are the length itself.
+			if (vr == IMPLICIT_VR)
+			{
+				vrB0 = (byte)skunk;
+				vrB1 = (byte)x;
+				vrB2 = 0;
+				vrB3 = 0;
+			}
+			else
+			{
+				vrB2 = (byte)skunk;
+				vrB3 = (byte)x;
+			}
 
 			w.WriteByte(gwB0);w.WriteByte(gwB1);w.WriteByte(ewB0);w.WriteByte(ewB1);
 			w.WriteByte(vrB0);w.WriteByte(vrB1);w.WriteByte(vrB2);w.WriteByte(vrB3);

@@ -53,25 +53,34 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		public void SingleDicomWritterWritesADerivedSeries()
 		{
 			string source = Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "S120")).FullName, "im1");
-			DicomFile.Slice(2, 2, 1, 0, 40).Add(0x0020000E, "UI", "1.2.840.10008.5.1.4.12345.5678").Save(source);
+			DicomFile slice = DicomFile.Slice(2, 2, 1, 0, 40).Add(0x0020000E, "UI", "1.2.840.10008.5.1.4.12345.5678").Add(0x00080090, "PN", "Who^Doc");
+			slice.Save(source);
+			slice.Save(source.Replace("im1", "im2"), DicomFile.Implicit);
 
 			SingleDicomWritter writer = new SingleDicomWritter();
 			Assert.True(writer.CreateSeries(source));
 			Assert.Equal("13", writer.SeriesNumber);
 			Assert.Equal("1.2.840.10008.5.1.0.00000.0001", writer.SeriesInstanceUID);
 			writer.PatientName = "Roe^Rick";
-			writer.Write(source);
-
-			MetaData copy = DicomFile.Parse(Path.Combine(dir, "S130", "im1"), true);
-			MetaData original = DicomFile.Parse(source, true);
-			Assert.Equal("Roe^Rick", Modules.GetPatientsName(copy));
-			Assert.Equal(13, Modules.GetSeriesNumber(copy));
-			Assert.Equal(writer.SeriesInstanceUID, new GetAcquisitionInfo(Path.Combine(dir, "S130", "im1")).SeriesInstanceUID);
-			Assert.Equal(Modules.GetSopInstanceUid(original), Modules.GetSopInstanceUid(copy));
-			byte[] pixels, originalPixels;
-			copy.Get(DicomDictionary.PIXEL_DATA, out pixels);
-			original.Get(DicomDictionary.PIXEL_DATA, out originalPixels);
-			Assert.Equal(originalPixels, pixels);
+			writer.PatientID = "P999";
+			writer.ReferingPhysician = "Roe^Anna";
+			foreach (string name in new[] { "im1", "im2" })
+			{
+				writer.Write(Path.Combine(dir, "S120", name));
+				MetaData copy = DicomFile.Parse(Path.Combine(dir, "S130", name), true);
+				MetaData original = DicomFile.Parse(Path.Combine(dir, "S120", name), true);
+				GetAcquisitionInfo info = new GetAcquisitionInfo(Path.Combine(dir, "S130", name));
+				Assert.Equal("Roe^Rick", Modules.GetPatientsName(copy));
+				Assert.Equal("P999", info.PatientID);
+				Assert.Contains("Roe^Anna", File.ReadAllText(Path.Combine(dir, "S130", name)));
+				Assert.Equal(13, Modules.GetSeriesNumber(copy));
+				Assert.Equal(writer.SeriesInstanceUID, info.SeriesInstanceUID);
+				Assert.Equal(Modules.GetSopInstanceUid(original), Modules.GetSopInstanceUid(copy));
+				byte[] pixels, originalPixels;
+				copy.Get(DicomDictionary.PIXEL_DATA, out pixels);
+				original.Get(DicomDictionary.PIXEL_DATA, out originalPixels);
+				Assert.Equal(originalPixels, pixels);
+			}
 
 			DicomFile.Slice(2, 2, 1, 0, 40).Add(0x0020000E, "UI", "1.2.3.4").Save(source);
 			SingleDicomWritter asked = new SingleDicomWritter();

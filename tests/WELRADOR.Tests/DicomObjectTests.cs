@@ -177,13 +177,16 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			string[] files = DicomFile.Series(dir, 3, 2, 2, i => 5 * i);
 			string dirfile = Path.Combine(dir, "DIRFILE");
 			new DicomFile().Add(0x00041220, "SQ", Records(
-				ImageRecord(Path.GetFileName(files[2]), 3, 10), ImageRecord(Path.GetFileName(files[0]), 1, 0), ImageRecord(Path.GetFileName(files[1]), 2, 5)))
+				ImageRecord(Path.GetFileName(files[2]), 3, 10), ImageRecord("scout", 7, 99).Add(0x00080008, "CS", "ORIGINAL\\PRIMARY\\LOCALIZER"),
+				ImageRecord(Path.GetFileName(files[0]), 1, 0), ImageRecord(Path.GetFileName(files[1]), 2, 5)))
 				.Save(dirfile);
 
 			getImageInformation info = new getImageInformation(dirfile);
 			Assert.Equal(3, info.Length);
 			Assert.Equal(files.Reverse(), info.Files);
 			Assert.Equal(new[] { "10", "5", "0" }, info.SliceLocationsString.Select(s => s.Trim()));
+			Assert.Equal(new[] { "101530", "101520", "101510" }, info.ImageTimeString);
+			Assert.Equal(3, info.ImageTypesString.Length);
 
 			Directory.CreateDirectory(Path.Combine(dir, "S1"));
 			File.Copy(dirfile, Path.Combine(dir, "S1", "DIRFILE"));

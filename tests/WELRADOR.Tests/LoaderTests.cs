@@ -106,11 +106,14 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			string[] files = DicomFile.Series(dir, 3, 2, 2, i => 5 * i);
 			File.WriteAllText(Path.Combine(dir, "notes.txt"), "not an image");
 
-			DicomFolderStructure folder = new ReadDicomFolder().Read(dir);
+			ReadDicomFolder reader = new ReadDicomFolder();
+			DicomFolderStructure folder = reader.Read(dir);
 
 			Assert.Equal(files.Reverse(), folder.Images.Cast<ImageLevelStructure>().Select(i => i.Path));
 			Assert.Equal("Doe^Jane", folder.PatientName);
 			Assert.True(File.Exists(Path.Combine("System", "ImageTypes.txt")));
+			string[] other = DicomFile.Series(Directory.CreateDirectory(Path.Combine(dir, "b")).FullName, 2, 2, 2, i => 5 * i);
+			Assert.Equal(other.Reverse(), reader.Read(Path.Combine(dir, "b")).Images.Cast<ImageLevelStructure>().Select(i => i.Path));
 		}
 
 		[Fact]
