@@ -261,7 +261,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						Regex pattern = new Regex(".*AXIAL.*");
 						if (pattern.IsMatch(imageType) == true)
 						{
-							imageNumber = index;
 							index++;
 							iImageNumber = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iImageNumber, 0.0);
 							iSSliceLocation = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSSliceLocation, (String) null);
@@ -274,7 +273,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 							pattern = new Regex(".*MPR.*");
 							if (pattern.IsMatch(imageType) == true)
 							{
-								imageNumber = index;
 								index++;
 								iImageNumber = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iImageNumber, 0.0);
 								iSSliceLocation = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSSliceLocation, (String) null);
@@ -287,7 +285,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 								pattern = new Regex(".*IMAGE ADDITION.*");
 								if (pattern.IsMatch(imageType) == true)
 								{
-									imageNumber = index;
 									index++;
 									iImageNumber = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iImageNumber, 0.0);
 									iSSliceLocation = DORLELIO.CT.WELRADOR.Utility.Array.AppendToArray(iSSliceLocation, (String) null);
