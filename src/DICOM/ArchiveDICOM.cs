@@ -164,9 +164,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				switch (currentTag)
 				{
 					case 0x00020000 :		// meta length group tag found
-						int metaLen = GetInt();		// get length of meta data
-						location += metaLen;		// move location past meta data
-						f.Position = location;
+						int metaLen = GetInt();		// get length of meta data; its elements follow
 						break;
 
 					case 0x00020010 :		// Transfer Systax UID
@@ -231,7 +229,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 					case 0x00540081:	// (0054,0081)
 					{
-						GetInt();
+						GetShort();
 						break;
 					}
 

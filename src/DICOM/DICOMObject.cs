@@ -631,10 +631,10 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             default:
               break;
             case "SCALE":
-              iDelx = Convert.ToDouble(parms[3]);
-              iDely = Convert.ToDouble(parms[4]);
-              iDelz = Convert.ToDouble(parms[5]);
-              iIncrement = Convert.ToDouble(parms[5]);
+              iDelx = Convert.ToDouble(parms[3], CultureInfo.InvariantCulture);
+              iDely = Convert.ToDouble(parms[4], CultureInfo.InvariantCulture);
+              iDelz = Convert.ToDouble(parms[5], CultureInfo.InvariantCulture);
+              iIncrement = Convert.ToDouble(parms[5], CultureInfo.InvariantCulture);
               break;
           }
           break;
@@ -1059,6 +1059,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
     while (pos < length)
     {
       int count = f.Read(buf, pos, length - pos);
+      if (count <= 0) throw new IOException("unexpected EOF");
       pos += count;
     }
     location += length;
@@ -1136,6 +1137,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
       case 20311: // OW
       case 21329: // SQ
       case 21838: // UN
+      case 21844: // UT
         // Explicit VR with 32-bit length
         if (b2 == 0 || b3 == 0)
           return GetInt();
@@ -1166,7 +1168,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
       case 21833: // UI
       case 21836: // UL
       case 21843: // US
-      case 21844: // UT
         // Explicit VR with 16-bit length
         if (littleEndian)
           return (b3 << 8) + b2;
@@ -1305,8 +1306,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				{
 					case 0x00020000: // Header
 						int metaLength = GetInt();
-						location += metaLength;
-						f.Position = location;
 					  break;
 
 					case 0x00020010: // Transfer Syntax UID
@@ -1390,13 +1389,13 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 					case 0x00281052: // Rescale Intercept
 					  String s = GetString(elementLength);
-					  _rescaleIntercept = (int)System.Convert.ToDouble(s);
+					  _rescaleIntercept = (int)System.Convert.ToDouble(s, CultureInfo.InvariantCulture);
 					  _rescaleInterceptSlicewise[iCurrentFrame] = stringToDouble(s);
 						break;
 
 					case 0x00281053: // Rescale Slope
 					  String rS = GetString(elementLength);
-				    _rescaleSlope = System.Convert.ToDouble(rS);
+				    _rescaleSlope = System.Convert.ToDouble(rS, CultureInfo.InvariantCulture);
 					  _rescaleSlopeSlicewise[iCurrentFrame] = stringToDouble(rS);
 					  break; 
 
@@ -1445,7 +1444,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 		  			break;
 
 					case 0x00540081: // Number of Slices
-						GetInt();
+						GetShort();
 						break;
 
 					case 0x00180060 when all: // KVP

@@ -224,13 +224,13 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case 0x5549: // UI
 				case 0x554C: // UL
 				case 0x5553: // US
-				case 0x5554: // UT
 					break;
 				// The following can have a 32-bit length
 				case 0x4F42: // OB
 				case 0x4F57: // OW
 				case 0x5351: // SQ
 				case 0x554E: // UN
+				case 0x5554: // UT
 					if (b2==0 || b3==0)
 						return GetInt();
 					this.vr = IMPLICIT_VR;
@@ -274,7 +274,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			double d = 0;
 			try
 			{
-				d = Double.Parse(s);
+				d = Double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch (FormatException )
 			{
@@ -484,9 +484,11 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						
 					case (0x0020 << 16) | 0x0032:
 						string pos = GetString(elementLength);
+						if (pos == "")
+							break;
 						string[] values1 = pos.Split("\\".ToCharArray());
 						for (int i= 0; i < 3; i++)
-							this.iImagePostion[i] = (float)(Convert.ToDouble(values1[i]));
+							this.iImagePostion[i] = (float)(Convert.ToDouble(values1[i], System.Globalization.CultureInfo.InvariantCulture));
 						break;
 
 					case (0x0020 << 16) | 0x0037: // Image Orientation
@@ -495,7 +497,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 							break;
 						string[] values2 = angles.Split("\\".ToCharArray());
 						for (int i = 0; i < 6; i++)
-							this.iImageOrientation[i] = (float)(Convert.ToDouble(values2[i]));
+							this.iImageOrientation[i] = (float)(Convert.ToDouble(values2[i], System.Globalization.CultureInfo.InvariantCulture));
 						break;
 
 					case (0x0018 << 16) | 0x0060: // KVP
@@ -509,12 +511,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case (0x0054 << 16) | 0x0081:	/* number of slices */
-						GetInt();
+						GetShort();
 						break;
 
 					case (0x0018 << 16) | 0x1130:	/* table height */
 						string table_Height = GetString(elementLength);
-						this._tableHeight = (float) System.Convert.ToDouble(table_Height);
+						this._tableHeight = (float) System.Convert.ToDouble(table_Height, System.Globalization.CultureInfo.InvariantCulture);
 						break;
 
 					case (0x7F88 << 16) | 0x0010:

@@ -119,12 +119,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                 case 21833:  //UI
                 case 21836:  //UL
                 case 21843:  //US
-                case 21844:  //UT
                     break;
                 // The following VRs can have a 32-bit length
                 case 20290:  //OB
                 case 20311:  //OW
                 case 21838:  //UN
+                case 21844:  //UT
                     if (b2 == 0 || b3 == 0)
                         return GetInt();
                     this.vr = IMPLICIT_VR;

@@ -355,6 +355,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                 case 0x4F57: // 'OW'
                 case 0x5351: // 'SQ'
                 case 0x554E: // 'UN'
+                case 0x5554: // 'UT' unlimited text
                     if(b2 == 0 || b3 == 0) 
                         return GetInt();
                     vr = IMPLICIT_VR;
@@ -387,7 +388,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                 case 0x5549: // 'UI' unique ID
                 case 0x554C: // 'UL' unsigned long
                 case 0x5553: // 'US' unsigned short
-                case 0x5554: // 'UT' unlimited text
                     if (littleEndian)
                         return (b3<<8) + b2;
                     else
@@ -532,8 +532,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         {
                             Console.WriteLine("No. Bytes in DICOM File Meta Information is " + fileMetaInformationGroupLength.ToString());
                         }
-                        location += fileMetaInformationGroupLength;
-                        f.Position = location;
                         break;
 
                     case 0x00020010:     // Transfer Syntax UID
@@ -630,7 +628,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         break;
 
                     case 0x00540081:     // number of slices
-                        GetInt();
+                        GetShort();
                         break;
 
                     case 0x7FE00010:     // 7fe0 pd data
@@ -710,8 +708,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         {
                             Console.WriteLine("No. Bytes in DICOM File Meta Information is " + fileMetaInformationGroupLength.ToString() );
                         }
-                        location += fileMetaInformationGroupLength;
-                        f.Position = location;
                         break;
 
                     case 0x00020010:     // Transfer Syntax UID
@@ -793,7 +789,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         break;
 
                     case 0x00540081:     // number of slices
-                        GetInt();
+                        GetShort();
                         break;
 
                     case 0x7FE00010:     // 7fe0 pd data

@@ -289,6 +289,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case 0x4F57: // OW
 				case 0x5351: // SQ
 				case 0x554E: // UN
+				case 0x5554: // UT
 					if (b2==0 || b3==0)
 						return GetInt();
 					
@@ -320,7 +321,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case 0x5549: // UI
 				case 0x554C: // UL
 				case 0x5553: // US
-				case 0x5554: // UT
 					if (littleEndian)
 						return (b3<<8) + b2;
 					else
@@ -357,13 +357,13 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 		}
 		
 		/// <summary>
-		/// Text that is not a number gives 0.0; parsing follows the current culture's decimal
-		/// separator.
+		/// Text that is not a number gives 0.0; the decimal separator is a period, whatever the
+		/// culture.
 		/// </summary>
 		private double stringToDouble(string s) {
 			double n = 0.0;
 			try {
-				n = Double.Parse(s);
+				n = Double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 			} catch (FormatException) {
 				n = 0.0;
 			}
@@ -493,8 +493,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						n = GetInt();
 						if (debugMode)
 							Console.WriteLine("No. Bytes in DICOM File Meta Information is " + n);
-						location += n;
-						f.Position = location;
 						break;
 
 					case 0x00020010:
@@ -584,7 +582,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case 0x00540081:
-						GetInt();
+						GetShort();
 						break;
 					
 					// An empty pixel element is passed over and parsing goes on. Otherwise samples
@@ -666,8 +664,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						n = GetInt();
 						if (debugMode)
 							Console.WriteLine("No. Bytes in DICOM File Meta Information is " + n);
-						location += n;
-						f.Position = location;
 						break;
 
 					case 0x00020010:
@@ -753,7 +749,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case 0x00540081:
-						GetInt();
+						GetShort();
 						break;
 					
 					case 0x7fe00010:

@@ -218,7 +218,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case 21833: 
 				case 21836: 
 				case 21843: 
-				case 21844: 
 					
 					if (littleEndian)
 						return ((b3 << 8) + b2);
@@ -227,6 +226,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case 20290: 
 				case 20311: 
 				case 21838: 
+				case 21844: 
 					// Two reserved bytes are followed by a 32-bit length. When both are nonzero,
 					// the four bytes are taken as an implicit-VR length instead.
 					if (b2 == 0 || b3 == 0)
@@ -307,7 +307,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			double d = 0.0;
 			try
 			{
-				d = Double.Parse(s);
+				d = Double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch (System.FormatException)
 			{

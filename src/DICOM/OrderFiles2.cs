@@ -194,7 +194,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case 21833: 
 				case 21836: 
 				case 21843: 
-				case 21844: 
 					
 					if (littleEndian)
 						return ((b3 << 8) + b2);
@@ -204,6 +203,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case 20290: 
 				case 20311: 
 				case 21838: 
+				case 21844: 
 					if (b2 == 0 || b3 == 0)
 					{
 						return GetInt();
@@ -281,7 +281,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			double d = 0.0;
 			try
 			{
-				d = Double.Parse(s);
+				d = Double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch (System.FormatException)
 			{

@@ -140,6 +140,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case  0x4F42:  //OB
 				case  0x4F57:  //OW
 				case  0x554E:  //UN
+				case  0x5554:  //UT
 					if (b2==0 || b3==0)
 					{
 						return GetInt();
@@ -178,7 +179,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case  0x5549:  //UI
 				case  0x554C:  //UL
 				case  0x5553:  //US
-				case  0x5554:  //UT
 					if (littleEndian)
 					{
 						return (((b3&0xff)<<8) + (b2&0xff));

@@ -67,6 +67,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			int readn;
 			while(pos < length) {
 				readn = f.Read(bytearray, pos, length-pos);
+				if (readn <= 0)
+					throw new IOException("unexpected EOF");
 				pos += readn;
 			}
 			location += length;
@@ -154,6 +156,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case 0x4F42:				// OB
 				case 0x4F57:				// OW
 				case 0x554E:				// UN
+				case 0x5554:			// UT
 				{
 					if (b2 == 0 || b3 == 0)
 						return GetInt();
@@ -186,7 +189,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case 0x5549:			// UI
 				case 0x554C:			// UL
 				case 0x5553:			// US
-				case 0x5554:			// UT
 				{
 					if (littleEndian) 
 						return (b3<<8) + b2;
@@ -250,7 +252,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			double ret;
 			try
 			{
-				ret = double.Parse(s);
+				ret = double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch (FormatException )
 			{

@@ -155,8 +155,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                 }
                 else
                 {
-                    double fSliceLoc = Convert.ToDouble(((ImageLevelStructure)_folder.Images[0]).SliceLocation);
-                    double lSliceLoc = Convert.ToDouble(((ImageLevelStructure)_folder.Images[_folder.Images.Count - 1]).SliceLocation);
+                    double fSliceLoc = Convert.ToDouble(((ImageLevelStructure)_folder.Images[0]).SliceLocation, System.Globalization.CultureInfo.InvariantCulture);
+                    double lSliceLoc = Convert.ToDouble(((ImageLevelStructure)_folder.Images[_folder.Images.Count - 1]).SliceLocation, System.Globalization.CultureInfo.InvariantCulture);
                     Regex r = new Regex("FFS");
                     if (r.IsMatch(_patientPosition))
                     { // FFS: smaller is first (towards head)
@@ -310,6 +310,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case  0x4F57:  //OW
 				case  0x5351:  //SQ
 				case  0x554E:  //UN
+				case  0x5554:  //UT
 					if (b2==0 || b3==0)
 					{
 						return GetInt();
@@ -348,7 +349,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case  0x5549:  //UI
 				case  0x554C:  //UL
 				case  0x5553:  //US
-				case  0x5554:  //UT
 					if (littleEndian)
 					{
 						return (((b3&0xff)<<8) + (b2&0xff));
@@ -393,7 +393,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			double d = 1.0;
 			try
 			{
-				d = Convert.ToDouble(s);
+				d = Convert.ToDouble(s, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch (FormatException)
 			{
@@ -480,8 +480,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				{
 					case  0x00020000: /* Group length */
 						int length = GetInt();
-						location += length;
-						f.Position = location;
 						break;
                     case 0x00020010: // transfer syntax UID
                         string xferSyntaxUID = GetString(elementLength);
@@ -555,7 +553,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case 0x00540081:
-						int frames = GetInt();
+						int frames = GetShort();
 						break;
 
 					case 0x00080033: // image time

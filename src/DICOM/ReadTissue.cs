@@ -89,6 +89,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			int readn;
 			while(pos < length) {
 				readn = f.Read(bytearray, pos, length-pos);
+				if (readn <= 0)
+					throw new IOException("unexpected EOF");
 				pos += readn;
 			}
 			location += length;
@@ -187,6 +189,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			case 0x4F57:				// OW
 			case 0x5351:				// SQ
 			case 0x554E:				// UN
+			case 0x5554:			// UT
 			{
 				if (b2 == 0 || b3 == 0)
 					return GetInt();
@@ -219,7 +222,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			case 0x5549:			// UI
 			case 0x554C:			// UL
 			case 0x5553:			// US
-			case 0x5554:			// UT
 			{
 				if (littleEndian) 
 					return (b3<<8) + b2;
@@ -266,7 +268,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			double ret;
 			try
 			{
-				ret = Convert.ToDouble(s);
+				ret = Convert.ToDouble(s, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch (FormatException )
 			{

@@ -136,6 +136,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
 				case OB :
 				case OW :
 				case UN :
+				case UT :
 					if (b2 == 0 || b3 == 0)
 						return GetInt();
 					vr = IMPLICIT_VR;
@@ -165,7 +166,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
 				case UI :
 				case 0x554C : // UL
 				case US :
-				case UT :
 					if (!littleEndian) 
 						return  (b2<<8)  + b3;
 					else

@@ -120,7 +120,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				if(imageTime == null)
 					return 0.0;
 				else
-					return Convert.ToDouble(imageTime);
+					return Convert.ToDouble(imageTime, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			set
 			{
@@ -132,7 +132,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				}
 				// Pads the fraction to six digits: 123456.5 becomes "123456.500000", and 123456
 				// becomes "123456.000000".
-				string time = value.ToString();
+				string time = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 				string [] parts = time.Split('.');
 				if (parts.Length < 2)
 					time += "." + ZeroString(6);
@@ -459,7 +459,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				case 21833:
 				case 21836:
 				case 21843:
-				case 21844:
 					{
 						if (littleEndian)
 						{
@@ -478,6 +477,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                  case 20311:
                  case 21329:
                  case 21838:
+				case 21844:
 					{
 						if (b2 == 0 || b3 == 0)
 						{
@@ -593,7 +593,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			double dVal = 0.0;
 			try
 			{
-				dVal = double.Parse(s);
+				dVal = double.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
 			}
 			catch (FormatException)
 			{

@@ -472,7 +472,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 						double[] db_values = new double[ssr.Length];
 						for(int i=0; i < ssr.Length; ++i)
 						{
-							db_values[i] = double.Parse(ssr[i]);
+							db_values[i] = double.Parse(ssr[i], System.Globalization.CultureInfo.InvariantCulture);
 						}
 						pse.SetUnsafe(tag, db_values, (int)vr);
 						break;

@@ -389,7 +389,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 						{
 							// Lengths are .NET character counts; they equal the written byte count
 							// only because the writer encodes ASCII, one byte per character.
-							total += (uint) o.ToString().Length;
+							total += (uint) Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture).Length;
 							if (--testcount > 0)
 							{
 								total += 1; // \
@@ -398,7 +398,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 					}
 					else
 					{
-						total += (uint) mds.Item.ToString().Length;
+						total += (uint) Convert.ToString(mds.Item, System.Globalization.CultureInfo.InvariantCulture).Length;
 					}
 
 					if (total % 2 > 0)
@@ -719,7 +719,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 					{
 						foreach(object o in (Array) mds.Item)
 						{
-							string x = o.ToString();
+							string x = Convert.ToString(o, System.Globalization.CultureInfo.InvariantCulture);
 							this.Write(x);
 							m += (uint) x.Length;
 							if (--testcount > 0)
@@ -731,7 +731,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 					}
 					else
 					{
-						string x = mds.Item.ToString();
+						string x = Convert.ToString(mds.Item, System.Globalization.CultureInfo.InvariantCulture);
 						this.Write(x);
 						m += (uint) x.Length;
 					}

@@ -247,7 +247,7 @@ namespace DORLELIO.CT.WELRADOR.Definition
         public object Get (IMetaTag tag)
         {
             uint itag = this.ActualTag (tag,false);
-            if (itag==0) return null;
+            if (itag==0 || !items.ContainsKey (itag)) return null;
             return ((MDItem)items[itag]).Item;
         }
         
@@ -288,7 +288,10 @@ namespace DORLELIO.CT.WELRADOR.Definition
             if (obj==null) return false;
 
             if (obj is Array)
+            {
+                if (((Array)obj).Length==0) return false;
                 val = ((System.DateTime[])obj)[0];
+            }
             else
                 val = (System.DateTime)obj;
 
@@ -484,12 +487,12 @@ namespace DORLELIO.CT.WELRADOR.Definition
             if (obj is Array)
             {
                 if (((Array)obj).Length==0) return false;
-                // Values are parsed from their text form with en-US culture, so stored decimal
-                // strings read the same whatever the machine locale is.
-                val = double.Parse ((obj as Array).GetValue(0).ToString(), CultureInfo.CreateSpecificCulture("en-US"));
+                // Values are written to and parsed from their text form with en-US culture, so
+                // stored numbers and decimal strings read the same whatever the machine locale is.
+                val = double.Parse (Convert.ToString ((obj as Array).GetValue(0), CultureInfo.CreateSpecificCulture("en-US")), CultureInfo.CreateSpecificCulture("en-US"));
             }
             else
-                val = double.Parse (obj.ToString(), CultureInfo.CreateSpecificCulture("en-US"));
+                val = double.Parse (Convert.ToString (obj, CultureInfo.CreateSpecificCulture("en-US")), CultureInfo.CreateSpecificCulture("en-US"));
 
             return true;
         }
@@ -512,12 +515,12 @@ namespace DORLELIO.CT.WELRADOR.Definition
             {
                 val = new double[(obj as Array).Length];
                 for (int i=0; i<(obj as Array).Length; i++)
-                    val[i] = double.Parse ((obj as Array).GetValue(i).ToString(), CultureInfo.CreateSpecificCulture("en-US"));
+                    val[i] = double.Parse (Convert.ToString ((obj as Array).GetValue(i), CultureInfo.CreateSpecificCulture("en-US")), CultureInfo.CreateSpecificCulture("en-US"));
             }
             else
             {
                 val = new double[1];
-                val[0] = double.Parse (obj.ToString(), CultureInfo.CreateSpecificCulture("en-US"));
+                val[0] = double.Parse (Convert.ToString (obj, CultureInfo.CreateSpecificCulture("en-US")), CultureInfo.CreateSpecificCulture("en-US"));
             }
 
             return true;

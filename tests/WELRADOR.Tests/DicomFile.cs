@@ -59,6 +59,7 @@ namespace DORLELIO.CT.WELRADOR.Tests
 				.Add(0x0008103E, "LO", "Axial 5 mm")
 				.Add(0x00100010, "PN", "Doe^Jane")
 				.Add(0x00100020, "LO", "PID042")
+				.Add(0x00104000, "UT", new string('c', 300))
 				.Add(0x00180060, "DS", "120")
 				.Add(0x00185100, "CS", "HFS")
 				.Add(0x00200010, "SH", "77")
@@ -75,6 +76,7 @@ namespace DORLELIO.CT.WELRADOR.Tests
 				.Add(0x00280101, 12)
 				.Add(0x00281052, "DS", "-1024")
 				.Add(0x00281053, "DS", "1")
+				.Add(0x00540081, (ushort)1)
 				.Add(0x7FE00010, "OW", Words(pixels));
 		}
 
