@@ -40,8 +40,10 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					if (iFiles != null)
 					{
 						double[] newSliceDataArray = (double[])iImageNumber.Clone();
+						double[] timeOrder = (double[])iImageNumber.Clone();
 						Array.Sort(iImageNumber, iFiles);
 						Array.Sort(newSliceDataArray, iSliceLocation);
+						Array.Sort(timeOrder, iImageTime);
 
 						//check patient position
 						if (this.iPatientPosition != "")
@@ -52,6 +54,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 								if (iSliceLocation[0] > iSliceLocation[iSliceLocation.Length - 1])
 								{
 									Array.Reverse(iFiles);
+									Array.Reverse(iSliceLocation);
+									Array.Reverse(iImageTime);
 								}
 							}
 							else
@@ -59,6 +63,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 								if(iSliceLocation[0] < iSliceLocation[iSliceLocation.Length - 1])
 								{
 									Array.Reverse(iFiles);
+									Array.Reverse(iSliceLocation);
+									Array.Reverse(iImageTime);
 								}
 							}
 						}

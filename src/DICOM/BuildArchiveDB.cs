@@ -58,6 +58,15 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			if(!system.Exists)
 				system.Create();
 
+			// check to see if something was selected
+			DirectoryInfo di = new DirectoryInfo(directory);
+			// make sure this directory exists
+			if(!di.Exists)
+			{
+				Console.WriteLine(@"Directory: " + directory +" does not exist");
+				return;
+			}
+				
 			// create a folder with the node name
 			system = new DirectoryInfo("system/db/archive/"+nodeName);
 			if (!system.Exists)
@@ -66,15 +75,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			{
 				system.Delete(true);
 				system.Create();
-			}
-				
-			// check to see if something was selected
-			DirectoryInfo di = new DirectoryInfo(directory);
-			// make sure this directory exists
-			if(!di.Exists)
-			{
-				Console.WriteLine(@"Directory: " + directory +" does not exist");
-				return;
 			}
 				
 			// read the lowest sub-dir

@@ -247,9 +247,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						//image path/filename
 						string imageName = GetString(elementLength);
 						string[] filePath = imageName.Split("\\".ToCharArray());
-						imageName = Path.Combine(iDirectory, filePath[2].Trim());
+						// the first two components name the series folder, which holds this file
+						int first = Math.Min(2, filePath.Length - 1);
+						string inSeries = String.Join(Path.DirectorySeparatorChar.ToString(), filePath, first, filePath.Length - first).Trim();
+						imageName = Path.Combine(iDirectory, inSeries);
 						if (!IsInDirectory(imageName))
-							throw new IOException("Referenced file ID is outside the series directory: " + filePath[2]);
+							throw new IOException("Referenced file ID is outside the series directory: " + inSeries);
 						tempPath = imageName;
 						break;
 						

@@ -278,13 +278,9 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				GetByte();
 				GetByte();
 				GetByte();
-				// upper two bytes of delemination tag are always 0
+				// upper two bytes of delemination tag are always 0; a sequence delimiter
+				// (fffe,e0dd) ends only its sequence, and the walk goes on after it
 				elementLength = 0;
-				if (elementWord == 57565)
-				{
-					// delemination tag for SQ is (fffe,e0dd)
-					moretags = false;
-				}
 				return tag;
 			}
 			

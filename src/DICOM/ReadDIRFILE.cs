@@ -460,7 +460,9 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					{
 						string str2 = GetString(elementLength);
 						string[] strArray = str2.Split('\\');
-						str2 = Path.Combine(iDirectory, strArray[2].Trim());
+						// the first two components name the series folder, which holds this file
+						int first = Math.Min(2, strArray.Length - 1);
+						str2 = Path.Combine(iDirectory, String.Join(Path.DirectorySeparatorChar.ToString(), strArray, first, strArray.Length - first).Trim());
 						imageLevelStructure.Path = RequireInDirectory(str2);
 						break;
 					}	

@@ -107,7 +107,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
 			fileSetOne = Align(files1, lower1, upper1);
 			fileSetTwo = Align(files2, lower2, upper2);
 
-            FileInfo fi = new FileInfo("c:\\cta_register.txt");
+            FileInfo fi = new FileInfo(Path.Combine(Path.GetTempPath(), "cta_register.txt"));
             StreamWriter sw = fi.CreateText();
             for (int i = 0; i < fileSetOne.Length; i++) {
                 sw.WriteLine(fileSetOne[i]+" "+fileSetTwo[i]);
@@ -190,9 +190,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
 			int itemTag = 0xFFFE;
 			if (groupWord == itemTag) {
 				GetByte(); GetByte(); GetByte(); GetByte();
-				elementLength = 0;
-				if (elementWord == 0xE0DD)
-					moretags = false;
+				elementLength = 0;	// a sequence delimiter (FFFE,E0DD) ends only its sequence
 				return tag;
 			}
 			elementLength = GetLength();

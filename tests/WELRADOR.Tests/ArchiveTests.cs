@@ -47,6 +47,9 @@ namespace DORLELIO.CT.WELRADOR.Tests
 				"Patient=Doe^Jane=PID042=72=20260102",
 				"series=11=system/db/archive/node1/72/11-0.txt=1" }.OrderBy(l => l), node.OrderBy(l => l));
 			Assert.Equal("series=11=system/db/archive/node1/72/11-0.txt=1", node[Array.FindIndex(node, l => l.EndsWith("=72=20260102")) + 1]);
+
+			new BuildArchiveDB(Path.Combine(dir, "unmounted.node1"));
+			Assert.Equal(b1, File.ReadAllLines(Path.Combine(archive, "72", "11-0.txt")));
 		}
 
 		[Fact]

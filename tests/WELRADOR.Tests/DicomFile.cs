@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Text;
 
 namespace DORLELIO.CT.WELRADOR.Tests
@@ -13,6 +14,7 @@ namespace DORLELIO.CT.WELRADOR.Tests
 	{
 		public const string Explicit = "1.2.840.10008.1.2.1", Implicit = "1.2.840.10008.1.2";
 		private readonly SortedDictionary<uint, KeyValuePair<string, byte[]>> elements = new SortedDictionary<uint, KeyValuePair<string, byte[]>>();
+		private readonly HashSet<uint> undefinedLength = new HashSet<uint>();
 
 		public DicomFile Add(uint tag, string vr, byte[] value)
 		{
@@ -30,6 +32,15 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		public DicomFile Add(uint tag, ushort value)
 		{
 			return Add(tag, "US", BitConverter.GetBytes(value));
+		}
+
+		/// <summary>
+		/// A sequence of undefined length: the items, then a sequence delimiter.
+		/// </summary>
+		public DicomFile AddUndefinedLength(uint tag, byte[] items)
+		{
+			undefinedLength.Add(tag);
+			return Add(tag, "SQ", items.Concat(new byte[] { 0xFE, 0xFF, 0xDD, 0xE0, 0, 0, 0, 0 }).ToArray());
 		}
 
 		public static byte[] Words(ushort[] values)
@@ -102,9 +113,9 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		{
 			MemoryStream body = new MemoryStream();
 			foreach (var e in elements)
-				Write(body, e.Key, e.Value.Key, e.Value.Value, true);
+				Write(body, e.Key, e.Value.Key, e.Value.Value, true, undefinedLength.Contains(e.Key));
 			MemoryStream item = new MemoryStream();
-			Write(item, 0xFFFEE000, null, body.ToArray(), false);
+			Write(item, 0xFFFEE000, null, body.ToArray(), false, false);
 			return item.ToArray();
 		}
 
@@ -121,32 +132,33 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		public void Save(string path, string transferSyntax = Explicit)
 		{
 			MemoryStream meta = new MemoryStream();
-			Write(meta, 0x00020010, "UI", Encoding.ASCII.GetBytes(transferSyntax + (transferSyntax.Length % 2 == 1 ? "\0" : "")), true);
+			Write(meta, 0x00020010, "UI", Encoding.ASCII.GetBytes(transferSyntax + (transferSyntax.Length % 2 == 1 ? "\0" : "")), true, false);
 			using (BinaryWriter w = new BinaryWriter(File.Create(path)))
 			{
 				w.Write(new byte[128]);
 				w.Write(Encoding.ASCII.GetBytes("DICM"));
-				Write(w.BaseStream, 0x00020000, "UL", BitConverter.GetBytes((uint)meta.Length), true);
+				Write(w.BaseStream, 0x00020000, "UL", BitConverter.GetBytes((uint)meta.Length), true, false);
 				meta.WriteTo(w.BaseStream);
 				foreach (var e in elements)
-					Write(w.BaseStream, e.Key, e.Value.Key, e.Value.Value, transferSyntax != Implicit);
+					Write(w.BaseStream, e.Key, e.Value.Key, e.Value.Value, transferSyntax != Implicit, undefinedLength.Contains(e.Key));
 			}
 		}
 
-		private static void Write(Stream s, uint tag, string vr, byte[] value, bool explicitVr)
+		private static void Write(Stream s, uint tag, string vr, byte[] value, bool explicitVr, bool undefined)
 		{
 			BinaryWriter w = new BinaryWriter(s);
+			uint length = undefined ? 0xFFFFFFFF : (uint)value.Length;
 			w.Write((ushort)(tag >> 16));
 			w.Write((ushort)tag);
 			if (!explicitVr)
-				w.Write((uint)value.Length);
+				w.Write(length);
 			else
 			{
 				w.Write(Encoding.ASCII.GetBytes(vr));
 				if (vr == "OB" || vr == "OW" || vr == "SQ" || vr == "UN" || vr == "UT")
 				{
 					w.Write((ushort)0);
-					w.Write((uint)value.Length);
+					w.Write(length);
 				}
 				else
 					w.Write((ushort)value.Length);

@@ -118,6 +118,8 @@ namespace DORLELIO.CT.WELRADOR.Tests
 
 			ArchiveDICOM byInfo = new ArchiveDICOM(new DirectoryInfo(dir).GetFiles());
 			Assert.Equal(files.Reverse(), byInfo.Files);
+			Assert.Equal(new[] { 10.0, 5, 0 }, byInfo.SliceLocation);
+			Assert.Equal(new[] { 101503.0, 101502, 101501 }, byInfo.ImageTime);
 			Assert.Equal("20260102", byInfo.StudyDate);
 
 			ArchiveDICOM byName = new ArchiveDICOM(new[] { files[1], derived, files[2], files[0] });
@@ -132,7 +134,6 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			string two = Directory.CreateDirectory(Path.Combine(dir, "two")).FullName;
 			string[] files1 = DicomFile.Series(one, 4, 2, 2, i => -5 * i);
 			string[] files2 = DicomFile.Series(two, 4, 2, 2, i => -5 * i - 5);
-			Directory.SetCurrentDirectory(dir);	// Register writes its pairs to a file there
 
 			Register register = new Register(files1, files2);
 			Assert.Equal(files1.Skip(1), register.FileSetOne);
@@ -175,10 +176,13 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		public void ReadsADirfileAndADicomdir()
 		{
 			string[] files = DicomFile.Series(dir, 3, 2, 2, i => 5 * i);
+			string inner = Path.Combine(Directory.CreateDirectory(Path.Combine(dir, "sub")).FullName, Path.GetFileName(files[1]));
+			File.Move(files[1], inner);
+			files[1] = inner;
 			string dirfile = Path.Combine(dir, "DIRFILE");
 			new DicomFile().Add(0x00041220, "SQ", Records(
-				ImageRecord(Path.GetFileName(files[2]), 3, 10), ImageRecord("scout", 7, 99).Add(0x00080008, "CS", "ORIGINAL\\PRIMARY\\LOCALIZER"),
-				ImageRecord(Path.GetFileName(files[0]), 1, 0), ImageRecord(Path.GetFileName(files[1]), 2, 5)))
+				ImageRecord(Path.GetFileName(files[2]), 3, 10), ImageRecord("scout", 7, 99).Add(0x00080008, "CS", "ORIGINAL\\PRIMARY\\LOCALIZER").Add(0x00041500, "CS", "scout"),
+				ImageRecord(Path.GetFileName(files[0]), 1, 0), ImageRecord("sub\\" + Path.GetFileName(files[1]), 2, 5)))
 				.Save(dirfile);
 
 			getImageInformation info = new getImageInformation(dirfile);

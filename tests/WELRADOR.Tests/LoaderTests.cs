@@ -53,9 +53,11 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			for (int i = 0; i < 3; i++)
 			{
 				feetFirst = feetFirst.Concat(new[] { Path.Combine(dir, "ff", i + ".dcm") }).ToArray();
-				DicomFile.Slice(2, 2, i + 1, 10 - 5 * i, 0).Add(0x00185100, "CS", "FFS").Save(feetFirst[i]);
+				DicomFile.Slice(2, 2, i + 1, 10 - 5 * i, 0).Add(0x00185100, "CS", "FFS")
+					.AddUndefinedLength(0x00081140, new DicomFile().Add(0x00081150, "UI", "1.2.840.10008.5.1.4.1.1.2").Item()).Save(feetFirst[i]);
 			}
 			Assert.Equal(feetFirst.Reverse(), new OrderFiles(new[] { feetFirst[2], feetFirst[0], feetFirst[1] }).Files);
+			Assert.Equal(feetFirst, new OrderFiles2(new[] { feetFirst[2], feetFirst[0], feetFirst[1] }).Files);
 		}
 
 		[Fact]
