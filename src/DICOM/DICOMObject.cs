@@ -16,6 +16,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
     protected const int IMPLICIT_VR = 0x2D2D;
     protected const string DICM = "DICM";
     private IntPtr[] _legacyData;
+    // keeps Data in place while _legacyData points into it
+    private System.Runtime.InteropServices.GCHandle _legacyPin;
     protected byte[,,,] iRGBA;
     protected String[] iFiles;
     protected ushort[,,] iData;
@@ -476,7 +478,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 	    iDelz = Modules.GetSliceThickness(first.MetaData);
 	    iPatientPosition = Modules.GetPatientPosition(first.MetaData);
       _rescaleIntercept = (int) Modules.GetRescaleIntercept(first.MetaData);
-      _rescaleSlope = (int) Modules.GetRescaleSlope(first.MetaData);
+      _rescaleSlope = Modules.GetRescaleSlope(first.MetaData);
 
 	    // Possible exception: Out of memory
 	    try {
@@ -496,6 +498,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 	    int num=0;
 	    bool isPet = Modality == "PT";
+	    // pinned while the slices are copied in through raw addresses
+	    System.Runtime.InteropServices.GCHandle pin = System.Runtime.InteropServices.GCHandle.Alloc(iData, System.Runtime.InteropServices.GCHandleType.Pinned);
 	    foreach (DORLELIO.CT.WELRADOR.Dicom.Image current in volume)
 	    {
             this.iFiles[iZsize - 1 - num] = ((DORLELIO.CT.WELRADOR.Dicom.Image)current).Path;
@@ -535,6 +539,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             }
             num++;
 	    }
+	    pin.Free();
       if (volume.Count > 1)
         iIncrement = _imageZPosition[0] - _imageZPosition[1];
       else
@@ -913,6 +918,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
     }
   }
 
+  ~DICOMObject()
+  {
+    if (_legacyPin.IsAllocated)
+      _legacyPin.Free();
+  }
+
   private void CreateLegacyDate()
   {
     if (iData == null)
@@ -920,6 +931,9 @@ namespace DORLELIO.CT.WELRADOR.DICOM
       _legacyData = null;
       return;
     }
+    if (_legacyPin.IsAllocated)
+      _legacyPin.Free();
+    _legacyPin = System.Runtime.InteropServices.GCHandle.Alloc(Data, System.Runtime.InteropServices.GCHandleType.Pinned);
     _legacyData = new IntPtr[iZsize];
     for (int i = 0; i < iZsize; i++)
       _legacyData[i] = System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(Data, i * XSize * YSize);
@@ -1024,13 +1038,15 @@ namespace DORLELIO.CT.WELRADOR.DICOM
     foreach (String file in files)
     {
       f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
-      if (f.Length < 524288) // don't load up short files
-        skipped++;
-      else
+      try
       {
         getAll(file);
         wp.Increment();
         iCurrentFrame++;
+      }
+      catch (IOException) // don't load up compressed or short files
+      {
+        skipped++;
       }
       f.Close();
     }

@@ -120,8 +120,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 		public GetAcquisitionInfo(string file)
 		{
 			this.f = new BufferedStream(new FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read));
-			getAll(file);
-			f.Close();
+			try { getAll(file); }
+			finally { f.Close(); }
 		}
 
 		private string GetString(int length)

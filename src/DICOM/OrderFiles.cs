@@ -49,7 +49,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 		public OrderFiles(string[] files)
 		{
-			if (files == null)
+			if (files == null || files.Length == 0)
 			{
 				return;
 			}
@@ -72,7 +72,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					// getAll writes sliceNumber[fileNumber], so fileNumber must advance only after
 					// each file is read.
 					f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
-					getAll(file);
+					try { getAll(file); }
+					catch { f.Close(); progressBar.Close(); throw; }
 					f.Close();
 					progressBar.Increment();
 					fileNumber = (fileNumber + 1);

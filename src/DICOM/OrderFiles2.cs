@@ -65,7 +65,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			{
 				// A path that does not exist makes the FileStream constructor throw.
 				f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
-				getAll(file);
+				try { getAll(file); }
+				catch { f.Close(); progressBar.Close(); throw; }
 				f.Close();
 				progressBar.Increment();
 				// getAll writes sliceNumber[fileNumber], so this must advance only after each file

@@ -58,23 +58,24 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		[Fact]
 		public void LoadsSlicewiseAndHeadersOnly()
 		{
-			string[] files = DicomFile.Series(dir, 2, 512, 512, i => 2 * i);
+			string[] files = DicomFile.Series(dir, 2, 4, 6, i => 2 * i);
 
 			DICOMObject slices = new DICOMObject(files, true, false, true);
 			Assert.Null(slices.Data);
-			Assert.Equal(Pixel(1, 4, 9, 512), slices.SliceData[1][511 - 4, 9]);
+			Assert.Equal(Pixel(1, 2, 5, 6), slices.SliceData[1][3 - 2, 5]);
 
 			DICOMObject headers = new DICOMObject(files, false);
 			Assert.Null(headers.Data);
 			Assert.Equal(new[] { 0.0, 2 }, headers.SliceLocation);
 			Assert.Equal("Doe^Jane", headers.PatientName);
-			Assert.Equal(512, headers.XSize);
+			Assert.Equal(6, headers.XSize);
 		}
 
 		[Fact]
 		public void OtherStarts()
 		{
 			string[] files = DicomFile.Series(dir, 2, 4, 6, i => 3 * i);
+			DicomFile.Slice(4, 6, 1, 0, 0).Add(0x00281053, "DS", "0.5").Save(files[0]);
 			Volume volume = new Volume();
 			foreach (string f in files)
 				volume.Add(new DicomImageReader().Read(f));
@@ -85,7 +86,8 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Assert.Equal(3, fromVolume.Increment);
 			Assert.Equal("Doe^Jane", fromVolume.PatientName);
 			Assert.Equal(20260103, fromVolume.AcquisitionDate);
-			Assert.Equal(new[] { 1.0, 1 }, fromVolume.RescaleSlopeSlicewise);
+			Assert.Equal(new[] { 1.0, 0.5 }, fromVolume.RescaleSlopeSlicewise);
+			Assert.Equal(0.5, fromVolume.RescaleSlope);
 
 			string ics = Path.Combine(dir, "v.ics"), ids = Path.Combine(dir, "v.ids");
 			File.WriteAllLines(ics, new[] { "layout\tsizes\t16\t3\t2\t2", "parameter\tscale\t1\t0.5\t0.75\t2", "history\tpatient\tRoe" });
