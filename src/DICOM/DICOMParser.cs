@@ -125,12 +125,12 @@ namespace DORLELIO.CT.WELRADOR.Dicom {
 					string suID;
 					metadata.Get(DicomDictionary.TRANSFER_SYNTAX_UID, out suID);
 
-					tsn = TransferSyntax.WellKnownTSNs.Get(suID);
+					tsn = suID == null ? null : TransferSyntax.WellKnownTSNs.Get(suID);
 				}
 
 				if (tsn == null)
 				{
-					System.Console.WriteLine("??");
+					throw new ApplicationException("Invalid file format: unknown transfer syntax");
 				}
 
 				// now the dataset

@@ -288,6 +288,11 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 						stm.Position += actual;											
 						wroteAsTamar = true; // was converted
 					}
+					else
+					{
+						// the raw pixels go out as standard pixel data, named by no compression type
+						ds.Clear(ZentevikDictionary.TAMAR_COMPRESSION_TYPE);
+					}
 
 					// now write out the remaining elements
 					wtr.Write(ds, offset + 1);					

@@ -100,6 +100,9 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                     catch (Exception e)
                     {
                         Console.WriteLine("Error reading: " + file + " : " + e);
+                        // the file's image entry was added before the error
+                        if (_images.Count > 0 && _images[_images.Count - 1].Path == file)
+                            _images.RemoveAt(_images.Count - 1);
                         f.Close();
                         continue;
                     }
@@ -463,6 +466,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			moretags = true;
 			while (moretags)
 			{
+				if (location > f.Length)	// an element ran past the end: the file is truncated
+					throw new IOException("unexpected EOF");
 				if (location >= f.Length)
 				{
 					moretags = false;

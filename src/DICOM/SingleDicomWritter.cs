@@ -770,8 +770,9 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					case 0x7F880010:
 					case 0x7FE00010:
 					{
-						// An empty pixel element writes nothing and the loop goes on.
-						if(elementLength == 0)
+						// An empty pixel element writes nothing and the loop goes on; one of
+						// undefined length (all four length bytes 0xFF) holds encapsulated fragments.
+						if(elementLength == 0 && (extra ? exB3 : vrB3) != 0xFF)
 							break;
 						
 						w.WriteByte(gwB0);w.WriteByte(gwB1);w.WriteByte(ewB0);w.WriteByte(ewB1);

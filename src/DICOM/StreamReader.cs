@@ -218,6 +218,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 					{
 						uint t_size = 0;
 						temp = GetPreface(ref itag, ref t_size, ref ivr);
+						long valueStart = reader.BaseStream.Position;
 						if(itag == DicomDictionary.SEQUENCE_DELIMITATION_ITEM.Tag)
 						{
 							size = 0;
@@ -242,6 +243,8 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 							MakeElement(arnim, itag, t_size, (VR)ivr);
 						}
 
+						// the bytes read, which an undefined length does not tell
+						t_size = (uint)(reader.BaseStream.Position - valueStart);
 						nitem -= t_size;
 						size -= t_size;
 					}
@@ -560,9 +563,10 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 							int minute = int.Parse(sdt.Substring(10,2));
 							int second = int.Parse(sdt.Substring(12,2));
 							int milisecond = 0;
-							if (sdt.Length > 14)
+							if (sdt.Length > 15 && sdt[14] == '.')
 							{
-								milisecond = int.Parse(sdt.Substring(15,3));
+								// the fraction ends at padding or at a timezone offset
+								milisecond = int.Parse(sdt.Substring(15).Split(' ', '+', '-')[0].PadRight(3, '0').Substring(0, 3));
 							}
 							DateTime ddt = new DateTime(dyear, dmonth, dday, hour, minute, second, milisecond);
 							pse.SetUnsafe(tag, ddt, (int)vr);
@@ -665,7 +669,10 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 				}
 				catch(ApplicationException)
 				{
-                    // may be implicit transfer syntax
+                    // may be implicit transfer syntax: the four bytes after the tag hold the length
+					reader.BaseStream.Position-=2;
+					size = this.ReadUInt32();
+					read_size += 2;
 					IMetaTag t_dict_tag = publicDictionary.GetTag(tag);
 					if(t_dict_tag == null)
 					{
@@ -674,8 +681,6 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 					else
 					{
 						vr = (uint)t_dict_tag.VR;
-						reader.BaseStream.Position-=2;
-						size = this.ReadUInt32();
 					}
 				}
 				
@@ -840,7 +845,14 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 			uint nread = this.GetPreface(ref tag, ref size, ref vr);
 			while(tag < from)
 			{
-				reader.BaseStream.Seek(size, SeekOrigin.Current);
+				if(size == uint.MaxValue && vr != uint.MaxValue)
+					this.MakeElement(new MetaData(), tag, size, (VR)vr);	// read to its delimiter
+				else
+					reader.BaseStream.Seek(size, SeekOrigin.Current);
+				if(reader.BaseStream.Position >= reader.BaseStream.Length)
+				{
+					return ret;
+				}
 				nread = this.GetPreface(ref tag, ref size, ref vr);
 			}
 			reader.BaseStream.Position -= nread;

@@ -294,31 +294,20 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 			switch(vr)
 			{
 				case VR.SQ:
-					// This SQ overhead is added on top of the banner, so a sequence's computed
-					// size includes header-like bytes beyond its item contents.
-					if (tsn.Vr == TransferSyntax.TVR.Explicit)
-					{
-						total += 2;
-					}
-					total += 4; // vr
-
-					// assume all items are explicit
-					total += 4; // length
-
-					// Undefined-length mode adds one 8-byte item delimiter and one 8-byte sequence
-					// delimiter, counted once however many items there are.
+					// Undefined-length mode ends the sequence with one 8-byte sequence delimiter.
 					if (!EmitExpliciteSequenceLength)
 					{
-						total += 8; // item delimitation
 						total += 8; // sequence delimitation
 					}
 
 					if (mds.Item is Array)
 					{
 						// Item contents are summed with banners on, since elements inside a
-						// sequence always carry full headers.
+						// sequence always carry full headers. Each item has an 8-byte item tag and
+						// length, and in undefined-length mode an 8-byte item delimiter.
 						foreach(MetaData ml in (MetaData[]) mds.Item)
 						{
+							total += EmitExpliciteSequenceLength ? 8u : 16u;
 							foreach(DictionaryEntry v in ml)
 							{
 								total += StreamWriter.CalculateEncodeSize(v, 
@@ -329,6 +318,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 					} // end if val is an array
 					else
 					{
+						total += EmitExpliciteSequenceLength ? 8u : 16u;
 						foreach(DictionaryEntry v in (MetaData) mds.Item)
 						{
 							total += StreamWriter.CalculateEncodeSize(v, 
@@ -1025,7 +1015,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 		/// </param>
 		public void Write(VR vr)
 		{
-			this.writer.Write((string) vr.ToString());
+			this.Write(vr.ToString());
 		}
 
 		/// <summary>

@@ -38,9 +38,10 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			public Tokenizer(string source)
 			{
 				elements = new ArrayList();
-				// This constructor keeps empty tokens from repeated whitespace, unlike the other
-				// constructor.
+				// Empty tokens from leading, trailing or repeated whitespace are removed, as in the
+				// other constructor.
 				elements.AddRange(source.Split(new char[]{' ', '\t', '\n', '\r'}));
+				RemoveEmptyStrings();
 				this.source = source;
 			}
 

@@ -18,7 +18,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 		/// either name.
 		/// </summary>
 		DIRECTION_COSINES							= (int)0x00200037,
-		FIRST_IMAGE_POSITION						= (int)0x00020030,
+		FIRST_IMAGE_POSITION						= (int)0x00200030,
 		FRAME_OF_REFERENCE_UID						= (int)0x00200052,
 
 		SOP_INSTANCE_UID							= 0x00080018,

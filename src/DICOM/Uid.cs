@@ -66,6 +66,11 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 					throw new InvalidCharException(uid);
 				}
 			}
+
+			if (this.uid[this.uid.Length - 1] == '.')
+			{
+				throw new OrphanedPeriodException(uid);
+			}
 		}
 
 		/// <summary>

@@ -59,6 +59,8 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			DicomFile slice = DicomFile.Slice(2, 2, 1, 0, 40).Add(0x0020000E, "UI", "1.2.840.10008.5.1.4.12345.5678").Add(0x00080090, "PN", "Who^Doc");
 			slice.Save(source);
 			slice.Save(source.Replace("im1", "im2"), DicomFile.Implicit);
+			byte[] offsetTable = { 0xFE, 0xFF, 0x00, 0xE0, 0, 0, 0, 0 }, fragment = { 0xFE, 0xFF, 0x00, 0xE0, 4, 0, 0, 0, 1, 2, 3, 4 };
+			slice.AddUndefinedLength(0x7FE00010, offsetTable.Concat(fragment).ToArray(), "OB").Save(source.Replace("im1", "im3"));
 
 			SingleDicomWritter writer = new SingleDicomWritter();
 			Assert.True(writer.CreateSeries(source));
@@ -67,7 +69,7 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			writer.PatientName = "Roe^Rick";
 			writer.PatientID = "P999";
 			writer.ReferingPhysician = "Roe^Anna";
-			foreach (string name in new[] { "im1", "im2" })
+			foreach (string name in new[] { "im1", "im2", "im3" })
 			{
 				writer.Write(Path.Combine(dir, "S120", name));
 				MetaData copy = DicomFile.Parse(Path.Combine(dir, "S130", name), true);

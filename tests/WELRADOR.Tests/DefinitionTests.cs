@@ -27,6 +27,10 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Assert.Equal("Doe\\Jane", name);
 			Assert.False(md.Get(DicomDictionary.COLUMNS, out rows));
 			Assert.Equal(0, rows);
+			Assert.Null(md.Get(DicomDictionary.COLUMNS));
+			md.Set(DicomDictionary.ACQUISITION_DATE, new System.DateTime[0]);
+			System.DateTime date;
+			Assert.False(md.Get(DicomDictionary.ACQUISITION_DATE, out date));
 		}
 
 		[Fact]

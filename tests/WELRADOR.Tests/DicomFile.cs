@@ -37,10 +37,10 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		/// <summary>
 		/// A sequence of undefined length: the items, then a sequence delimiter.
 		/// </summary>
-		public DicomFile AddUndefinedLength(uint tag, byte[] items)
+		public DicomFile AddUndefinedLength(uint tag, byte[] items, string vr = "SQ")
 		{
 			undefinedLength.Add(tag);
-			return Add(tag, "SQ", items.Concat(new byte[] { 0xFE, 0xFF, 0xDD, 0xE0, 0, 0, 0, 0 }).ToArray());
+			return Add(tag, vr, items.Concat(new byte[] { 0xFE, 0xFF, 0xDD, 0xE0, 0, 0, 0, 0 }).ToArray());
 		}
 
 		public static byte[] Words(ushort[] values)
@@ -150,7 +150,7 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			uint length = undefined ? 0xFFFFFFFF : (uint)value.Length;
 			w.Write((ushort)(tag >> 16));
 			w.Write((ushort)tag);
-			if (!explicitVr)
+			if (!explicitVr || vr == null)	// a null VR writes an implicit-VR element
 				w.Write(length);
 			else
 			{

@@ -41,6 +41,39 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		}
 
 		[Fact]
+		public void ParseReadsSequencesDateTimesAndImplicitElements()
+		{
+			string path = Path.Combine(dir, "a.dcm");
+			byte[] implicitRows = new DicomFile().Add(0x00280010, null, BitConverter.GetBytes((ushort)64)).Item();
+			byte[] nested = new DicomFile().AddUndefinedLength(0x00081199, new DicomFile().Add(0x00081150, "UI", "1.2.3").Item())
+				.Add(0x00081160, "IS", "7").Item();
+			DicomFile.Slice(2, 2, 1, 0, 0).AddUndefinedLength(0x00081140, nested.Concat(implicitRows).ToArray())
+				.Add(0x0008002A, "DT", "20260102101500.25").Add(0x0008002B, "DT", "20260102101500+0100")
+				.Add(0x00091001, null, System.Text.Encoding.ASCII.GetBytes("ABCDEF")).Save(path);
+
+			MetaData ds = DicomFile.Parse(path, false);
+			MetaData[] items = (MetaData[])ds.GetUnsafe(0x00081140);
+			Assert.Equal(2, items.Length);
+			Assert.Equal(7, items[0].GetUnsafe(0x00081160));
+			Assert.Equal(64, Modules.GetRows(items[1]));
+			Assert.Equal(250, ((DateTime)ds.GetUnsafe(0x0008002A)).Millisecond);
+			Assert.Equal(0, ((DateTime)ds.GetUnsafe(0x0008002B)).Millisecond);
+			Assert.Equal("Doe^Jane", Modules.GetPatientsName(ds));
+
+			DICOMParser parser = new DICOMParser { DataSetStartTag = 0x00100000 };
+			using (FileStream s = File.OpenRead(path))
+				parser.ParseStream(s, false, false, true);
+			Assert.Equal("Doe^Jane", Modules.GetPatientsName(parser.DataSet));
+			parser.DataSetStartTag = 0x7FF00000;
+			using (FileStream s = File.OpenRead(path))
+				parser.ParseStream(s, false, false, true);
+			Assert.Null(parser.DataSet.Get(DicomDictionary.ROWS));
+
+			DicomFile.Slice(2, 2, 1, 0, 0).Save(path, "1.2.3.4");
+			Assert.Contains("transfer syntax", Assert.Throws<ApplicationException>(() => DicomFile.Parse(path, false)).Message);
+		}
+
+		[Fact]
 		public void ReadImageGivesPixelsPathAndMetaData()
 		{
 			string path = Path.Combine(dir, "a.dcm");
@@ -72,9 +105,36 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		}
 
 		[Theory]
-		[InlineData(false)]
-		[InlineData(true)]
-		public unsafe void ImageWrittenToBufferReadsBackToTheSamePixels(bool compress)
+		[InlineData(DicomFile.Explicit)]
+		[InlineData(DicomFile.Implicit)]
+		public void WrittenSequenceLengthsMatchTheirItems(string transferSyntax)
+		{
+			TransferSyntax tsn = TransferSyntax.WellKnownTSNs.Get(transferSyntax);
+			MetaData ds = new MetaData(), first = new MetaData(), second = new MetaData();
+			first.Set(DicomDictionary.ROWS, 64);
+			second.Set(DicomDictionary.COLUMNS, 32);
+			ds.Set(DicomDictionary.ICON_IMAGE_SEQUENCE, new[] { first, second });
+			ds.Set(DicomDictionary.PATIENTS_NAME, "Doe^Jane");
+			MemoryStream stream = new MemoryStream();
+			new Dicom.StreamWriter(stream, tsn) { EmitExpliciteSequenceLength = true }.Write(ds, 0);
+
+			stream.Position = 0;
+			MetaData back = new Dicom.StreamReader(stream, tsn) { LoadThumbnail = true }.Deserialize(0, uint.MaxValue);
+			MetaData[] items;
+			Assert.True(back.Get(DicomDictionary.ICON_IMAGE_SEQUENCE, out items));
+			Assert.Equal(new[] { 64, 32 }, new[] { Modules.GetRows(items[0]), Modules.GetColumns(items[1]) });
+			Assert.Equal("Doe^Jane", Modules.GetPatientsName(back));
+
+			MemoryStream vr = new MemoryStream();
+			new Dicom.StreamWriter(vr, tsn).Write(VR.US);
+			Assert.Equal("US", System.Text.Encoding.ASCII.GetString(vr.ToArray()));
+		}
+
+		[Theory]
+		[InlineData(false, false)]
+		[InlineData(true, false)]
+		[InlineData(true, true)]
+		public unsafe void ImageWrittenToBufferReadsBackToTheSamePixels(bool compress, bool noise)
 		{
 			string path = Path.Combine(dir, "a.dcm"), copy = Path.Combine(dir, "b.dcm");
 			DicomFile slice = DicomFile.Slice(64, 64, 1, 0, 0);
@@ -83,21 +143,21 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Dicom.Image image = new DicomImageReader().Read(path);
 			ushort[] pixels = Pixels(image, 64 * 64);
 			for (int i = 0; i < pixels.Length; i++)
-				pixels[i] = (ushort)(1000 + (i % 64 < 32 ? 0 : 300) + i / 64);
+				pixels[i] = noise ? (ushort)(i * 40503 % 65521) : (ushort)(1000 + (i % 64 < 32 ? 0 : 300) + i / 64);
 
-			byte[] buffer = new byte[64 * 64 * 2 + 4096];
+			byte[] buffer = new byte[64 * 64 * 4 + 4096];
 			int written;
 			fixed (ushort* p = pixels)
 			fixed (byte* b = buffer)
 				new DICOMWriter().SaveImageToBuffer(image.MetaData, (IntPtr)p, compress, false, (IntPtr)b, buffer.Length, out written);
 
 			Assert.Equal(0, written % 512);
-			Assert.Equal(compress, written < 64 * 64 * 2);
+			Assert.Equal(compress && !noise, written < 64 * 64 * 2);
 			File.WriteAllBytes(copy, buffer.Take(written).ToArray());
 			Dicom.Image back = new DicomImageReader().Read(copy);
 			Assert.Equal(pixels, Pixels(back, 64 * 64));
 			string text;
-			Assert.True(back.MetaData.Get(ZentevikDictionary.TAMAR_COMPRESSION_TYPE, out text) == compress);
+			Assert.True(back.MetaData.Get(ZentevikDictionary.TAMAR_COMPRESSION_TYPE, out text) == (compress && !noise));
 		}
 
 		[Fact]
@@ -135,6 +195,9 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Assert.Equal("1.2.3", new Uid(" 1.2.3\0").ToString());
 			Assert.Throws<Uid.InvalidCharException>(() => new Uid("1.2.a"));
 			Assert.Throws<Uid.OverflowException>(() => new Uid(new string('1', 65)));
+			DICOM.SupportClass.Tokenizer tokens = new DICOM.SupportClass.Tokenizer(" a  b ");
+			Assert.Equal(2, tokens.Count);
+			Assert.Equal("a", tokens.NextToken());
 
 			Assert.Same(TransferSyntax.WellKnownTSNs.ImplicitVrLittleEndian, TransferSyntax.WellKnownTSNs.Get(" 1.2.840.10008.1.2 "));
 			Assert.True(TransferSyntax.WellKnownTSNs.Get("1.2.840.10008.1.2.5").Compressed);

@@ -107,6 +107,7 @@ namespace DORLELIO.CT.WELRADOR.Tests
 		{
 			string[] files = DicomFile.Series(dir, 3, 2, 2, i => 5 * i);
 			File.WriteAllText(Path.Combine(dir, "notes.txt"), "not an image");
+			File.WriteAllBytes(Path.Combine(dir, "truncated.dcm"), File.ReadAllBytes(files[0]).Take(400).ToArray());
 
 			ReadDicomFolder reader = new ReadDicomFolder();
 			DicomFolderStructure folder = reader.Read(dir);
@@ -156,6 +157,38 @@ namespace DORLELIO.CT.WELRADOR.Tests
 
 			Tissue doubled = new ReadTissue().Read(path, 12, 6, 4);
 			Assert.Equal(new[] { 4, 6, 8 }, Enumerable.Range(0, 12).Where(x => doubled.Volume[0, 2, x] == 1));
+		}
+
+		[Fact]
+		public void DecimalsReadTheSameUnderACommaCulture()
+		{
+			string[] files = new string[3];
+			for (int i = 0; i < 3; i++)
+			{
+				files[i] = Path.Combine(dir, i + ".dcm");
+				DicomFile.Slice(2, 2, i + 1, 0.5 + 0.75 * i, 0).Add(0x00281053, "DS", "0.5").Save(files[i]);
+			}
+			System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+			System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			try
+			{
+				string[] shuffled = { files[1], files[2], files[0] };
+				Assert.Equal(files.Reverse(), new OrderFiles(shuffled).Files);
+				Assert.Equal(files.Reverse(), new ReadDicomFolder().Read(dir).Images.Cast<ImageLevelStructure>().Select(i => i.Path));
+				Assert.Equal(0.5f, new GetAcquisitionInfo(files[0]).ImagePosition[2]);
+				Assert.Equal(0.75, new LoadUpsideDown(files).Dely);
+				Assert.Equal(0.5, new DICOMObject(files, true, false).RescaleSlope);
+				Assert.Equal(new[] { 0.5, 0.75 }, Dicom.Modules.GetPixelSpacing(DicomFile.Parse(files[0], false)));
+				MetaData md = new MetaData();
+				md.Set(Dicom.DicomDictionary.SLICE_THICKNESS, 1.5);
+				double thickness;
+				md.Get(Dicom.DicomDictionary.SLICE_THICKNESS, out thickness);
+				Assert.Equal(1.5, thickness);
+			}
+			finally
+			{
+				System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+			}
 		}
 
 		[Fact]
