@@ -155,7 +155,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                                 {
                                     try
                                     {
-                                        cf[rowNum, colNum, iCurrentFrame] = iData[rowNum, colNum, iCurrentFrame] = (ushort)f.ReadByte() ;
+                                        cf[rowNum, colNum, iCurrentFrame] = iData[rowNum, colNum, iCurrentFrame] = (ushort)Math.Max(f.ReadByte(), 0) ;	// 0 past the end
                                     }
                                     catch(Exception e)
                                     {

@@ -186,7 +186,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			foreach (string file in files)
 			{
 				f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
-				getAll(file);
+				try { getAll(file); }
+				catch { f.Close(); WPB.Close(); throw; }
 				f.Close();
 
 				WPB.Increment();

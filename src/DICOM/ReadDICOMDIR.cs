@@ -106,8 +106,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			}
 			iDirectory = fi.DirectoryName;
 			f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
-			getAll(file);
-			f.Close();
+			try { getAll(file); }
+			finally { f.Close(); }
 		}
 
 		private bool IsInsideDirectory(string path)

@@ -42,8 +42,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			FileInfo fileInfo = new FileInfo (file);
 			iDirectory = fileInfo.DirectoryName;
 			f = new BufferedStream(new FileStream (file, FileMode.Open, FileAccess.Read));
-			ReadSeriesLevelInternal (file);
-			f.Close();
+			try { ReadSeriesLevelInternal (file); }
+			finally { f.Close(); }
 			return _seriesList;
 		}
 		public ImageLevelStructureCollection ReadImageLevel (string file)
@@ -53,8 +53,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			FileInfo fileInfo = new FileInfo (file);
 			iDirectory = fileInfo.DirectoryName;
 			f = new BufferedStream(new FileStream (file, FileMode.Open, FileAccess.Read));
-			ReadImageLevelInternal (file);
-			f.Close();
+			try { ReadImageLevelInternal (file); }
+			finally { f.Close(); }
 			return _imageList;
 		}
 

@@ -46,8 +46,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			Tissue tissue = new Tissue();
 			
 			f = new BufferedStream (new FileStream (path, FileMode.Open, FileAccess.Read));
-			getAll(path,tissue);
-			f.Close();
+			try { getAll(path,tissue); }
+			finally { f.Close(); }
 			
 			return tissue;
 		}
@@ -63,8 +63,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			Tissue tissue = new Tissue();
 
 			f = new BufferedStream(new FileStream (path, FileMode.Open, FileAccess.Read));
-			getAll(path, tissue);
-			f.Close();
+			try { getAll(path, tissue); }
+			finally { f.Close(); }
 			
 			return tissue;
 		}

@@ -38,6 +38,12 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Load withData = new Load(files[0], data);
 			Assert.Same(data, withData.Data);
 			Assert.Equal("Doe^Jane", withData.PatientName);
+
+			string compressed = Path.Combine(dir, "jpeg.dcm");
+			DicomFile.Slice(4, 6, 1, 0, 0).Save(compressed, "1.2.840.10008.1.2.4.50");
+			Assert.Contains("compressed", Assert.Throws<IOException>(() => new Load(new[] { compressed })).Message);
+			Assert.Contains("compressed", Assert.Throws<IOException>(() => new LoadUpsideDown(new[] { compressed })).Message);
+			Assert.Contains("compressed", Assert.Throws<IOException>(() => new ArchiveDICOM(new[] { compressed })).Message);
 		}
 
 		[Fact]
@@ -108,6 +114,7 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			string[] files = DicomFile.Series(dir, 3, 2, 2, i => 5 * i);
 			File.WriteAllText(Path.Combine(dir, "notes.txt"), "not an image");
 			File.WriteAllBytes(Path.Combine(dir, "truncated.dcm"), File.ReadAllBytes(files[0]).Take(400).ToArray());
+			DicomFile.Slice(2, 2, 4, 15, 0).Save(Path.Combine(dir, "jpeg.dcm"), "1.2.840.10008.1.2.4.50");
 
 			ReadDicomFolder reader = new ReadDicomFolder();
 			DicomFolderStructure folder = reader.Read(dir);
