@@ -110,8 +110,8 @@ namespace DORLELIO.CT.WELRADOR.Controls
          if ((position + 1) > maximum) return;
          position += 1;
          // Draws on the window handle at once rather than waiting for a WM_PAINT.
-         Graphics graph = Graphics.FromHwnd(Handle);
-         Render(graph);
+         using (Graphics graph = Graphics.FromHwnd(Handle))
+            Render(graph);
          }
       #endregion
       #region public void Increment(int v)
@@ -125,16 +125,16 @@ namespace DORLELIO.CT.WELRADOR.Controls
             {
             position += v;
             }
-         Graphics graph = Graphics.FromHwnd(Handle);
-         Render(graph);
+         using (Graphics graph = Graphics.FromHwnd(Handle))
+            Render(graph);
          }
       #endregion
       #region public void Reset()
       public void Reset()
          {
          position = 0;
-         Graphics graph = Graphics.FromHwnd(Handle);
-         Render(graph);
+         using (Graphics graph = Graphics.FromHwnd(Handle))
+            Render(graph);
          }
       #endregion
       #region private void Render(Graphics gx)

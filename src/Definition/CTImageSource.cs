@@ -17,6 +17,8 @@ namespace DORLELIO.CT.WELRADOR.Definition
 		private int _maxWC;
 		private int _minWC;
 		private ushort[] _image;
+		// keeps _image in place from Lock to Unlock
+		private GCHandle _pin;
 		private int _xSize;
 		private int _ySize;
 		private int _zSize;
@@ -166,9 +168,11 @@ namespace DORLELIO.CT.WELRADOR.Definition
 			_image = new ushort[sizeY*sizeX];
 			Dicom.Image x = _volume[currentFrame];
 			IntPtr ip = x.Lock();
-			IntPtr op = Marshal.UnsafeAddrOfPinnedArrayElement(_image, 0);
+			GCHandle pin = GCHandle.Alloc(_image, GCHandleType.Pinned);
+			IntPtr op = pin.AddrOfPinnedObject();
 			// Two bytes per ushort pixel.
 			Copy(op, ip, sizeX*sizeY*2); //16 bit = word = 2 byte
+			pin.Free();
 			x.Unlock();
 		}
 
@@ -187,6 +191,7 @@ namespace DORLELIO.CT.WELRADOR.Definition
 					ushort* p = (ushort*)x[z].ToPointer();
 					_image[z*sizeX+x2] = p[currentFrame * _xSize + x2];
 				}
+			_volume.Unlock();
 		}
 
 		/// <summary>
@@ -375,15 +380,19 @@ namespace DORLELIO.CT.WELRADOR.Definition
 
 		#region IDirectBitmap Members
 		/// <summary>
-		/// Points into _image, so Refresh must have run first.
+		/// Points into _image, pinned until Unlock, so Refresh must have run first.
 		/// </summary>
 		public IntPtr Lock()
 		{
-			return Marshal.UnsafeAddrOfPinnedArrayElement(_image, 0);
+			Unlock();
+			_pin = GCHandle.Alloc(_image, GCHandleType.Pinned);
+			return _pin.AddrOfPinnedObject();
 		}
 		
 		public void Unlock()
 		{
+			if (_pin.IsAllocated)
+				_pin.Free();
 		}
 		#endregion
 

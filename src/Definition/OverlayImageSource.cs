@@ -18,6 +18,8 @@ namespace DORLELIO.CT.WELRADOR.Definition
 		/// </summary>
 		private byte[,,] _bitmask;
         private ushort[] _image;
+		// keeps _image in place from Lock to Unlock
+		private System.Runtime.InteropServices.GCHandle _pin;
 		private int[] _currentFrame = new int[3];
 		private DateTime _touched = DateTime.Now;
 		private uint[] _lut = new uint[256];
@@ -221,15 +223,19 @@ namespace DORLELIO.CT.WELRADOR.Definition
 		}
 
 		/// <summary>
-		/// Assumes _image has already been filled by a Refresh. The array is not pinned here.
+		/// Assumes _image has already been filled by a Refresh. The array stays pinned until Unlock.
 		/// </summary>
 		public IntPtr Lock ()
 		{
-			return System.Runtime.InteropServices.Marshal.UnsafeAddrOfPinnedArrayElement(this._image, 0);
+			Unlock();
+			this._pin = System.Runtime.InteropServices.GCHandle.Alloc(this._image, System.Runtime.InteropServices.GCHandleType.Pinned);
+			return this._pin.AddrOfPinnedObject();
 		}
 
 		public void Unlock ()
 		{
+			if (this._pin.IsAllocated)
+				this._pin.Free();
 		}
 
 		public void Touch ()

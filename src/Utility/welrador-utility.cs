@@ -588,7 +588,8 @@ namespace DORLELIO.CT.WELRADOR.Utility
 					}
 				}
 				// The last group has no closing '#', so it is stored here.
-				imageSets 		= Array.AppendToArray(imageSets, imageLists);
+				if(imageLists != null)
+					imageSets 		= Array.AppendToArray(imageSets, imageLists);
 				imageLists = null;
 				sr.Close();
 
