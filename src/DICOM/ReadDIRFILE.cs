@@ -373,7 +373,9 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						string temp = GetString(elementLength);
                         Console.WriteLine("00041400: " + temp);
 						string[] fileComponents = temp.Split('\\');
-						temp = Path.Combine(iDirectory, fileComponents[1], fileComponents[2].Trim());
+						// the first component names the folder of this index file
+						int first = Math.Min(1, fileComponents.Length - 1);
+						temp = Path.Combine(iDirectory, String.Join(Path.DirectorySeparatorChar.ToString(), fileComponents, first, fileComponents.Length - first).Trim());
 						seriesLevelStructure.DirectoryFile = RequireInDirectory(temp);
 						break;
 
