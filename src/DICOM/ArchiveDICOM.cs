@@ -55,7 +55,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 								{
 									Array.Reverse(iFiles);
 									Array.Reverse(iSliceLocation);
-									Array.Reverse(iImageTime);
+									if (iImageTime != null)	// files may carry no content time
+										Array.Reverse(iImageTime);
 								}
 							}
 							else
@@ -64,7 +65,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 								{
 									Array.Reverse(iFiles);
 									Array.Reverse(iSliceLocation);
-									Array.Reverse(iImageTime);
+									if (iImageTime != null)	// files may carry no content time
+										Array.Reverse(iImageTime);
 								}
 							}
 						}
@@ -100,7 +102,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					{
 						Array.Reverse(iFiles);
 						Array.Reverse(iSliceLocation);
-						Array.Reverse(iImageTime);
+						if (iImageTime != null)	// files may carry no content time
+							Array.Reverse(iImageTime);
 					}
 				}
 				else
@@ -109,7 +112,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					{
 						Array.Reverse(iFiles);
 						Array.Reverse(iSliceLocation);
-						Array.Reverse(iImageTime);
+						if (iImageTime != null)	// files may carry no content time
+							Array.Reverse(iImageTime);
 					}
 				}
 			}

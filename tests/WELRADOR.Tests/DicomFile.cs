@@ -29,6 +29,12 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			return Add(tag, vr, Encoding.ASCII.GetBytes(value));
 		}
 
+		public DicomFile Remove(uint tag)
+		{
+			elements.Remove(tag);
+			return this;
+		}
+
 		public DicomFile Add(uint tag, ushort value)
 		{
 			return Add(tag, "US", BitConverter.GetBytes(value));

@@ -127,6 +127,11 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			ArchiveDICOM byName = new ArchiveDICOM(new[] { files[1], derived, files[2], files[0] });
 			Assert.Equal(files.Reverse(), byName.Files);
 			Assert.Equal(new[] { 10.0, 5, 0 }, byName.SliceLocation);
+
+			string untimed = Directory.CreateDirectory(Path.Combine(dir, "untimed")).FullName;
+			for (int i = 0; i < 2; i++)
+				DicomFile.Slice(2, 2, i + 1, 5 * i, 0).Remove(0x00080033).Save(Path.Combine(untimed, i + ".dcm"));
+			Assert.Equal(new[] { 5.0, 0 }, new ArchiveDICOM(new DirectoryInfo(untimed).GetFiles()).SliceLocation);
 		}
 
 		[Fact]
