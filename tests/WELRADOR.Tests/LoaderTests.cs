@@ -166,6 +166,38 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Assert.Equal(new[] { 4, 6, 8 }, Enumerable.Range(0, 12).Where(x => doubled.Volume[0, 2, x] == 1));
 		}
 
+		/// <summary>
+		/// A copy of file cut off inside the first occurrence of text.
+		/// </summary>
+		private string CutInside(string file, string text)
+		{
+			byte[] bytes = File.ReadAllBytes(file);
+			int at = System.Text.Encoding.ASCII.GetString(bytes).IndexOf(text) + text.Length / 2;
+			string cut = Path.Combine(dir, "cut-" + Path.GetFileName(file));
+			File.WriteAllBytes(cut, bytes.Take(at).ToArray());
+			return cut;
+		}
+
+		[Fact]
+		public void ReadersStopAtTheEndOfATruncatedFile()
+		{
+			string slice = Path.Combine(dir, "a.dcm"), dirfile = Path.Combine(dir, "DIRFILE"), tissue = Path.Combine(dir, "tissue.dcm");
+			DicomFile.Slice(2, 2, 1, 0, 0).Save(slice);
+			new DicomFile().Add(0x00041220, "SQ", new DicomFile().Add(0x00041430, "CS", "IMAGE").Add(0x00041500, "CS", "A\\S10\\IM1")
+				.Add(0x00201041, "DS", "12.5").Item()).Save(dirfile);
+			new DicomFile().Add(0x00200010, "SH", "7788").Add(0x7FE00010, "OW", new byte[0]).Save(tissue);
+
+			foreach (Action read in new Action[] {
+				() => new DICOMObject(new[] { CutInside(slice, "Doe^Jane") }, false),
+				() => new ReadDIRFILE().ReadImageLevel(CutInside(dirfile, "12.5")),
+				() => new ReadTissue().Read(CutInside(tissue, "7788")) })
+			{
+				System.Threading.Tasks.Task<Exception> run = System.Threading.Tasks.Task.Run(() => Record.Exception(read));
+				Assert.True(run.Wait(10000));
+				Assert.IsType<IOException>(run.Result);
+			}
+		}
+
 		[Fact]
 		public void DecimalsReadTheSameUnderACommaCulture()
 		{
