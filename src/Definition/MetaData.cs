@@ -487,12 +487,12 @@ namespace DORLELIO.CT.WELRADOR.Definition
             if (obj is Array)
             {
                 if (((Array)obj).Length==0) return false;
-                // Values are written to and parsed from their text form with en-US culture, so
-                // stored numbers and decimal strings read the same whatever the machine locale is.
-                val = double.Parse (Convert.ToString ((obj as Array).GetValue(0), CultureInfo.CreateSpecificCulture("en-US")), CultureInfo.CreateSpecificCulture("en-US"));
+                // Stored numbers convert as they are and decimal strings parse with en-US culture,
+                // so both read the same whatever the machine locale is.
+                val = Convert.ToDouble ((obj as Array).GetValue(0), CultureInfo.CreateSpecificCulture("en-US"));
             }
             else
-                val = double.Parse (Convert.ToString (obj, CultureInfo.CreateSpecificCulture("en-US")), CultureInfo.CreateSpecificCulture("en-US"));
+                val = Convert.ToDouble (obj, CultureInfo.CreateSpecificCulture("en-US"));
 
             return true;
         }
@@ -515,12 +515,12 @@ namespace DORLELIO.CT.WELRADOR.Definition
             {
                 val = new double[(obj as Array).Length];
                 for (int i=0; i<(obj as Array).Length; i++)
-                    val[i] = double.Parse (Convert.ToString ((obj as Array).GetValue(i), CultureInfo.CreateSpecificCulture("en-US")), CultureInfo.CreateSpecificCulture("en-US"));
+                    val[i] = Convert.ToDouble ((obj as Array).GetValue(i), CultureInfo.CreateSpecificCulture("en-US"));
             }
             else
             {
                 val = new double[1];
-                val[0] = double.Parse (Convert.ToString (obj, CultureInfo.CreateSpecificCulture("en-US")), CultureInfo.CreateSpecificCulture("en-US"));
+                val[0] = Convert.ToDouble (obj, CultureInfo.CreateSpecificCulture("en-US"));
             }
 
             return true;
