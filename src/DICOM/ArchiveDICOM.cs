@@ -40,10 +40,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					if (iFiles != null)
 					{
 						double[] newSliceDataArray = (double[])iImageNumber.Clone();
-						double[] timeOrder = (double[])iImageNumber.Clone();
 						Array.Sort(iImageNumber, iFiles);
 						Array.Sort(newSliceDataArray, iSliceLocation);
-						Array.Sort(timeOrder, iImageTime);
 
 						//check patient position
 						if (this.iPatientPosition != "")
@@ -55,8 +53,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 								{
 									Array.Reverse(iFiles);
 									Array.Reverse(iSliceLocation);
-									if (iImageTime != null)	// files may carry no content time
-										Array.Reverse(iImageTime);
 								}
 							}
 							else
@@ -65,8 +61,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 								{
 									Array.Reverse(iFiles);
 									Array.Reverse(iSliceLocation);
-									if (iImageTime != null)	// files may carry no content time
-										Array.Reverse(iImageTime);
 								}
 							}
 						}

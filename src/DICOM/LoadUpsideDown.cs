@@ -488,8 +488,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						iSeriesInstanceUID = s1;
 						break;
 						
-					// n is the byte count of the rest of the meta group; adding it jumps past that
-					// group in one seek.
+					// n is the byte count of the rest of the meta group; the walk goes on into that
+					// group, so the transfer syntax below is checked.
 					case 0x00020000:			
 						n = GetInt();
 						if (debugMode)

@@ -71,9 +71,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				{
 					// getAll writes sliceNumber[fileNumber], so fileNumber must advance only after
 					// each file is read.
-					f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
-					try { getAll(file); }
-					catch { f.Close(); progressBar.Close(); throw; }
+					try { f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read)); getAll(file); }
+					catch { if (f != null) f.Close(); progressBar.Close(); throw; }
 					f.Close();
 					progressBar.Increment();
 					fileNumber = (fileNumber + 1);
@@ -85,11 +84,13 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                 this.files = Utility.Array.Sort(sourceFiles, sortIndex);
                 
 				f = new BufferedStream(new FileStream(this.files[0], FileMode.Open, FileAccess.Read));
-				getOrderInfo(this.files[0], true);
+				try { getOrderInfo(this.files[0], true); }
+				catch { f.Close(); progressBar.Close(); throw; }
 				f.Close();
 				progressBar.Increment();
 				f = new BufferedStream(new FileStream(this.files[this.files.Length-1], FileMode.Open, FileAccess.Read));
-				getOrderInfo(this.files[this.files.Length-1], false);
+				try { getOrderInfo(this.files[this.files.Length-1], false); }
+				catch { f.Close(); progressBar.Close(); throw; }
 				f.Close();
 				progressBar.Increment();
 
@@ -451,8 +452,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				location = 0;
 			}
 			
-			// The walk does not stop at the wanted tags. It runs to pixel data, the end of the
-			// file or a sequence delimiter.
+			// The walk does not stop at the wanted tags. It runs to pixel data or the end of the
+			// file, on past any sequence delimiter.
 			while (moretags)
 			{
 				int tag = GetNextTag();

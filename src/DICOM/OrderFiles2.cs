@@ -64,9 +64,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			foreach (string file in files)
 			{
 				// A path that does not exist makes the FileStream constructor throw.
-				f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
-				try { getAll(file); }
-				catch { f.Close(); progressBar.Close(); throw; }
+				try { f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read)); getAll(file); }
+				catch { if (f != null) f.Close(); progressBar.Close(); throw; }
 				f.Close();
 				progressBar.Increment();
 				// getAll writes sliceNumber[fileNumber], so this must advance only after each file
@@ -421,8 +420,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				location = 0;
 			}
 			
-			// Unlike getAll, this walk continues past the wanted tags until pixel data, the end of
-			// the file or a sequence delimiter.
+			// Unlike getAll, this walk continues past the wanted tags until pixel data or the end
+			// of the file, on past any sequence delimiter.
 			while (moretags)
 			{
 				int tag = GetNextTag();

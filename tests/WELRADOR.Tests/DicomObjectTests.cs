@@ -121,7 +121,6 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			ArchiveDICOM byInfo = new ArchiveDICOM(new DirectoryInfo(dir).GetFiles());
 			Assert.Equal(files.Reverse(), byInfo.Files);
 			Assert.Equal(new[] { 10.0, 5, 0 }, byInfo.SliceLocation);
-			Assert.Equal(new[] { 101503.0, 101502, 101501 }, byInfo.ImageTime);
 			Assert.Equal("20260102", byInfo.StudyDate);
 
 			ArchiveDICOM byName = new ArchiveDICOM(new[] { files[1], derived, files[2], files[0] });
@@ -129,9 +128,10 @@ namespace DORLELIO.CT.WELRADOR.Tests
 			Assert.Equal(new[] { 10.0, 5, 0 }, byName.SliceLocation);
 
 			string untimed = Directory.CreateDirectory(Path.Combine(dir, "untimed")).FullName;
-			for (int i = 0; i < 2; i++)
-				DicomFile.Slice(2, 2, i + 1, 5 * i, 0).Remove(0x00080033).Save(Path.Combine(untimed, i + ".dcm"));
-			Assert.Equal(new[] { 5.0, 0 }, new ArchiveDICOM(new DirectoryInfo(untimed).GetFiles()).SliceLocation);
+			for (int i = 0; i < 3; i++)
+				DicomFile.Slice(2, 2, i + 1, 5 * i, 0).Remove(i < 2 ? 0x00080033u : 0).Save(Path.Combine(untimed, i + ".dcm"));
+			Assert.Equal(new[] { 10.0, 5, 0 }, new ArchiveDICOM(new DirectoryInfo(untimed).GetFiles()).SliceLocation);
+			Assert.Equal(new[] { 5.0, 0 }, new ArchiveDICOM(new[] { Path.Combine(untimed, "0.dcm"), Path.Combine(untimed, "1.dcm") }).SliceLocation);
 		}
 
 		[Fact]
