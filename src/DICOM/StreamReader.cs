@@ -200,7 +200,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 				uint itag = 0;
 				uint ivr = uint.MaxValue;
 				uint temp;
-				MetaData arnim;
+				MetaData item;
 				while(size>0)
 				{
 					temp = GetPreface(ref itag, ref nitem, ref ivr);
@@ -213,7 +213,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 					{
 						throw new ApplicationException("Invalid sequence item: missing item delimitation tag");
 					}
-					arnim = new MetaData();
+					item = new MetaData();
 					while(nitem > 0)
 					{
 						uint t_size = 0;
@@ -236,11 +236,11 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 							{
 								throw new ApplicationException("Unknown tag:" + itag + ":With invalid size that would exceed stream lenght. current stream position:" + reader.BaseStream.Position);
 							}
-							arnim.SetUnsafe(itag, ReadBytes((int)t_size), 24);
+							item.SetUnsafe(itag, ReadBytes((int)t_size), (int)VR.UN);
 						}
 						else
 						{
-							MakeElement(arnim, itag, t_size, (VR)ivr);
+							MakeElement(item, itag, t_size, (VR)ivr);
 						}
 
 						// the bytes read, which an undefined length does not tell
@@ -248,7 +248,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 						nitem -= t_size;
 						size -= t_size;
 					}
-					items.Add(arnim);
+					items.Add(item);
 				}
 
 				MetaData[] innerret = new MetaData[items.Count];
@@ -292,15 +292,14 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 						{
 							throw new ApplicationException("Invalid size:" + size + " for AT element");
 						}
-						uint[] uit3 = new uint[size/4];
+						uint[] tags = new uint[size/4];
 						for (int i=0; i < (size/4); i++)
 						{
-							uint p1t = (uint)ReadUInt16();
-							uint p2t = (uint)ReadUInt16();
-							uint vt3 = (p1t << 16) | p2t;
-							uit3[i] = vt3;
+							uint group = ReadUInt16();
+							uint element = ReadUInt16();
+							tags[i] = (group << 16) | element;
 						}
-						pse.SetUnsafe(tag, uit3, (int)vr);
+						pse.SetUnsafe(tag, tags, (int)vr);
 						break;
 					case VR.FL:
 						if((size % 4) >0)
@@ -482,12 +481,12 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 					case VR.IS:
 						string str_value1 = new string(this.ReadChars((int)size));
 						string[] ssr1 = str_value1.Trim().Split(new char[]{'\\'});
-						int[] db_values1 = new int[ssr1.Length];
+						int[] int_values = new int[ssr1.Length];
 						for(int i=0; i < ssr1.Length; ++i)
 						{
-							db_values1[i] = int.Parse(ssr1[i]);
+							int_values[i] = int.Parse(ssr1[i]);
 						}
-						pse.SetUnsafe(tag, db_values1, (int)vr);
+						pse.SetUnsafe(tag, int_values, (int)vr);
 						break;
 
 					case VR.UI:
@@ -498,8 +497,8 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 						break;
 					case VR.LT:
 					case VR.ST:
-						string ltrt = this.ReadString((int)size);
-						pse.SetUnsafe(tag, ltrt.TrimEnd(new char[]{}), (int)vr);
+						string text = this.ReadString((int)size);
+						pse.SetUnsafe(tag, text.TrimEnd(new char[]{}), (int)vr);
 						break;
 					case VR.AE:
 					case VR.AS:
@@ -866,7 +865,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 					{
 						throw new ApplicationException("Unknown tag:" + tag + ":With invalid size that would exceed stream lenght. current stream position:" + reader.BaseStream.Position);
 					}
-					ret.SetUnsafe(tag, ReadBytes((int)size), 24);
+					ret.SetUnsafe(tag, ReadBytes((int)size), (int)VR.UN);
 				}
 				else
 				{
