@@ -13,8 +13,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			DA = (int)VRTYPE.DA, DS = (int)VRTYPE.DS, DT = (int)VRTYPE.DT, FD = (int)VRTYPE.FD, FL = (int)VRTYPE.FL,
 			IS = (int)VRTYPE.IS, LO = (int)VRTYPE.LO, LT = (int)VRTYPE.LT, PN = (int)VRTYPE.PN, SH = (int)VRTYPE.SH,
 			SL = (int)VRTYPE.SL, SS = (int)VRTYPE.SS, ST = (int)VRTYPE.ST, TM = (int)VRTYPE.TM, UI = (int)VRTYPE.UI,
-			US = (int)VRTYPE.US, UT = (int)VRTYPE.UT, OB = (int)VRTYPE.OB, OW = (int)VRTYPE.OW, SQ = (int)VRTYPE.SQ,
-			UN = (int)VRTYPE.UN;
+			UL = (int)VRTYPE.UL, US = (int)VRTYPE.US, UT = (int)VRTYPE.UT, OB = (int)VRTYPE.OB, OW = (int)VRTYPE.OW,
+			SQ = (int)VRTYPE.SQ, UN = (int)VRTYPE.UN, QQ = (int)VRTYPE.QQ;
 
 		/// <summary>
 		/// Reads the header of the file open in f and its pixels into slice iCurrentFrame.

@@ -97,34 +97,34 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             switch (vr)
             {
                 // VRs with a 16-bit length
-                case 16191:  //??
-                case 16709:  //AE
-                case 16723:  //AS
-                case 16724:  //AT
-                case 17235:  //CS
-                case 17473:  //DA
-                case 17491:  //DS
-                case 17492:  //DT
-                case 17988:  //FD
-                case 17996:  //FL
-                case 18771:  //IS
-                case 19535:  //LO
-                case 19540:  //LT
-                case 20558:  //PN
-                case 21320:  //SH
-                case 21324:  //SL
-                case 21331:  //SS
-                case 21332:  //ST
-                case 21581:  //TM
-                case 21833:  //UI
-                case 21836:  //UL
-                case 21843:  //US
+                case QQ:
+                case AE:
+                case AS:
+                case AT:
+                case CS:
+                case DA:
+                case DS:
+                case DT:
+                case FD:
+                case FL:
+                case IS:
+                case LO:
+                case LT:
+                case PN:
+                case SH:
+                case SL:
+                case SS:
+                case ST:
+                case TM:
+                case UI:
+                case UL:
+                case US:
                     break;
                 // The following VRs can have a 32-bit length
-                case 20290:  //OB
-                case 20311:  //OW
-                case 21838:  //UN
-                case 21844:  //UT
+                case OB:
+                case OW:
+                case UN:
+                case UT:
                     if (b2 == 0 || b3 == 0)
                         return GetInt();
                     this.vr = IMPLICIT_VR;
@@ -132,7 +132,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         return ((b3 << 24) + (b2 << 16) + (b1 << 8) + b0);
                     else
                         return ((b0 << 24) + (b1 << 16) + (b2 << 8) + b3);
-                case 21329:  //SQ
+                case SQ:
                     return 12;
                 default:
                     this.vr = IMPLICIT_VR;

@@ -351,11 +351,11 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             vr = (b0<<8) + b1;
             switch(vr) 
             {
-                case 0x4F42: // 'OB'
-                case 0x4F57: // 'OW'
-                case 0x5351: // 'SQ'
-                case 0x554E: // 'UN'
-                case 0x5554: // 'UT' unlimited text
+                case (int)VRTYPE.OB:
+                case (int)VRTYPE.OW:
+                case (int)VRTYPE.SQ:
+                case (int)VRTYPE.UN:
+                case (int)VRTYPE.UT: // unlimited text
                     if(b2 == 0 || b3 == 0) 
                         return GetInt();
                     vr = IMPLICIT_VR;
@@ -366,28 +366,28 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                     } 
                     else
                         return (b0<<24) + (b1<<16) + (b2<<8) + b3;
-                case 0x3F3F: // '??'
-                case 0x4145: // 'AE' application entity
-                case 0x4153: // 'AS' age string
-                case 0x4154: // 'AT' attribute tag
-                case 0x4353: // 'CS' code string
-                case 0x4441: // 'DA' date
-                case 0x4453: // 'DS' decimal string
-                case 0x4454: // 'DT' date time
-                case 0x4644: // 'FD' floating double
-                case 0x464C: // 'FL' floating single
-                case 0x4953: // 'IS' integer string
-                case 0x4C4F: // 'LO' long string
-                case 0x4C54: // 'LT' long text
-                case 0x504E: // 'PN' person name
-                case 0x5348: // 'SH' short string
-                case 0x534C: // 'SL' signed long
-                case 0x5353: // 'SS' signed short
-                case 0x5354: // 'ST' short text
-                case 0x544D: // 'TM' time
-                case 0x5549: // 'UI' unique ID
-                case 0x554C: // 'UL' unsigned long
-                case 0x5553: // 'US' unsigned short
+                case (int)VRTYPE.QQ:
+                case (int)VRTYPE.AE: // application entity
+                case (int)VRTYPE.AS: // age string
+                case (int)VRTYPE.AT: // attribute tag
+                case (int)VRTYPE.CS: // code string
+                case (int)VRTYPE.DA: // date
+                case (int)VRTYPE.DS: // decimal string
+                case (int)VRTYPE.DT: // date time
+                case (int)VRTYPE.FD: // floating double
+                case (int)VRTYPE.FL: // floating single
+                case (int)VRTYPE.IS: // integer string
+                case (int)VRTYPE.LO: // long string
+                case (int)VRTYPE.LT: // long text
+                case (int)VRTYPE.PN: // person name
+                case (int)VRTYPE.SH: // short string
+                case (int)VRTYPE.SL: // signed long
+                case (int)VRTYPE.SS: // signed short
+                case (int)VRTYPE.ST: // short text
+                case (int)VRTYPE.TM: // time
+                case (int)VRTYPE.UI: // unique ID
+                case (int)VRTYPE.UL: // unsigned long
+                case (int)VRTYPE.US: // unsigned short
                     if (littleEndian)
                         return (b3<<8) + b2;
                     else

@@ -286,11 +286,11 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			vr = (b0<<8) + b1;
 			switch (vr)
 			{
-				case 0x4F42: // OB
-				case 0x4F57: // OW
-				case 0x5351: // SQ
-				case 0x554E: // UN
-				case 0x5554: // UT
+				case (int)VRTYPE.OB:
+				case (int)VRTYPE.OW:
+				case (int)VRTYPE.SQ:
+				case (int)VRTYPE.UN:
+				case (int)VRTYPE.UT:
 					if (b2==0 || b3==0)
 						return GetInt();
 					
@@ -300,28 +300,28 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					else
 						return (b0<<24) + (b1<<16) + (b2<<8) + b3;
 
-				case 0x3F3F: // ??
-				case 0x4145: // AE
-				case 0x4153: // AS
-				case 0x4154: // AT
-				case 0x4353: // CS
-				case 0x4441: // DA
-				case 0x4453: // DS
-				case 0x4454: // DT
-				case 0x4644: // FD
-				case 0x464C: // FL
-				case 0x4953: // IS
-				case 0x4C4F: // LO
-				case 0x4C54: // LT
-				case 0x504E: // PN
-				case 0x5348: // SH
-				case 0x534C: // SL
-				case 0x5353: // SS
-				case 0x5354: // ST
-				case 0x544D: // TM
-				case 0x5549: // UI
-				case 0x554C: // UL
-				case 0x5553: // US
+				case (int)VRTYPE.QQ:
+				case (int)VRTYPE.AE:
+				case (int)VRTYPE.AS:
+				case (int)VRTYPE.AT:
+				case (int)VRTYPE.CS:
+				case (int)VRTYPE.DA:
+				case (int)VRTYPE.DS:
+				case (int)VRTYPE.DT:
+				case (int)VRTYPE.FD:
+				case (int)VRTYPE.FL:
+				case (int)VRTYPE.IS:
+				case (int)VRTYPE.LO:
+				case (int)VRTYPE.LT:
+				case (int)VRTYPE.PN:
+				case (int)VRTYPE.SH:
+				case (int)VRTYPE.SL:
+				case (int)VRTYPE.SS:
+				case (int)VRTYPE.ST:
+				case (int)VRTYPE.TM:
+				case (int)VRTYPE.UI:
+				case (int)VRTYPE.UL:
+				case (int)VRTYPE.US:
 					if (littleEndian)
 						return (b3<<8) + b2;
 					else

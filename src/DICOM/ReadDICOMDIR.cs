@@ -137,10 +137,10 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			vr = (afterVR0<<8) + afterVR1;
 			switch (vr)
 			{
-				case  0x4F42:  //OB
-				case  0x4F57:  //OW
-				case  0x554E:  //UN
-				case  0x5554:  //UT
+				case OB:
+				case OW:
+				case UN:
+				case UT:
 					if (b2==0 || b3==0)
 					{
 						return GetInt();
@@ -157,28 +157,28 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 							return(((afterVR0&0xff)<<24) + ((afterVR1&0xff)<<16) + ((b2&0xff)<<8) + (b3&0xff));
 						}
 					}
-				case  0x3F3F:  //??
-				case  0x4145:  //AE
-				case  0x4153:  //AS
-				case  0x4154:  //AT
-				case  0x4353:  //CS
-				case  0x4441:  //DA
-				case  0x4453:  //DS
-				case  0x4454:  //DT
-				case  0x4644:  //FD
-				case  0x464C:  //FL
-				case  0x4953:  //IS
-				case  0x4C4F:  //LO
-				case  0x4C54:  //LT
-				case  0x504E:  //PN
-				case  0x5348:  //SH
-				case  0x534C:  //SL
-				case  0x5353:  //SS
-				case  0x5354:  //ST
-				case  0x544D:  //TM
-				case  0x5549:  //UI
-				case  0x554C:  //UL
-				case  0x5553:  //US
+				case QQ:
+				case AE:
+				case AS:
+				case AT:
+				case CS:
+				case DA:
+				case DS:
+				case DT:
+				case FD:
+				case FL:
+				case IS:
+				case LO:
+				case LT:
+				case PN:
+				case SH:
+				case SL:
+				case SS:
+				case ST:
+				case TM:
+				case UI:
+				case UL:
+				case US:
 					if (littleEndian)
 					{
 						return (((b3&0xff)<<8) + (b2&0xff));
@@ -187,7 +187,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					{
 						return (((b2&0xff)<<8) + (b3&0xff));
 					}
-				case  0x5351: //SQ
+				case SQ:
 					return(12);
 				default:
 					// unknown vr => implicit VR

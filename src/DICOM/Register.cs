@@ -144,7 +144,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
 						return  (b0<<24)  + (b1<<16) + (b2<<8) + b3;
 					else
 						return  (b3<<24)  + (b2<<16) + (b1<<8) + b0; 
-				case 0x3F3F : // "??"
+				case QQ:
 				case AE :  // 16 bit short explicit VR's
 				case AS :
 				case AT :
@@ -164,7 +164,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
 				case ST :
 				case TM :
 				case UI :
-				case 0x554C : // UL
+				case UL:
 				case US :
 					if (!littleEndian) 
 						return  (b2<<8)  + b3;

@@ -437,28 +437,28 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			// These VR values carry their length in the next two bytes.
 			switch (vr)
 			{
-				case 16191:
-				case 16709:
-				case 16723:
-				case 16724:
-				case 17235:
-				case 17473:
-				case 17491:
-				case 17492:
-				case 17988:
-				case 17996:
-				case 18771:
-				case 19535:
-				case 19540:
-				case 20558:
-				case 21320:
-				case 21324:
-				case 21331:
-				case 21332:
-				case 21581:
-				case 21833:
-				case 21836:
-				case 21843:
+				case (int)VRTYPE.QQ:
+				case (int)VRTYPE.AE:
+				case (int)VRTYPE.AS:
+				case (int)VRTYPE.AT:
+				case (int)VRTYPE.CS:
+				case (int)VRTYPE.DA:
+				case (int)VRTYPE.DS:
+				case (int)VRTYPE.DT:
+				case (int)VRTYPE.FD:
+				case (int)VRTYPE.FL:
+				case (int)VRTYPE.IS:
+				case (int)VRTYPE.LO:
+				case (int)VRTYPE.LT:
+				case (int)VRTYPE.PN:
+				case (int)VRTYPE.SH:
+				case (int)VRTYPE.SL:
+				case (int)VRTYPE.SS:
+				case (int)VRTYPE.ST:
+				case (int)VRTYPE.TM:
+				case (int)VRTYPE.UI:
+				case (int)VRTYPE.UL:
+				case (int)VRTYPE.US:
 					{
 						if (littleEndian)
 						{
@@ -473,11 +473,11 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                  // For these VR values, a zero in the two bytes after the VR means a separate
                  // four-byte length follows. Otherwise the four bytes are read as an implicit
                  // length.
-                 case 20290:
-                 case 20311:
-                 case 21329:
-                 case 21838:
-				case 21844:
+                 case (int)VRTYPE.OB:
+                 case (int)VRTYPE.OW:
+                 case (int)VRTYPE.SQ:
+                 case (int)VRTYPE.UN:
+				case (int)VRTYPE.UT:
 					{
 						if (b2 == 0 || b3 == 0)
 						{
