@@ -693,7 +693,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				if ((location & 1) != 0)
 					oddLocations = true;
 
-				int x, y, z;
+				int high, low, z;
 
 				int t;
 				switch(tag)
@@ -798,16 +798,16 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 								{
 									ushort d = dicom.Data[currentFrame, i, z];
 
-									x = (int)d;
-									y = x;
+									high = d;
+									low = high;
 
-									y <<= 8;
-									y >>= 8;
+									low <<= 8;
+									low >>= 8;
 
-									x >>= 8;
+									high >>= 8;
 
-									w.WriteByte((byte)y);
-									w.WriteByte((byte)x);
+									w.WriteByte((byte)low);
+									w.WriteByte((byte)high);
 								}
 							}
 
@@ -895,29 +895,28 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			if (s.Length % 2 == 1) // Even Length
 				s += " ";
 
-			int skunk = s.Length;
+			int low = s.Length;
 
-			int x = (int)skunk;
-			skunk = x;
+			int high = low;
 
-			skunk <<= 8;
-			skunk >>= 8;
+			low <<= 8;
+			low >>= 8;
 
-			x >>= 8;
+			high >>= 8;
 
 			// The new length goes into the two bytes after the VR, low byte first; without a VR
 			// the four bytes are the length itself.
 			if (vr == IMPLICIT_VR)
 			{
-				vrB0 = (byte)skunk;
-				vrB1 = (byte)x;
+				vrB0 = (byte)low;
+				vrB1 = (byte)high;
 				vrB2 = 0;
 				vrB3 = 0;
 			}
 			else
 			{
-				vrB2 = (byte)skunk;
-				vrB3 = (byte)x;
+				vrB2 = (byte)low;
+				vrB3 = (byte)high;
 			}
 
 			w.WriteByte(gwB0);w.WriteByte(gwB1);w.WriteByte(ewB0);w.WriteByte(ewB1);
