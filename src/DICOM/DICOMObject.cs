@@ -451,7 +451,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 	  _rescaleInterceptSlicewise = new double[volume.Count];
 	  _rescaleSlopeSlicewise	 = new double[volume.Count];
 
-	    Dicom.Image first = (Dicom.Image)volume[0];
+	    Dicom.Image first = volume[0];
 	    iPhotometric = Modules.GetPhotometricInterpretation(first.MetaData);
 	    iKVP = (float)Modules.GetKvp(first.MetaData);
       iStudyDescription = Modules.GetStudyDescription(first.MetaData);
@@ -502,7 +502,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 	    System.Runtime.InteropServices.GCHandle pin = System.Runtime.InteropServices.GCHandle.Alloc(iData, System.Runtime.InteropServices.GCHandleType.Pinned);
 	    foreach (DORLELIO.CT.WELRADOR.Dicom.Image current in volume)
 	    {
-            this.iFiles[iZsize - 1 - num] = ((DORLELIO.CT.WELRADOR.Dicom.Image)current).Path;
+            this.iFiles[iZsize - 1 - num] = current.Path;
 		    iSliceLocation[iZsize-1-num] = Modules.GetSliceLocation(current.MetaData);
 		    _imageZPosition[iZsize - 1 - num] = Modules.GetImagePositionPatient(current.MetaData)[2];
 		    iImageTime[iZsize-1-num] = Modules.GetContentTime(current.MetaData).Second;
@@ -708,8 +708,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
           for (int j = 0; j < iXsize; j++)
           {
-            int b1 = (((ushort)br.ReadByte()) << 8);
-            int b2 = (((ushort)br.ReadByte()));
+            int b1 = br.ReadByte() << 8;
+            int b2 = br.ReadByte();
             iData[k, i, j] = (ushort)(b1 + b2);
           }
 
@@ -726,8 +726,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
           for (int j = 0; j < iXsize; j++)
           {
-            int b1 = (((ushort)br.ReadByte()) << 8);
-            int b2 = (((ushort)br.ReadByte()));
+            int b1 = br.ReadByte() << 8;
+            int b2 = br.ReadByte();
             iData[k, i, j] = (ushort)(b1 + b2);
           }
         }
@@ -742,13 +742,13 @@ namespace DORLELIO.CT.WELRADOR.DICOM
   // takes a 3D float array, the sizes of each dimension
   public DICOMObject(float[,,] dataArray, double xdist, double ydist, double zdist)
   {
-    iColumns = iXsize = Convert.ToInt32(dataArray.GetLength(2));
-    iRows = iYsize = Convert.ToInt32(dataArray.GetLength(1));
-    iZsize = Convert.ToInt32(dataArray.GetLength(0));
-    iDelx = Convert.ToDouble(xdist);
-    iDely = Convert.ToDouble(ydist);
-    iDelz = Convert.ToDouble(zdist);
-    iIncrement = Convert.ToDouble(zdist);
+    iColumns = iXsize = dataArray.GetLength(2);
+    iRows = iYsize = dataArray.GetLength(1);
+    iZsize = dataArray.GetLength(0);
+    iDelx = xdist;
+    iDely = ydist;
+    iDelz = zdist;
+    iIncrement = zdist;
     iPatientName = "unknown";
     iPhysician = "unknown";
     iStudyDate = "unknown";
@@ -798,13 +798,13 @@ namespace DORLELIO.CT.WELRADOR.DICOM
   // takes a 3D ushort array, the sizes of each dimension
   public DICOMObject(ushort[,,] dataArray, double xdist, double ydist, double zdist)
   {
-    iColumns = iXsize = Convert.ToInt32(dataArray.GetLength(2));
-    iRows = iYsize = Convert.ToInt32(dataArray.GetLength(1));
-    iZsize = Convert.ToInt32(dataArray.GetLength(0));
-    iDelx = Convert.ToDouble(xdist);
-    iDely = Convert.ToDouble(ydist);
-    iDelz = Convert.ToDouble(zdist);
-    iIncrement = Convert.ToDouble(zdist);
+    iColumns = iXsize = dataArray.GetLength(2);
+    iRows = iYsize = dataArray.GetLength(1);
+    iZsize = dataArray.GetLength(0);
+    iDelx = xdist;
+    iDely = ydist;
+    iDelz = zdist;
+    iIncrement = zdist;
     iPatientName = "unknown";
     iPhysician = "unknown";
     iStudyDate = "unknown";
@@ -1321,7 +1321,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				switch (tag)
 				{
 					case 0x00020000: // Header
-						int metaLength = GetInt();
+						GetInt();
 					  break;
 
 					case 0x00020010: // Transfer Syntax UID
@@ -1385,8 +1385,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					case 0x00280030: // Spatial Scale
 						String par = GetString(elementLength);
 						GetSpatialScale(par);
-						String[] par1 = par.Split('\\');
-						par = par1[0];
 						break;
 
 					case 0x00180088: // Spacing Between Slices
@@ -1439,8 +1437,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case 0x0020000E: // Series UID
-						String serUID = GetString(elementLength);
-						iSeriesInstanceUID = serUID;
+						iSeriesInstanceUID = GetString(elementLength);
 						break;
 
 					case 0x00200032: // Image Position Patient
