@@ -321,7 +321,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			int j = scale.IndexOf("\\");
 			if (j>0)
 			{
-				xs = stringToDouble(scale.Substring(0, (j) - (0)));
+				xs = stringToDouble(scale.Substring(0, j));
 				ys = stringToDouble(scale.Substring(j+1));
 			}
 			if (xs!=0.0 && ys!=0.0)
@@ -371,7 +371,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					return;
                 }
 				int tag = GetNextTag();
-				string s = Tag2hex(tag);
+				Tag2hex(tag);
 				if ((this.location & 1) != 0)
 					this.oddLocations = true;
 				switch (tag)
@@ -383,29 +383,26 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						f.Position = location;
 						break;
 					case (0x0002 << 16) | 0x0010:
-						string mediaStorageSOPClassUID = GetString(elementLength);
-						if (mediaStorageSOPClassUID.IndexOf("1.2.4") > -1 || mediaStorageSOPClassUID.IndexOf("1.2.5") > -1)
+						string transferSyntaxUID = GetString(elementLength);
+						if (transferSyntaxUID.IndexOf("1.2.4") > -1 || transferSyntaxUID.IndexOf("1.2.5") > -1)
                         {
 							f.Close();
 							string msg = "Cannot open compressed DICOM images.\n \n";
-							msg += "Transfer Syntax UID = " + mediaStorageSOPClassUID;
+							msg += "Transfer Syntax UID = " + transferSyntaxUID;
 							throw new System.IO.IOException(msg);
 						}
 						break;
 					case (0x0020 << 16) | 0x0010:
-						string studyID = GetString(elementLength);
-						this.iStudyID = studyID;
+						this.iStudyID = GetString(elementLength);
 						break;
 
 					case (0x0020 << 16) | 0x0011:
-						string seriesID = GetString(elementLength);
-						this.iSeriesID = seriesID;
+						this.iSeriesID = GetString(elementLength);
 						break;
 
 						
 					case (0x0008 << 16) | 0x0018:
-						string sopID = GetString(elementLength);
-						this.iSopID = sopID;
+						this.iSopID = GetString(elementLength);
 						break;
 
 						
@@ -425,17 +422,14 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case (0x0010 << 16) | 0x0010:	/* patient's name */
-						string patientName = GetString(elementLength);
-						this.iPatientName = patientName;
+						this.iPatientName = GetString(elementLength);
 						break;
 					case (0x0010 << 16) | 0x0020:	/* patient ID */
-						string patientID = GetString(elementLength);
-						this.iPatientID = patientID;
+						this.iPatientID = GetString(elementLength);
 						break;
 
 					case (0x0008 << 16) | 0x0060:	/* modality */
-						string modality = GetString(elementLength);
-						this.iModality = modality;
+						this.iModality = GetString(elementLength);
 						break;
 
 
@@ -450,8 +444,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					case (0x0028 << 16) | 0x0030: 		/* pixel spacing */
 						string scale = GetString(elementLength);
 						GetSpatialScale(scale);
-						string[] values = scale.Split("\\".ToCharArray());
-						scale = values[0];
 						break;
 
 						
@@ -463,18 +455,16 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 						
 					case (0x0018 << 16) | 0x0088: 		/* spacing between slices */
-						string sliceThickness1 = GetString(elementLength);
-						this.iDelz = stringToDouble(sliceThickness1);
+						string sliceSpacing = GetString(elementLength);
+						this.iDelz = stringToDouble(sliceSpacing);
 						break;
 
 					case (0x0018 << 16) | 0x5100: 		/* patient position */
-						string patientPosition = GetString(elementLength);
-						this.iPatientPosition = patientPosition;
+						this.iPatientPosition = GetString(elementLength);
 						break;
 						
 					case (0x0020 << 16) | 0x000E:
-						string seriesInstanceUID = GetString(elementLength);
-						this.iSeriesInstanceUID = seriesInstanceUID;
+						this.iSeriesInstanceUID = GetString(elementLength);
 						break;
 							
 					case (0x0020 << 16) | 0x0013:	/* image number */
@@ -506,8 +496,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 						
 					case (0x0008 << 16) | 0x0022:
-						string acqDate1 = GetString(elementLength);
-						this.iAcquisitionDate = (int)(stringToDouble(acqDate1));				
+						string acquisitionDate = GetString(elementLength);
+						this.iAcquisitionDate = (int)(stringToDouble(acquisitionDate));				
 						break;
 
 					case (0x0054 << 16) | 0x0081:	/* number of slices */
