@@ -205,29 +205,25 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 					case 0x00200010 :	// study id - 0020,0010
 					{
-						String val = GetString(elementLength);
-						iStudyID = val;
+						iStudyID = GetString(elementLength);
 						break;
 					}
 					
 					case 0x00081030 :	// study description - (0008,1030)
 					{
-						String val = GetString(elementLength);
-						this.iStudyDescription = val;
+						this.iStudyDescription = GetString(elementLength);
 						break;
 					}
 
 					case 0x00200011 :	// series  - (0020,0011)
 					{
-						String val = GetString(elementLength);
-						iSeriesID = val;
+						iSeriesID = GetString(elementLength);
 						break;
 					}
 					
 					case 0x0008103E :	// series description - (0008,103E)
 					{
-						String val = GetString(elementLength);
-						this.iSeriesDescription = val;
+						this.iSeriesDescription = GetString(elementLength);
 						break;
 					}
 
@@ -269,50 +265,43 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 					case 0x00100020 :	// patient id
 					{
-						String val = GetString(elementLength);
-						this.iPatientID = val;
+						this.iPatientID = GetString(elementLength);
 						break;
 					}
 
 					case 0x00100010 :	// patient name
 					{
-						String val = GetString(elementLength);
-						this.iPatientName = val;
+						this.iPatientName = GetString(elementLength);
 						break;
 					}
 
 					case 0x00101010 :	// patient age - (0010,1010)
 					{
-						String val = GetString(elementLength);
-						this.iPatientAge = val;
+						this.iPatientAge = GetString(elementLength);
 						break;
 					}
 					
 					case 0x00080070 :	// manufacturer
 					{
-						String val = GetString(elementLength);
-						this.iManufactorer = val;
+						this.iManufactorer = GetString(elementLength);
 						break;
 					}
 
 					case 0x00100040 :	// patient gender
 					{
-						String val = GetString(elementLength);
-						this.iPatientSex = val;
+						this.iPatientSex = GetString(elementLength);
 						break;
 					}
 
 					case 0x00185100 :	// PatientPosition
 					{
-						String val = GetString(elementLength);
-						this.iPatientPosition = val;
+						this.iPatientPosition = GetString(elementLength);
 						break;
 					}
 
 					case 0x30060050 :
 					{
-						String val = GetString(elementLength);
-						this.iPatientPosition = val;
+						this.iPatientPosition = GetString(elementLength);
 						break;
 					}
 

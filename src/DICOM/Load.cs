@@ -314,8 +314,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             int b3 = GetByte();
             if (littleEndian) 
             {
-                int tmp = (b3<<24) + (b2<<16) + (b1<<8) + b0;
-                return tmp;
+                return (b3<<24) + (b2<<16) + (b1<<8) + b0;
             } 
             else 
                 return (b0<<24) + (b1<<16) + (b2<<8) + b3;
@@ -361,8 +360,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                     vr = IMPLICIT_VR;
                     if (littleEndian) 
                     {
-                        long tmp2 = ((b3<<24) + (b2<<16) + (b1<<8) + b0);
-                        return (int)tmp2;
+                        return (b3<<24) + (b2<<16) + (b1<<8) + b0;
                     } 
                     else
                         return (b0<<24) + (b1<<16) + (b2<<8) + b3;
@@ -396,8 +394,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                     vr = IMPLICIT_VR;
                     if (littleEndian) 
                     {
-                        long tmp3 = ((b3<<24) + (b2<<16) + (b1<<8) + b0);
-                        return (int)tmp3;
+                        return (b3<<24) + (b2<<16) + (b1<<8) + b0;
                     } 
                     else
                         return (b0<<24) + (b1<<16) + (b2<<8) + b3;
@@ -546,13 +543,11 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         break;
 
                     case 0x00200010:		//study id
-                        String studyId = GetString(elementLength);
-                        iStudyID = studyId;
+                        iStudyID = GetString(elementLength);
                         break;
 
                     case 0x00200011:		//series id
-                        String seriesId = GetString(elementLength);
-                        iSeriesID = seriesId;
+                        iSeriesID = GetString(elementLength);
                         break;
 
                     case 0x00280008:     // number of frames
@@ -570,29 +565,24 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         break;
 
                     case 0x00080018:     // SOP instance UID
-                        String UID = GetString(elementLength);
-                        iSopID = UID;
+                        iSopID = GetString(elementLength);
                         break;
                 
                     case 0x0020000E:     // Series Instance UID
-                        String tempSeriesInstanceUID = GetString(elementLength);
-                        iSeriesInstanceUID = tempSeriesInstanceUID;
+                        iSeriesInstanceUID = GetString(elementLength);
                         break;
 
 
                     case 0x00100010:     // Name
-                        String name = GetString(elementLength);
-                        iPatientName = name;
+                        iPatientName = GetString(elementLength);
                         break;
 
                     case 0x00100020:     // ID
-                        String Id = GetString(elementLength);
-                        iPatientID = Id;
+                        iPatientID = GetString(elementLength);
                         break;
 
                     case 0x00080060:     // Modality
-                        String modality = GetString(elementLength);
-                        iModality = modality;
+                        iModality = GetString(elementLength);
                         break;
 
                     case 0x00280011:     // columns AKA iXsize
@@ -609,8 +599,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         break;
 
                     case 0x00180088:     // spacing between slices 3D
-                        String tempDelz = GetString(elementLength);
-                        iDelz = stringToDouble(tempDelz);
+                        String sliceSpacing = GetString(elementLength);
+                        iDelz = stringToDouble(sliceSpacing);
                         break;
 
                     case 0x00180050:     // slice thickness
@@ -619,8 +609,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         break;
 
                     case 0x00185100:   // patient's position
-                        String patientPosition = GetString(elementLength);
-                        iPatientPosition = patientPosition;
+                        iPatientPosition = GetString(elementLength);
                         break;
 
                     case 0x00200013:     // instance number
@@ -698,8 +687,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                 {
 
                     case 0x0020000E:     // Series Instance UID
-                        String tempSeriesInstanceUID = GetString(elementLength);
-                        iSeriesInstanceUID = tempSeriesInstanceUID;
+                        iSeriesInstanceUID = GetString(elementLength);
                         break;
 
                     case 0x00020000:
@@ -722,13 +710,11 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         break;
 
                     case 0x00200010:		//study id
-                        String studyId = GetString(elementLength);
-                        iStudyID = studyId;
+                        iStudyID = GetString(elementLength);
                         break;
 
                     case 0x00200011:		//series id
-                        String seriesId = GetString(elementLength);
-                        iSeriesID = seriesId;
+                        iSeriesID = GetString(elementLength);
                         break;
 
                     case 0x00280008:     // number of frames
@@ -737,23 +723,19 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 
                     case 0x00080018:     // SOP instance UID
-                        String UID = GetString(elementLength);
-                        iSopID = UID;
+                        iSopID = GetString(elementLength);
                         break;
 
                     case 0x00100010:     // Name
-                        String name = GetString(elementLength);
-                        iPatientName = name;
+                        iPatientName = GetString(elementLength);
                         break;
 
                     case 0x00100020:     // ID
-                        String Id = GetString(elementLength);
-                        iPatientID = Id;
+                        iPatientID = GetString(elementLength);
                         break;
 
                     case 0x00080060:     // Modality
-                        String modality = GetString(elementLength);
-                        iModality = modality;
+                        iModality = GetString(elementLength);
                         break;
 
                     case 0x00280011:     // columns AKA iXsize
@@ -765,8 +747,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         break;
 
                     case 0x00180088:     // spacing between slices 3D
-                        String tempDelz = GetString(elementLength);
-                        iDelz = stringToDouble(tempDelz);
+                        String sliceSpacing = GetString(elementLength);
+                        iDelz = stringToDouble(sliceSpacing);
                         break;
 
                     case 0x00280030:     // pixel spacing
@@ -780,8 +762,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         break;
 
                     case 0x00185100:   // patient's position
-                        String patientPosition = GetString(elementLength);
-                        iPatientPosition = patientPosition;
+                        iPatientPosition = GetString(elementLength);
                         break;
 
                     case 0x00200013:     // instance number
