@@ -484,8 +484,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case 0x0020000E:
-						s1 = GetString(elementLength);
-						iSeriesInstanceUID = s1;
+						iSeriesInstanceUID = GetString(elementLength);
 						break;
 						
 					// n is the byte count of the rest of the meta group; the walk goes on into that
@@ -512,38 +511,32 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case 0x00200010:
-						s1 = GetString(elementLength);
-						iStudyID = s1;
+						iStudyID = GetString(elementLength);
 						break;
 
 					case 0x00200011:
-						s1 = GetString(elementLength);
-						iSeriesID = s1;
+						iSeriesID = GetString(elementLength);
 						break;
 									
 					case 0x00080018:
-						s1 = GetString(elementLength);
-						iSopID = s1;
+						iSopID = GetString(elementLength);
 						break;
 
 					case 0x00200013:
 						s1 = GetString(elementLength);
-						double vOrigDate = stringToDouble(s1);
+						stringToDouble(s1);
 						break;
 
 					case 0x00100010:
-						s1 = GetString(elementLength);
-						iPatientName = s1;
+						iPatientName = GetString(elementLength);
 						break;
 
 					case 0x00100020:
-						s1 = GetString(elementLength);
-						iPatientID = s1;
+						iPatientID = GetString(elementLength);
 						break;
 
 					case 0x00080060:
-						s1 = GetString(elementLength);
-						iModality = s1;
+						iModality = GetString(elementLength);
 						break;
 
 					// Rows set the Y size and columns the X size, each read as a 16-bit value.
@@ -558,9 +551,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					case 0x00280030:
 						s1 = GetString(elementLength);
 						GetSpatialScale(s1);
-
-						String[] tempstring = s1.Split('\\');
-						s1 = tempstring[0];
 						break;
 
 					case 0x00180088:
@@ -578,8 +568,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 					
 					case 0x00185100:
-						s1 = GetString(elementLength);
-						iPatientPosition = s1;
+						iPatientPosition = GetString(elementLength);
 						break;
 
 					case 0x00540081:
@@ -657,8 +646,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				switch (tag) 
 				{
 					case 0x0020000E:
-						s1 = GetString(elementLength);
-						iSeriesInstanceUID = s1;
+						iSeriesInstanceUID = GetString(elementLength);
 						break;
 						
 					case 0x00020000:			
@@ -680,38 +668,32 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case 0x00200010:
-						s1 = GetString(elementLength);
-						iStudyID = s1;
+						iStudyID = GetString(elementLength);
 						break;
 				
 					case 0x00200011:
-						s1 = GetString(elementLength);
-						iSeriesID = s1;
+						iSeriesID = GetString(elementLength);
 						break;
 				
 					case 0x00080018:
-						s1 = GetString(elementLength);
-						iSopID = s1;
+						iSopID = GetString(elementLength);
 						break;
 					
 					case 0x00200013:
 						s1 = GetString(elementLength);
-						double vOrigDate = stringToDouble(s1);
+						stringToDouble(s1);
 						break;
 
 					case 0x00100010:
-						s1 = GetString(elementLength);
-						iPatientName = s1;
+						iPatientName = GetString(elementLength);
 						break;
 
 					case 0x00100020:
-						s1 = GetString(elementLength);
-						iPatientID = s1;
+						iPatientID = GetString(elementLength);
 						break;
 
 					case 0x00080060:
-						s1 = GetString(elementLength);
-						iModality = s1;
+						iModality = GetString(elementLength);
 						break;
 									
 					case 0x00280010:
@@ -725,9 +707,6 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					case 0x00280030:
 						s1 = GetString(elementLength);
 						GetSpatialScale(s1);
-
-						String[] tempstring = s1.Split('\\');
-						s1 = tempstring[0];
 						break;
 
 					case 0x00180088:
@@ -745,8 +724,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 					
 					case 0x00185100:
-						s1 = GetString(elementLength);
-						iPatientPosition = s1;
+						iPatientPosition = GetString(elementLength);
 						break;
 
 					case 0x00540081:
