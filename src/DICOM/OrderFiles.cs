@@ -377,13 +377,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				switch (tag)
 				{
 					
-					case 2097171: // (0020,0013) InstanceNr
+					case 0x00200013: // (0020,0013) InstanceNr
 						
 						string s = GetString(elementLength);
 						// Truncation makes "12" and "12.0" both give 12. A file that reaches pixel
 						// data or its end without this tag keeps slice number 0.
-						int num = (int) stringToDouble(s);
-						sliceNumber[fileNumber] = num;
+						sliceNumber[fileNumber] = (int) stringToDouble(s);
 						moretags = false; // end of all info needed
 						break;
 					
