@@ -130,7 +130,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				bool inserted = false;
 				for (int i = 0; i < _folder.Images.Count; i++)
 				{
-					ImageLevelStructure img = _folder.Images[i] as ImageLevelStructure;
+					ImageLevelStructure img = _folder.Images[i];
 					int curImageNumber = Convert.ToInt32(img.ImageNumber);
 					if (newImageNumber < curImageNumber)
 					{
@@ -158,8 +158,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                 }
                 else
                 {
-                    double fSliceLoc = Convert.ToDouble(((ImageLevelStructure)_folder.Images[0]).SliceLocation, System.Globalization.CultureInfo.InvariantCulture);
-                    double lSliceLoc = Convert.ToDouble(((ImageLevelStructure)_folder.Images[_folder.Images.Count - 1]).SliceLocation, System.Globalization.CultureInfo.InvariantCulture);
+                    double fSliceLoc = Convert.ToDouble(_folder.Images[0].SliceLocation, System.Globalization.CultureInfo.InvariantCulture);
+                    double lSliceLoc = Convert.ToDouble(_folder.Images[_folder.Images.Count - 1].SliceLocation, System.Globalization.CultureInfo.InvariantCulture);
                     Regex r = new Regex("FFS");
                     if (r.IsMatch(_patientPosition))
                     { // FFS: smaller is first (towards head)
@@ -443,7 +443,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			location = 0;
 
 			// give header 128 byte offset 
-			long skipCount = 128;
+			long skipCount = ID_OFFSET;
 			while (skipCount > 0)
 			{
 				long before = f.Position;
@@ -484,7 +484,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				switch (tag)
 				{
 					case  0x00020000: /* Group length */
-						int length = GetInt();
+						GetInt();
 						break;
                     case 0x00020010: // transfer syntax UID
                         string xferSyntaxUID = GetString(elementLength);
@@ -558,7 +558,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 
 					case 0x00540081:
-						int frames = GetShort();
+						GetShort();
 						break;
 
 					case 0x00080033: // image time
