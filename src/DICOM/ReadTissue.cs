@@ -326,14 +326,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				// Seeks are slow so we ensure that TIFF bytes are actually skipped,
 				// in cases where the header is longer (such as when RTV header is present)
 				long n = ID_OFFSET;
-				BufferedStream stream;
 				long offset;
 
 				while (n>0)
 				{
-					stream = f;
-					offset = stream.Position;
-					offset = stream.Seek(n, SeekOrigin.Current) - offset;
+					offset = f.Position;
+					offset = f.Seek(n, SeekOrigin.Current) - offset;
 					n -= offset;
 				}
 			}
