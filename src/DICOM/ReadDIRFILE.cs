@@ -308,14 +308,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				// Seeks are slow so we ensure that TIFF bytes are actually skipped,
 				// in cases where the header is longer (such as when RTV header is present)
 				long n = ID_OFFSET;
-				BufferedStream stream;
 				long offset;
 
 				while (n>0)
 				{
-					stream = f;
-					offset = stream.Position;
-					offset = stream.Seek(n, SeekOrigin.Current) - offset;
+					offset = f.Position;
+					offset = f.Seek(n, SeekOrigin.Current) - offset;
 					n -= offset;
 				}
 			}
@@ -397,14 +395,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				// Seeks are slow so we ensure that TIFF bytes are actually skipped,
 				// in cases where the header is longer (such as when RTV header is present)
 				long n = ID_OFFSET;
-				BufferedStream stream;
 				long offset;
 
 				while (n>0)
 				{
-					stream = f;
-					offset = stream.Position;
-					offset = stream.Seek(n, SeekOrigin.Current) - offset;
+					offset = f.Position;
+					offset = f.Seek(n, SeekOrigin.Current) - offset;
 					n -= offset;
 				}
 			}
@@ -435,8 +431,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				{
 					case 0x00041430:        //Directory Record Type
 					{
-						string str2 = GetString(elementLength).Trim();
-						if (str2.ToUpper() == "IMAGE")
+						string recordType = GetString(elementLength).Trim();
+						if (recordType.ToUpper() == "IMAGE")
 						{
 							imageLevelStructure = _imageList.Add(new ImageLevelStructure());
 						}
@@ -460,12 +456,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 					case 0x00041500:        //Referenced file ID
 					{
-						string str2 = GetString(elementLength);
-						string[] strArray = str2.Split('\\');
+						string fileID = GetString(elementLength);
+						string[] strArray = fileID.Split('\\');
 						// the first two components name the series folder, which holds this file
 						int first = Math.Min(2, strArray.Length - 1);
-						str2 = Path.Combine(iDirectory, String.Join(Path.DirectorySeparatorChar.ToString(), strArray, first, strArray.Length - first).Trim());
-						imageLevelStructure.Path = RequireInDirectory(str2);
+						fileID = Path.Combine(iDirectory, String.Join(Path.DirectorySeparatorChar.ToString(), strArray, first, strArray.Length - first).Trim());
+						imageLevelStructure.Path = RequireInDirectory(fileID);
 						break;
 					}	
 
