@@ -131,7 +131,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				return;
 					
 			location = 0; // move to the first image
-			long missingPre = 128;
+			long missingPre = ID_OFFSET;
 			while (missingPre > 0)
 			{
 				long currentPosition = f.Position;						// current position in file
@@ -140,7 +140,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			}
 	
 			// check for the string DICM at byte location 128
-			location += 128;
+			location += ID_OFFSET;
 			if (!GetString(4).Equals(DICM))
 			{	// if (1) not found
 				// close and reopen the file so the location pointer is at 0

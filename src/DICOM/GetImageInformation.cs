@@ -193,14 +193,14 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 		{
 			location = 0;
 			// Skip the 128 byte preamble, then check for the DICM marker - if the check fails then open the file again
-			long n = 128;
+			long n = ID_OFFSET;
 			while(n>0)
 			{
 				var s= f.Position;
 				s = f.Seek(n, System.IO.SeekOrigin.Current)-s;
 				n-=s;
 			}
-			location += 128;
+			location += ID_OFFSET;
 			if (!GetString(4).Equals(DICM)) // Standard 132 byte header
             {
 				f.Close();

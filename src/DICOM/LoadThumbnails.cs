@@ -65,7 +65,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
         {
             location = 0;
             #region skip preabmle at beginning of file
-            long skipCount = 128;
+            long skipCount = ID_OFFSET;
             while (skipCount > 0)
             {
                 long before = f.Position;
@@ -73,7 +73,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                 skipCount -= bytesRead;
             }
             #endregion            
-            location += 128;
+            location += ID_OFFSET;
             //without the DICM prefix, read the file from its start
             if (!GetString(4).Equals("DICM"))
             {

@@ -252,14 +252,14 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			location = 0;
 
 			// give header 128 byte offset 
-			long skipCount = 128;
+			long skipCount = ID_OFFSET;
 			while (skipCount > 0)
 			{
 				long before = f.Position;
 				long skipped = f.Seek(skipCount, SeekOrigin.Current) - before;
 				skipCount -= skipped;
 			}
-			location += 128;
+			location += ID_OFFSET;
 
 			if (!GetString(4).Equals(DICM))
 			{

@@ -208,7 +208,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
 			f = new BufferedStream(new FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read));
 
             location = 0;
-			for (long skipCount = 128; skipCount > 0;) {
+			for (long skipCount = ID_OFFSET; skipCount > 0;) {
 
 				BufferedStream bs = f;
 				long pos = bs.Position;
@@ -216,7 +216,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
 
 				skipCount -= pos;
 			}
-			location += 128;
+			location += ID_OFFSET;
 			if (!GetString(4).Equals(DICM)) {
 				f.Close();
 				f = new BufferedStream(new FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read));
