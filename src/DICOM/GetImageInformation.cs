@@ -55,17 +55,17 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                 iSImageTime = null;
                 return;
             }
-            double[] unsortedLocations = (double[])iImageNumber.Clone();
+            double[] unsortedNumbers = (double[])iImageNumber.Clone();
 
 			Array.Sort(iImageNumber, iFiles);
 
-            Array.Sort(((double[])unsortedLocations.Clone()), iSliceLocation);
-			Array.Sort(((double[])unsortedLocations.Clone()), iSSliceLocation);
-			Array.Sort(((double[])unsortedLocations.Clone()), iSImageTime);
-			Array.Sort(((double[])unsortedLocations.Clone()), iSImageType);
-			GetAcquisitionInfo b = new GetAcquisitionInfo(iFiles[0]);
-            Regex pattern2 = new Regex("FFS");
-            if (pattern2.IsMatch(b.PatientPosition) == true)
+            Array.Sort(((double[])unsortedNumbers.Clone()), iSliceLocation);
+			Array.Sort(((double[])unsortedNumbers.Clone()), iSSliceLocation);
+			Array.Sort(((double[])unsortedNumbers.Clone()), iSImageTime);
+			Array.Sort(((double[])unsortedNumbers.Clone()), iSImageType);
+			GetAcquisitionInfo acquisitionInfo = new GetAcquisitionInfo(iFiles[0]);
+            Regex feetFirst = new Regex("FFS");
+            if (feetFirst.IsMatch(acquisitionInfo.PatientPosition) == true)
             {
 				if (iSliceLocation[0] > iSliceLocation[iSliceLocation.Length -1])
 				{
@@ -218,9 +218,9 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				switch(tag)
 				{
 					case ((0x0008 << 16) | 0x0033):
-						String acqTime = GetString(elementLength);
+						String imageTime = GetString(elementLength);
 						if (index != imageNumber)
-							iSImageTime[index] = acqTime;
+							iSImageTime[index] = imageTime;
 						break;
 						
 					case ((0x0020 << 16) | 0x1041):
