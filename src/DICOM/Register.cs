@@ -210,9 +210,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
             location = 0;
 			for (long skipCount = ID_OFFSET; skipCount > 0;) {
 
-				BufferedStream bs = f;
-				long pos = bs.Position;
-				pos = bs.Seek(skipCount, System.IO.SeekOrigin.Current) - pos;
+				long pos = f.Position;
+				pos = f.Seek(skipCount, System.IO.SeekOrigin.Current) - pos;
 
 				skipCount -= pos;
 			}
@@ -228,9 +227,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM {
                 Tag2hex(tag);
 				if ((location&1)!=0)
 					oddLocations = true;
-                int itag = tag;
 				String s;
-				if (itag == 0x00201041) { //Slice Location (0020,1041)
+				if (tag == 0x00201041) { //Slice Location (0020,1041)
 					s = GetString(elementLength);
 					double position = base.stringToDouble(s);
 					f.Close();
