@@ -39,15 +39,15 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				{
 					if (iFiles != null)
 					{
-						double[] newSliceDataArray = (double[])iImageNumber.Clone();
+						double[] locationOrder = (double[])iImageNumber.Clone();
 						Array.Sort(iImageNumber, iFiles);
-						Array.Sort(newSliceDataArray, iSliceLocation);
+						Array.Sort(locationOrder, iSliceLocation);
 
 						//check patient position
 						if (this.iPatientPosition != "")
 						{
-							System.Text.RegularExpressions.Regex tempRe = new System.Text.RegularExpressions.Regex("FFS");
-							if (tempRe.IsMatch(this.iPatientPosition))
+							System.Text.RegularExpressions.Regex feetFirst = new System.Text.RegularExpressions.Regex("FFS");
+							if (feetFirst.IsMatch(this.iPatientPosition))
 							{
 								if (iSliceLocation[0] > iSliceLocation[iSliceLocation.Length - 1])
 								{
@@ -89,8 +89,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				Array.Sort(timeOrder, this.iImageTime);
 						
 				//check patient position
-				System.Text.RegularExpressions.Regex tempRe = new System.Text.RegularExpressions.Regex("FFS");
-				if (tempRe.IsMatch(this.iPatientPosition))
+				System.Text.RegularExpressions.Regex feetFirst = new System.Text.RegularExpressions.Regex("FFS");
+				if (feetFirst.IsMatch(this.iPatientPosition))
 				{
 					if (iSliceLocation[0] > iSliceLocation[iSliceLocation.Length - 1])
 					{
@@ -152,8 +152,8 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 			// add this file to the list of filenames
 			iFiles = WELRADOR.Utility.Array.AppendToArray(iFiles, file);
 			
-			bool first = true;	// flag to tell us this is the first round
-			while (first)
+			bool moreTags = true;	// false once pixel data is reached
+			while (moreTags)
 			{
 				int currentTag = GetNextTag();
 				Tag2hex(currentTag);
@@ -168,20 +168,20 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				switch (currentTag)
 				{
 					case 0x00020000 :		// meta length group tag found
-						int metaLen = GetInt();		// get length of meta data; its elements follow
+						GetInt();		// get length of meta data; its elements follow
 						break;
 
 					case 0x00020010 :		// Transfer Systax UID
 					{
 						// determine if it's compressed
-						String str = GetString(elementLength);
-						if ((str.IndexOf("1.2.4") > -1) || (str.IndexOf("1.2.5") > -1))
+						String transferSyntaxUID = GetString(elementLength);
+						if ((transferSyntaxUID.IndexOf("1.2.4") > -1) || (transferSyntaxUID.IndexOf("1.2.5") > -1))
 						{
 							// can't do compression transfer syntax images
 							f.Close();
-							String str1 = "Cannot open compressed DICOM images.\n \n";
-							str1 +=  "Transfer Syntax UID = " + str;
-							throw new System.IO.IOException(str1);
+							String message = "Cannot open compressed DICOM images.\n \n";
+							message +=  "Transfer Syntax UID = " + transferSyntaxUID;
+							throw new System.IO.IOException(message);
 						}
 						break;
 					}
@@ -258,8 +258,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					}
 
 					case 0x00080020 :	// study date
-					{	String val = GetString(elementLength);
-						this.iStudyDate = val;
+					{	this.iStudyDate = GetString(elementLength);
 						break;
 					}
 
@@ -307,12 +306,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 					case 0x7FE00010 :	// pixel data
 						if (elementLength != 0)
-							first = false;
+							moreTags = false;
 						break;
 
 					case 0x7F880010 :
 						if (elementLength != 0)
-							first = false;
+							moreTags = false;
 						break;
 
 					default :			// just increment to move past this tag item
