@@ -350,7 +350,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				n-=s;
 			}
 			location += ID_OFFSET;
-			if (!GetString(4).Equals("DICM"))
+			if (!GetString(4).Equals(DICM))
             {
 				f.Close();
 				f = new BufferedStream(new FileStream(file, System.IO.FileMode.Open, System.IO.FileAccess.Read));

@@ -13,12 +13,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
         /// Gray scaled thumbnails. 
         /// [row] - [column] - [image index] 
         /// </summary>
-        private int[, ,] cf;
+        private int[, ,] thumbnails;
 
         /// <summary>
         /// The gray scaled thumbnails.
         /// </summary>
-        public int[, ,] getCurrFrameValue { get { return cf; } }
+        public int[, ,] getCurrFrameValue { get { return thumbnails; } }
 
         /// <summary>
         /// Loads the thumbnails of the given files.
@@ -31,7 +31,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             iCurrentFrame = 0;
             iZsize = files.Length;
             iData = new ushort[64, 64, iZsize];
-            cf = new int[64, 64, iZsize];
+            thumbnails = new int[64, 64, iZsize];
             foreach (String file in files)
             {
                 f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
@@ -75,7 +75,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
             #endregion            
             location += ID_OFFSET;
             //without the DICM prefix, read the file from its start
-            if (!GetString(4).Equals("DICM"))
+            if (!GetString(4).Equals(DICM))
             {
                 f.Close();
                 f = new BufferedStream(new FileStream(file, FileMode.Open, FileAccess.Read));
@@ -155,7 +155,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                                 {
                                     try
                                     {
-                                        cf[rowNum, colNum, iCurrentFrame] = iData[rowNum, colNum, iCurrentFrame] = (ushort)Math.Max(f.ReadByte(), 0) ;	// 0 past the end
+                                        thumbnails[rowNum, colNum, iCurrentFrame] = iData[rowNum, colNum, iCurrentFrame] = (ushort)Math.Max(f.ReadByte(), 0) ;	// 0 past the end
                                     }
                                     catch(Exception e)
                                     {
