@@ -128,9 +128,9 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				System.Console.WriteLine(files[0].FullName);
 
 				// create the object
-				ArchiveDICOM temp = new ArchiveDICOM(files);
+				ArchiveDICOM archive = new ArchiveDICOM(files);
 				this.workingDialog.Increment();
-				if (temp.Files == null)
+				if (archive.Files == null)
 				{
 					System.Console.WriteLine("This folder contains no orginal axial images");
 					return;
@@ -138,47 +138,47 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 				// the study and series IDs become folder and file names below the node folder
 				String nodeFolder = "system/db/archive/"+this.nodeName;
-				String studyFolder = nodeFolder+"/"+temp.StudyID;
+				String studyFolder = nodeFolder+"/"+archive.StudyID;
 				if (!IsInsideFolder(nodeFolder, studyFolder)
-					|| !IsInsideFolder(studyFolder, studyFolder+"/"+temp.SeriesID+"-0.txt"))
+					|| !IsInsideFolder(studyFolder, studyFolder+"/"+archive.SeriesID+"-0.txt"))
 				{
 					System.Console.WriteLine("Study or series ID does not form an archive path: " + files[0].DirectoryName);
 					return;
 				}
 
 				// save the object to the main string[] structure
-				patientName = WELRADOR.Utility.Array.AppendToArray(patientName,temp.PatientName);
-				studyID = WELRADOR.Utility.Array.AppendToArray(studyID, temp.StudyID);
-				seriesID = WELRADOR.Utility.Array.AppendToArray(seriesID, temp.SeriesID);
-				patID = WELRADOR.Utility.Array.AppendToArray(patID, temp.PatientID);
+				patientName = WELRADOR.Utility.Array.AppendToArray(patientName,archive.PatientName);
+				studyID = WELRADOR.Utility.Array.AppendToArray(studyID, archive.StudyID);
+				seriesID = WELRADOR.Utility.Array.AppendToArray(seriesID, archive.SeriesID);
+				patID = WELRADOR.Utility.Array.AppendToArray(patID, archive.PatientID);
 				seriesFileNumber = WELRADOR.Utility.Array.AppendToArray(seriesFileNumber, 
-					temp.Files.Length);
-				studyDate = WELRADOR.Utility.Array.AppendToArray(studyDate, temp.StudyDate);
+					archive.Files.Length);
+				studyDate = WELRADOR.Utility.Array.AppendToArray(studyDate, archive.StudyDate);
 
 				// make the StudyID folder if it doesn't already exist
-				DirectoryInfo di = new DirectoryInfo("system/db/archive/"+this.nodeName+"/"+temp.StudyID);
+				DirectoryInfo di = new DirectoryInfo("system/db/archive/"+this.nodeName+"/"+archive.StudyID);
 				if (!di.Exists)
 					di.Create();
 
 				// make the archive structure
-				bool loop = false;
+				bool written = false;
 				// set a hard-coded limit for the number of series that can be loaded.  
 				// This should be sufficient.  
 				for (int i=0; i<1000; i++)
 				{
-					FileInfo fi = new FileInfo("system/db/archive/"+this.nodeName+"/"+temp.StudyID+"/"+temp.SeriesID+"-"+i.ToString()+".txt");
+					FileInfo fi = new FileInfo("system/db/archive/"+this.nodeName+"/"+archive.StudyID+"/"+archive.SeriesID+"-"+i.ToString()+".txt");
 					if (!fi.Exists)
 					{
-						loop = true;
-						this.path = WELRADOR.Utility.Array.AppendToArray(this.path, "system/db/archive/"+this.nodeName+"/"+temp.StudyID+"/"+temp.SeriesID+"-"+i.ToString()+".txt");
+						written = true;
+						this.path = WELRADOR.Utility.Array.AppendToArray(this.path, "system/db/archive/"+this.nodeName+"/"+archive.StudyID+"/"+archive.SeriesID+"-"+i.ToString()+".txt");
 						StreamWriter sr = fi.CreateText();
-						foreach (String s in temp.Files)
+						foreach (String s in archive.Files)
 							sr.WriteLine(s);
 						sr.Close();
 						break;
 					}
 				}
-				if (!loop)
+				if (!written)
 					MessageBox.Show("Error: Rebuild Failed - The number of series is greater than 1000");
 
 			}
