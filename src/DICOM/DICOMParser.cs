@@ -91,13 +91,13 @@ namespace DORLELIO.CT.WELRADOR.Dicom {
 					sreader.LoadPixelData = false;
 					sreader.LoadThumbnail = false;
 
-					uint sequenceGroup = 0, sequenceElement = 0;
-					uint sequenceLength = UInt32.MaxValue;
+					uint tag = 0, size = 0;
+					uint vr = UInt32.MaxValue;
 					
-					sreader.GetPreface(ref sequenceGroup, ref sequenceElement, ref sequenceLength);
+					sreader.GetPreface(ref tag, ref size, ref vr);
 					
 					metadata = new DORLELIO.CT.WELRADOR.Definition.MetaData();
-					sreader.MakeElement(metadata, sequenceGroup, sequenceElement, (VR) sequenceLength);
+					sreader.MakeElement(metadata, tag, size, (VR) vr);
 
 					// meta header
 					uint length;
@@ -122,10 +122,10 @@ namespace DORLELIO.CT.WELRADOR.Dicom {
 					metadata.Combine(ds);
 
 					// but we need to check first
-					string suID;
-					metadata.Get(DicomDictionary.TRANSFER_SYNTAX_UID, out suID);
+					string transferSyntaxUid;
+					metadata.Get(DicomDictionary.TRANSFER_SYNTAX_UID, out transferSyntaxUid);
 
-					tsn = suID == null ? null : TransferSyntax.WellKnownTSNs.Get(suID);
+					tsn = transferSyntaxUid == null ? null : TransferSyntax.WellKnownTSNs.Get(transferSyntaxUid);
 				}
 
 				if (tsn == null)
