@@ -306,7 +306,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 				// otherwise.
 				if (!wroteAsTamar) // handle fragmentation for the tamar pixel data
 				{
-					if ((int) bits > 8)
+					if (bits > 8)
 					{
 						wtr.WritePreface(DicomDictionary.PIXEL_DATA.Tag,
 							(uint) imgSize, VR.OW);
@@ -325,8 +325,8 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 
 					unsafe
 					{
-						byte *src = (byte*) (IntPtr) pixels;
-						byte *dst = (byte*) (IntPtr) stm.Data;
+						byte *src = (byte*) pixels;
+						byte *dst = (byte*) stm.Data;
 
 						// write out the data
 						for(int k = 0; k < imgSize; k++)
