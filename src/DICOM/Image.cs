@@ -137,7 +137,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
             // A null base lets the system choose the address. Committed pages start zero-filled,
             // and size is rounded up to whole pages.
             return VirtualAlloc(
-                (IntPtr)0,
+                IntPtr.Zero,
                 size,
                 MEM_COMMIT,
                 PAGE_READWRITE);
