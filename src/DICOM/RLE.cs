@@ -172,7 +172,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom {
 			// flush
 			ERLEEnd();
 			
-			return (long)(rle_ptr - pdst);
+			return rle_ptr - pdst;
 		}
 	}
 }
