@@ -56,11 +56,8 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 				throw new UnderflowException(uid);
 			}
 
-			char c;
-
-			foreach (char charT in this.uid.ToCharArray())
+			foreach (char c in this.uid.ToCharArray())
 			{
-				c = charT;
 				if (!Char.IsDigit(c) && c != '.')
 				{
 					throw new InvalidCharException(uid);
@@ -150,8 +147,7 @@ namespace DORLELIO.CT.WELRADOR.Dicom
 			if(uid == null)
 			{
 				// A null Uid converts to "0", never to null.
-				string ret = "0";
-				return ret;
+				return "0";
 			}
 			return uid.uid;
 		}
