@@ -89,7 +89,7 @@ namespace DORLELIO.CT.WELRADOR.Definition
         {
             uint itag = this.ActualTag (tag,false);
             if (itag==0) return false;
-            if (items[itag]==null) return false;;
+            if (items[itag]==null) return false;
             return true;
         }
 
@@ -174,7 +174,7 @@ namespace DORLELIO.CT.WELRADOR.Definition
             if ((uint)items.GetKey(items.Count-1)<start) return ret;
 
             // IndexOfKey gives -1 unless start is itself a key, so the scan starts from 0 and
-            // walks forward. The check at 143 guarantees some key >= start exists.
+            // walks forward. The check above guarantees some key >= start exists.
             idx = items.IndexOfKey (start);
             if (idx<0) idx=0;
 
@@ -695,7 +695,7 @@ namespace DORLELIO.CT.WELRADOR.Definition
 
         private void SetInternal (IMetaTag tag, Object val)
         {
-            UInt32 vTag = (uint)ActualTag(tag,true);
+            UInt32 vTag = ActualTag(tag,true);
             items[vTag] = new MDItem (tag.VR, val);
         }
 
