@@ -130,7 +130,7 @@ namespace DORLELIO.CT.WELRADOR.Definition
 					// Linear ramp 0..255, e.g. i=1040 with the defaults gives (175/350)*255 = 127.
 					uint b = (uint)((float)(i - minWC) / (float)(maxWC - minWC) * 255f);
 					// The same byte in red, green and blue with opaque alpha gives a gray pixel.
-					_LUT[i] = (uint)(0xFF000000) | b << 16 | b << 8 | b;
+					_LUT[i] = 0xFF000000 | b << 16 | b << 8 | b;
 				}	
 			}
 		}
@@ -166,14 +166,14 @@ namespace DORLELIO.CT.WELRADOR.Definition
 			int sizeY = _ySize;
 			int sizeX = _xSize;
 			_image = new ushort[sizeY*sizeX];
-			Dicom.Image x = _volume[currentFrame];
-			IntPtr ip = x.Lock();
+			Dicom.Image slice = _volume[currentFrame];
+			IntPtr ip = slice.Lock();
 			GCHandle pin = GCHandle.Alloc(_image, GCHandleType.Pinned);
 			IntPtr op = pin.AddrOfPinnedObject();
 			// Two bytes per ushort pixel.
 			Copy(op, ip, sizeX*sizeY*2); //16 bit = word = 2 byte
 			pin.Free();
-			x.Unlock();
+			slice.Unlock();
 		}
 
 		/// <summary>
@@ -184,12 +184,12 @@ namespace DORLELIO.CT.WELRADOR.Definition
 			int sizeZ = _zSize;
 			int sizeX = _xSize;
 			_image = new ushort[sizeZ * sizeX];
-			IntPtr[] x = _volume.Lock();
+			IntPtr[] slices = _volume.Lock();
 			for (int z = 0; z < sizeZ; z++)
-				for (int x2 = 0; x2 < sizeX; x2++)
+				for (int x = 0; x < sizeX; x++)
 				{
-					ushort* p = (ushort*)x[z].ToPointer();
-					_image[z*sizeX+x2] = p[currentFrame * _xSize + x2];
+					ushort* p = (ushort*)slices[z].ToPointer();
+					_image[z*sizeX+x] = p[currentFrame * _xSize + x];
 				}
 			_volume.Unlock();
 		}
@@ -202,11 +202,11 @@ namespace DORLELIO.CT.WELRADOR.Definition
 			int sizeZ = _zSize;
 			int sizeY = _ySize;
 			_image = new ushort[sizeZ * sizeY];
-			IntPtr[] x = _volume.Lock();
+			IntPtr[] slices = _volume.Lock();
 			for (int z = 0; z<sizeZ; z++)
 				for (int y=0; y<sizeY; y++)
 				{
-					ushort* p = (ushort*)x[z].ToPointer();
+					ushort* p = (ushort*)slices[z].ToPointer();
 					_image[z * sizeY + y]  = p[y * _xSize + currentFrame];
 				}
 			_volume.Unlock();
