@@ -118,7 +118,7 @@ namespace DORLELIO.CT.WELRADOR.Definition
 
 		public float Scale
 		{
-			get { return 00f; }
+			get { return 0f; }
 			set {}
 		}
 
