@@ -316,8 +316,8 @@ namespace DORLELIO.CT.WELRADOR.Controls
 				return;
 			// A new brush and two pens are made on every paint and are not disposed here.
 			gx.FillRectangle(new SolidBrush (_boxColor), x, y, width, height);
-			System.Drawing.Pen light = new Pen (new SolidBrush(_lightEdge), (float)1.0);
-			System.Drawing.Pen dark = new Pen (new SolidBrush(_darkEdge), (float)1.0);
+			System.Drawing.Pen light = new Pen (new SolidBrush(_lightEdge), 1.0f);
+			System.Drawing.Pen dark = new Pen (new SolidBrush(_darkEdge), 1.0f);
 
 			// x2 and y2 are the last pixel row and column inside the box, e.g. x=0, width=232
 			// gives x2=231.
@@ -337,8 +337,7 @@ namespace DORLELIO.CT.WELRADOR.Controls
 
 		protected override void OnPaint(PaintEventArgs e)
 		{
-			Graphics gx = e.Graphics;
-			DrawBox(gx, 0, 0,Width, Height);
+			DrawBox(e.Graphics, 0, 0,Width, Height);
 		}
 
 		/// <summary>
