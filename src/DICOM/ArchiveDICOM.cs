@@ -186,7 +186,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 					}
 
-					case 0x00080008 :
+					case (int)TAG.IMAGE_TYPE :
 					{
 						String val = GetString(elementLength);
 						System.Console.WriteLine("Image Type: " + val);
@@ -298,7 +298,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 					}
 
-					case 0x30060050 :
+					case (int)TAG.CONTOUR_DATA :
 					{
 						this.iPatientPosition = GetString(elementLength);
 						break;

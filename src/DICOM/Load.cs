@@ -523,7 +523,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                 switch(tag) 
                 {
 
-                    case 0x00020000: 
+                    case (int)TAG.GROUP_LENGTH:
                         int fileMetaInformationGroupLength = GetInt();
                         if (debugMode)
                         {
@@ -690,7 +690,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         iSeriesInstanceUID = GetString(elementLength);
                         break;
 
-                    case 0x00020000:
+                    case (int)TAG.GROUP_LENGTH:
                         int fileMetaInformationGroupLength = GetInt();
                         if (debugMode)
                         {

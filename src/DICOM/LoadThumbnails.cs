@@ -143,7 +143,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
                 switch (currTag)
                 {
-                    case 0x7FE00010:
+                    case (int)TAG.PIXEL_DATA:
                         if (elementLength == 0)
                             return;
                         else 

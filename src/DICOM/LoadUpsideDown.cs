@@ -470,32 +470,32 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 									
 				switch (tag) 
 				{
-					case 0x00080022:
+					case (int)TAG.ACQUISITION_DATE:
 						s1 = GetString(elementLength);
 						// Digits-only text such as "YYYYMMDD" becomes a number; any other form
 						// gives 0.
 						iAcquisitionDate = (int)stringToDouble(s1);
 						break;
 
-					case 0x00080032:
+					case (int)TAG.ACQUISITION_TIME:
 						s1 = GetString(elementLength);
 						// Fractional seconds are dropped, e.g. "101530.25" gives 101530.
 						iAcquisitionTime = (int)stringToDouble(s1);
 						break;
 
-					case 0x0020000E:
+					case (int)TAG.SERIES_INSTANCE_UID:
 						iSeriesInstanceUID = GetString(elementLength);
 						break;
 						
 					// n is the byte count of the rest of the meta group; the walk goes on into that
 					// group, so the transfer syntax below is checked.
-					case 0x00020000:			
+					case (int)TAG.GROUP_LENGTH:
 						n = GetInt();
 						if (debugMode)
 							Console.WriteLine("No. Bytes in DICOM File Meta Information is " + n);
 						break;
 
-					case 0x00020010:
+					case (int)TAG.TRANSFER_SYNTAX_UID:
 						s1 = GetString(elementLength);
 						
 						// Transfer syntax UIDs holding these substrings are reported as
@@ -510,75 +510,75 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						}
 						break;
 
-					case 0x00200010:
+					case (int)TAG.STUDY_ID:
 						iStudyID = GetString(elementLength);
 						break;
 
-					case 0x00200011:
+					case (int)TAG.SERIES_ID:
 						iSeriesID = GetString(elementLength);
 						break;
 									
-					case 0x00080018:
+					case (int)TAG.SOP_INSTANCE_UID:
 						iSopID = GetString(elementLength);
 						break;
 
-					case 0x00200013:
+					case (int)TAG.IMAGE_NUMBER:
 						s1 = GetString(elementLength);
 						stringToDouble(s1);
 						break;
 
-					case 0x00100010:
+					case (int)TAG.PATIENT_NAME:
 						iPatientName = GetString(elementLength);
 						break;
 
-					case 0x00100020:
+					case (int)TAG.PATIENT_ID:
 						iPatientID = GetString(elementLength);
 						break;
 
-					case 0x00080060:
+					case (int)TAG.MODALITY:
 						iModality = GetString(elementLength);
 						break;
 
 					// Rows set the Y size and columns the X size, each read as a 16-bit value.
-					case 0x00280010:
+					case (int)TAG.ROWS:
 						iYsize = GetShort();
 						break;
 
-					case 0x00280011:
+					case (int)TAG.COLUMNS:
 						iXsize = GetShort();
 						break;
 										
-					case 0x00280030:
+					case (int)TAG.PIXEL_SPACING:
 						s1 = GetString(elementLength);
 						GetSpatialScale(s1);
 						break;
 
-					case 0x00180088:
+					case (int)TAG.SLICE_SPACING:
 						s1 = GetString(elementLength);
 						iDelz = stringToDouble(s1);
 						break;
 
-					case 0x00280008:
+					case (int)TAG.NUMBER_OF_FRAMES:
 						s1 = GetString(elementLength);
 						break;
 
-					case 0x00180050:
+					case (int)TAG.SLICE_THICKNESS:
 						s1 = GetString(elementLength);
 						iSliceThickness = stringToDouble(s1);
 						break;
 					
-					case 0x00185100:
+					case (int)TAG.PATIENT_POSITION:
 						iPatientPosition = GetString(elementLength);
 						break;
 
-					case 0x00540081:
+					case (int)TAG.NUMBER_SLICES_IN_SERIES:
 						GetShort();
 						break;
 					
 					// An empty pixel element is passed over and parsing goes on. Otherwise samples
 					// are read row by row as little-endian 16-bit, e.g. lo 0x34 and hi 0x12 give
 					// 0x1234. location is no longer updated, as parsing stops here.
-					case 0x7fe00010:
+					case (int)TAG.PIXEL_DATA:
 						if (elementLength == 0)
 							break;
 						decodingTags = false;
@@ -645,17 +645,17 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 				switch (tag) 
 				{
-					case 0x0020000E:
+					case (int)TAG.SERIES_INSTANCE_UID:
 						iSeriesInstanceUID = GetString(elementLength);
 						break;
 						
-					case 0x00020000:			
+					case (int)TAG.GROUP_LENGTH:
 						n = GetInt();
 						if (debugMode)
 							Console.WriteLine("No. Bytes in DICOM File Meta Information is " + n);
 						break;
 
-					case 0x00020010:
+					case (int)TAG.TRANSFER_SYNTAX_UID:
 						s1 = GetString(elementLength);
 						
 						if(s1.IndexOf("1.2.4")>-1 || s1.IndexOf("1.2.5")>-1)
@@ -667,71 +667,71 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						}
 						break;
 
-					case 0x00200010:
+					case (int)TAG.STUDY_ID:
 						iStudyID = GetString(elementLength);
 						break;
 				
-					case 0x00200011:
+					case (int)TAG.SERIES_ID:
 						iSeriesID = GetString(elementLength);
 						break;
 				
-					case 0x00080018:
+					case (int)TAG.SOP_INSTANCE_UID:
 						iSopID = GetString(elementLength);
 						break;
 					
-					case 0x00200013:
+					case (int)TAG.IMAGE_NUMBER:
 						s1 = GetString(elementLength);
 						stringToDouble(s1);
 						break;
 
-					case 0x00100010:
+					case (int)TAG.PATIENT_NAME:
 						iPatientName = GetString(elementLength);
 						break;
 
-					case 0x00100020:
+					case (int)TAG.PATIENT_ID:
 						iPatientID = GetString(elementLength);
 						break;
 
-					case 0x00080060:
+					case (int)TAG.MODALITY:
 						iModality = GetString(elementLength);
 						break;
 									
-					case 0x00280010:
+					case (int)TAG.ROWS:
 						iYsize = GetShort();
 						break;
 
-					case 0x00280011:
+					case (int)TAG.COLUMNS:
 						iXsize = GetShort();
 						break;
 
-					case 0x00280030:
+					case (int)TAG.PIXEL_SPACING:
 						s1 = GetString(elementLength);
 						GetSpatialScale(s1);
 						break;
 
-					case 0x00180088:
+					case (int)TAG.SLICE_SPACING:
 						s1 = GetString(elementLength);
 						iDelz = stringToDouble(s1);
 						break;
 
-					case 0x00280008:
+					case (int)TAG.NUMBER_OF_FRAMES:
 						s1 = GetString(elementLength);
 						break;
 
-					case 0x00180050:
+					case (int)TAG.SLICE_THICKNESS:
 						s1 = GetString(elementLength);
 						iSliceThickness = stringToDouble(s1);
 						break;
 					
-					case 0x00185100:
+					case (int)TAG.PATIENT_POSITION:
 						iPatientPosition = GetString(elementLength);
 						break;
 
-					case 0x00540081:
+					case (int)TAG.NUMBER_SLICES_IN_SERIES:
 						GetShort();
 						break;
 					
-					case 0x7fe00010:
+					case (int)TAG.PIXEL_DATA:
 						decodingTags = false;
 						break;
 					case 0x7f880010:

@@ -304,12 +304,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						iStudyDate = Utility.Array.AppendToArray(iStudyDate, studyDate);
 						break;
 
-					case 0x00100020:
+					case (int)TAG.PATIENT_ID:
 						string patientID = GetString(elementLength);
 						patientIDList = Utility.Array.AppendToArray(patientIDList, patientID);
 						break;
 
-					case 0x00100010:
+					case (int)TAG.PATIENT_NAME:
 						string patientName = GetString(elementLength);
 						iPatientName = patientName;
                         if (getPatientName)
@@ -320,22 +320,22 @@ namespace DORLELIO.CT.WELRADOR.DICOM
                         }
 						break;
 
-					case 0x00081030:
+					case (int)TAG.STUDY_DESCRIPTION:
 						string studyDescription = GetString(elementLength);
 						studyDescriptions = Utility.Array.AppendToArray(studyDescriptions, studyDescription);
 						break;
 					
-					case 0x00200010:
+					case (int)TAG.STUDY_ID:
 						string studyID = GetString(elementLength);
 						studyIDList = Utility.Array.AppendToArray(studyIDList, studyID);
 						break;
 
-					case 0x00201206:
+					case (int)TAG.NUMBER_OF_STUDY_RELATED_SERIES:
 						string numOfSeries = GetString(elementLength);
 						numberOfSeries = Utility.Array.AppendToArray(numberOfSeries, numOfSeries);
 						break;
 
-					case 0x00201208:
+					case (int)TAG.NUMBER_OF_STUDY_RELATED_IMAGES:
 						string numOfImages = GetString(elementLength);
 						numberOfImages = Utility.Array.AppendToArray(numberOfImages, numOfImages);
 						break;

@@ -545,7 +545,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						_folder.StudyID = GetString(elementLength);
 						break;
 
-					case 0x00081030:
+					case (int)TAG.STUDY_DESCRIPTION:
 						_folder.StudyDescription = GetString(elementLength);
 						break;
 
@@ -553,11 +553,11 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						_folder.SeriesID = GetString(elementLength);
 						break;
 
-					case 0x0008103e:
+					case (int)TAG.SERIES_DESCRIPTION:
 						_folder.SeriesDescription = GetString(elementLength);
 						break;
 
-					case 0x00540081:
+					case (int)TAG.NUMBER_SLICES_IN_SERIES:
 						GetShort();
 						break;
 

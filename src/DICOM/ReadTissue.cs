@@ -365,13 +365,13 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 
 				switch(tag)
 				{
-                    case 0x0008103E:
+                    case (int)TAG.SERIES_DESCRIPTION:
                         tissue.SeriesDescription = GetString(elementLength);
                         break;
-					case 0x00200010:
+					case (int)TAG.STUDY_ID:
 						tissue.StudyID = GetString(elementLength);
 						break;
-                    case 0x00200011:
+                    case (int)TAG.SERIES_ID:
                         tissue.SeriesID = GetString(elementLength);
                         break;
 
@@ -515,7 +515,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 							
 						break;	
 
-					case 0x7FE00010:
+					case (int)TAG.PIXEL_DATA:
 						moretags = false;
 						location += elementLength;
 						f.Position = location;

@@ -698,68 +698,68 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 				int t;
 				switch(tag)
 				{
-					case 0x00080008:
+					case (int)TAG.IMAGE_TYPE:
 
 							ChangeField(imageType);
 						
 						break;
 
 
-					case 0x00080033:
+					case (int)TAG.IMAGE_TIME:
 					{
 						ChangeField(imageTime);
 						break;
 					}
-					case 0x00100010:
+					case (int)TAG.PATIENT_NAME:
 					{
 						ChangeField(patientName);
 						break;
 					}
 
-					case 0x00100020:
+					case (int)TAG.PATIENT_ID:
 					{
 						ChangeField(patientID);
 						break;
 					}
 
-					case 0x00080090:
+					case (int)TAG.REFERRING_PHYSICIAN_NAME:
 					{
 						ChangeField(referingPhysician);
 						break;
 					}
 
-					case 0x00200013:
+					case (int)TAG.IMAGE_NUMBER:
 					{
 						ChangeField(_imageNumber);
 						break;
 					}
 
-					case 0x0020000E:
+					case (int)TAG.SERIES_INSTANCE_UID:
 					{
 						ChangeField(seriesInstanceUID);
 						break;
 					}
 			
 				
-					case 0x00200010:
+					case (int)TAG.STUDY_ID:
 					{
 						ChangeField(studyID);
 						break;
 					}
 
-					case 0x00200011:
+					case (int)TAG.SERIES_ID:
 					{
 						ChangeField(seriesID);
 						break;
 					}
 
-					case 0x00280010:
+					case (int)TAG.ROWS:
 					{
 						ChangeField(rows);
 						break;
 					}
 
-					case 0x00280011:
+					case (int)TAG.COLUMNS:
 					{
 						ChangeField(columns);
 						break;
@@ -768,7 +768,7 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 					// Pixel data is the last element handled. After it, the loop ends and anything
 					// further in the source is copied only by the raw copy below.
 					case 0x7F880010:
-					case 0x7FE00010:
+					case (int)TAG.PIXEL_DATA:
 					{
 						// An empty pixel element writes nothing and the loop goes on; one of
 						// undefined length (all four length bytes 0xFF) holds encapsulated fragments.
