@@ -456,12 +456,12 @@ namespace DORLELIO.CT.WELRADOR.DICOM
 						break;
 					case 0x00041500:        //Referenced file ID
 					{
-						string fileID = GetString(elementLength);
-						string[] strArray = fileID.Split('\\');
+						string path = GetString(elementLength);
+						string[] strArray = path.Split('\\');
 						// the first two components name the series folder, which holds this file
 						int first = Math.Min(2, strArray.Length - 1);
-						fileID = Path.Combine(iDirectory, String.Join(Path.DirectorySeparatorChar.ToString(), strArray, first, strArray.Length - first).Trim());
-						imageLevelStructure.Path = RequireInDirectory(fileID);
+						path = Path.Combine(iDirectory, String.Join(Path.DirectorySeparatorChar.ToString(), strArray, first, strArray.Length - first).Trim());
+						imageLevelStructure.Path = RequireInDirectory(path);
 						break;
 					}	
 
